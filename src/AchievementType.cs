@@ -1,0 +1,37 @@
+/// <summary>
+/// Numbers are fixed explicitly, so reordering entries does not change any value.
+/// </summary>
+public enum AchievementType : int
+{
+    FinishTutorial = 0,
+    BecomeKing = 1,
+    AssassinateLord = 2,
+    CaptureMercenary = 3,
+    CounterPolitics = 4,
+    WinBattleCard = 5,
+    DecideBattleCard = 6,
+    ControlVikings = 7,
+    HoldJoust = 8,
+    Enter2PLeaderboards = 9,
+    Enter3PLeaderboards = 10,
+    Enter4PLeaderboards = 11,
+    AbbotReveal = 12,
+    DeckAllBanquets = 13,
+    DeckNoBanners = 14,
+    BuildPalace = 15,
+    LargeStruggle = 16,
+    Deal20Damage = 17,
+    LargeFief = 18,
+    LargeInfluence = 19,
+    ManyBequeathals = 20,
+    ManyJoustWins = 21,
+    PlayNoCastles = 22,
+    DeckNoVassalsAllies = 23,
+    DeckAllBannersPrinces = 24,
+    DeckAllMercenariesCastles = 25,
+    Have10Friends = 26,
+    ProgGameWins = 27,
+    ProgFiefs = 28,
+    ProgArmies = 29,
+    ProgTowers = 30,
+}

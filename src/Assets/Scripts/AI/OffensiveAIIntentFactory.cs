@@ -1,0 +1,17 @@
+using Assets.Plugins.Opencoding.CommandHandlers.Extensions;
+using Assets.Scripts.AI.IntentParams;
+using CymeMex.HighLogic;
+using CymeMex.Models.v1;
+using UnityEngine;
+using CymeMex.Utilities.Shared;
+
+namespace Assets.Scripts.AI
+{
+    /// <summary>
+    /// Adds no behaviour of its own, so targets come from the base factory unchanged.
+    /// </summary>
+    public class OffensiveAIIntentFactory : IntentFactory
+    {
+        
+    }
+}

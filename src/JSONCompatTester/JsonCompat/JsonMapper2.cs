@@ -1,0 +1,9 @@
+namespace JSONCompatTester.JsonCompat
+{
+    internal class JsonMapper2
+    {
+        public JsonMapper2()
+        {
+        }
+    }
+}

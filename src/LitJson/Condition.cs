@@ -1,0 +1,14 @@
+namespace LitJson
+{
+	/// <summary>
+	/// Lexer conditions used while parsing.
+	/// </summary>
+	internal enum Condition
+	{
+		InArray,
+		InObject,
+		NotAProperty,
+		Property,
+		Value
+	}
+}

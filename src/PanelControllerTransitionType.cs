@@ -1,0 +1,11 @@
+/// <summary>
+/// None switches panels with no animation.
+/// </summary>
+public enum PanelControllerTransitionType
+{
+	None,
+	Left,
+	Right,
+	Up,
+	Down
+}
