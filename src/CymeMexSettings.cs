@@ -23,7 +23,7 @@ public class CymeMexSettings {
 	private const int DefaultNotificationsValue = 0;
 	private const int DefaultOfflineFollowCameraValue = 1;
 	private const int DefaultOnlineFollowCameraValue = 0;                        // off
-	private const AIDifficultyMode DefaultDifficultySetting = AIDifficultyMode.NORMAL;
+	private const AIDifficultyMode DefaultDifficultySetting = AIDifficultyMode.Medium;
 
 	#endregion
 

@@ -41,7 +41,7 @@ public class ForfeitHelper {
 			IPlayer playerToForfeit = MatchControllerBehavior.Instance.GetPlayerWhoShouldHavePerspective();
 			// A local forfeit is committed as an action only while this player's main action is in
 			// progress.
-			if (authMatch.Match.CurrentTurn().CurrentTurnState == TurnState.MainActionInProgress &&
+			if (authMatch.Match.CurrentTurn().CurrentTurnState == TurnState.Idle &&
 				authMatch.Match.CurrentPlayer().Equals(playerToForfeit))
 			{
 				playerToForfeit.HasForfeitedThisTurn = true;

@@ -177,7 +177,7 @@ public class TargetSelectionUserInteractionState : BaseUserInteractionState
         {
             Context.CurrentState = new PoliticsUserInteractionState(Context);
         }
-        else if (Context.Match.CurrentTurn().CurrentTurnState == TurnState.Main)
+        else if (Context.Match.CurrentTurn().CurrentTurnState == TurnState.Idle)
         {
             Context.CurrentState = new IdleUserInteractionState(Context);
         }

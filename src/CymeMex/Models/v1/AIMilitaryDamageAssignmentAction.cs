@@ -82,8 +82,8 @@ namespace CymeMex.Models.v1
             }
             
             // Set viking order to attack based on the above result
-            CardType firstVikingTypeToTarget = hasMostBeads ? CardType.VikingsAxes : CardType.VikingsMix;
-            CardType secondVikingTypeToTarget = hasMostBeads ? CardType.VikingsMix : CardType.VikingsAxes;
+            CardType firstVikingTypeToTarget = hasMostBeads ? CardType.VikingArmyViking : CardType.VikingArmyChieftain;
+            CardType secondVikingTypeToTarget = hasMostBeads ? CardType.VikingArmyChieftain : CardType.VikingArmyViking;
             
             // Start by attacking the higher priority viking choice for the AI
 

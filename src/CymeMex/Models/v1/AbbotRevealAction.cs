@@ -88,7 +88,7 @@ namespace CymeMex.Models.v1
       		// Checks run cheapest first: the actor must be the current player, in the Main turn
       		// state, with no main action yet this turn.
       		if (!match.CurrentPlayer().Equals(actor)) { return false; }
-      		if (match.CurrentTurn().CurrentTurnState != TurnState.Main) { return false; }
+      		if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) { return false; }
       		if (match.CurrentTurn().HasHadMainAction()) { return false; }
       		if (!(PossibleTriggerCardTypes()).Contains(card.Type)) { return false; }
 			// The target must be another player with at least one card in hand.

@@ -117,7 +117,7 @@ namespace CymeMex.Models.v1
     	public static bool CanPerformAction(IMatch match, IPlayer actor, ICard card, IFief fief)
     	{
 			if (!match.CurrentPlayer().Equals(actor)) { return false; }
-			if (match.CurrentTurn().CurrentTurnState != TurnState.Main) { return false; }
+			if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) { return false; }
 			if (match.CurrentTurn().HasHadMainAction()) { return false; }
       		// A null card is rejected before any use of card.Type.
       		if (card == null) { return false; }

@@ -148,6 +148,18 @@ namespace CymeMex.Models.v1
         public ICard BattleCard { get; set; }
 
         /// <summary>
+        /// The outcome card the church picked for a church-decides battle, or null while undecided.
+        /// </summary>
+        public ICard ChurchDecidedCard
+        {
+            get
+            {
+                var decision = SubActions.FirstOrDefault(x => x is ChurchDecidesAction) as ChurchDecidesAction;
+                return decision == null ? null : decision.BattleOutcomeCard;
+            }
+        }
+
+        /// <summary>
         /// The attacker deals no damage when the defender wins, and likewise the defender deals
         /// none when the attacker wins. Any other outcome lets both sides deal their force's
         /// damage.
@@ -580,7 +592,7 @@ namespace CymeMex.Models.v1
                     return false;
                 }
                 // Per rules, can only attack in setup
-                if (match.CurrentTurn().CurrentTurnState != TurnState.PlayerSetup)
+                if (match.CurrentTurn().CurrentTurnState != TurnState.Idle)
                 {
                     return false;
                 }

@@ -134,7 +134,7 @@ namespace CymeMex.Models.v1
                 return false;
             }
             // Banquet Only happens in PlayerSetup From The Rules
-            if (match.CurrentTurn().CurrentTurnState != TurnState.PlayerSetup)
+            if (match.CurrentTurn().CurrentTurnState != TurnState.Idle)
             {
                 return false;
             }

@@ -126,7 +126,7 @@ namespace CymeMex.Models.v1
                 return false;
             }
             // Building fiefs only happens in PlayerSetup From The Rules
-            if (match.CurrentTurn().CurrentTurnState != TurnState.PlayerSetup)
+            if (match.CurrentTurn().CurrentTurnState != TurnState.Idle)
             {
                 return false;
             }

@@ -7,7 +7,7 @@ namespace CymeMex.Models.v1
     /// that match's own card objects.
     /// </summary>
     [Serializable]
-    public class CardOriginPair : IMatchLinkable
+    public class CardOriginPair : IMatchLinkable, IModelArchivable
     {
         public CardOriginPair(ICard card, OrtusLocation origin)
         {

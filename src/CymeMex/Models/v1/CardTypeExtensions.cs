@@ -45,11 +45,11 @@ namespace CymeMex.Models.v1
         }
         
         /// <summary>
-        /// King and Castle anchor a fief. King and Mercenary anchor an army leader, so King is in
-        /// both sets.
+        /// King, Castle and the home Palace anchor a fief. King and Mercenary anchor an army
+        /// leader, so King is in both sets.
         /// </summary>
         public static bool IsFiefAnchorCardType(this CardType type) {
-            if (type == CardType.King || type == CardType.Castle) 
+            if (type == CardType.King || type == CardType.Castle || type == CardType.Palace) 
             {
                 return true;
             }

@@ -109,7 +109,7 @@ namespace CymeMex.Models.v1
 		{
 			if (!match.CurrentPlayer().Equals(actor)) return false;
 				
-			if (match.CurrentTurn().CurrentTurnState != TurnState.InProgress) return false;
+			if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) return false;
 
 			return true; 
 		}

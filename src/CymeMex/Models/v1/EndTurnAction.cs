@@ -85,7 +85,7 @@ namespace CymeMex.Models.v1
 		{
 			if (!match.CurrentPlayer().Equals(actor)) return false;
 				
-			if (match.CurrentTurn().CurrentTurnState != TurnState.InProgress) return false;
+			if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) return false;
 				
 			// The deck must be the actor's own deck.
 			if (!deck.Equals(actor.Deck)) return false;

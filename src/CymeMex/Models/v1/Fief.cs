@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using CymeMex.Models;
 using CymeMex.Utilities.Shared;
-using Opencoding.CommandHandlers;
 using System;
 
 namespace CymeMex.Models.v1 {

@@ -92,7 +92,7 @@ namespace CymeMex.Models.v1
 				
 			if (match.CurrentTurn().HasHadMainAction()) return false;
 				
-			if (match.CurrentTurn().CurrentTurnState != TurnState.InProgress) return false;
+			if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) return false;
 				
 			if (!PossibleTriggerCardTypes().Contains(card.Type)) return false;
 				

@@ -219,7 +219,7 @@ namespace CymeMex.Models.v1
 				
 			if (!actor.Hand.Contains(triggerCard)) return false;
 
-			if (match.CurrentTurn().CurrentTurnState != TurnState.InProgress) return false;
+			if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) return false;
 				
 			if (politicsTarget == null) return false;
 				

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CymeMex.Utilities.Shared;
 using System.Collections.ObjectModel;
-using Opencoding.CommandHandlers;
 
 namespace CymeMex.Models.v1 {
     /// <summary>

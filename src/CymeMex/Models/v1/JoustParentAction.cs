@@ -167,7 +167,7 @@ namespace CymeMex.Models.v1
 			if (card == null) { return false;  }
 			if (!match.CurrentPlayer().Equals(actor)) { return false; }
 			if (!PossibleTriggerCardTypes().Contains(card.Type)) { return false; }
-			if (match.CurrentTurn().CurrentTurnState != TurnState.FameAction) { return false; }
+			if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) { return false; }
 			if (match.CurrentTurn().HasHadMainAction())	{ return false; }
 			if (!actor.Hand.Contains(card)) { return false; }
 			return true;

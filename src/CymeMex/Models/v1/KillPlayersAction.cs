@@ -21,6 +21,8 @@ namespace CymeMex.Models.v1
 			KilledPlayers = new List<IPlayer>(killedPlayers);
 		}
 
+		public KillPlayersAction(IMatch match, IPlayer actor, DeathType deathType) : this(match, actor, new List<IPlayer> { actor }, deathType) {}
+
 		public KillPlayersAction(IMatch match, KillPlayersAction other) : base(match, other) {
 			this.deathType = other.deathType;
 			Manifest = new CleanUpManifest();

@@ -74,7 +74,7 @@ namespace CymeMex.Models.v1
 		{
 			if (card == null) { return false; }
 			if (!match.CurrentPlayer().Equals(actor)) { return false; }
-			if (match.CurrentTurn().CurrentTurnState != TurnState.FameAction) { return false; }
+			if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) { return false; }
 			if (!PossibleTriggerCardTypes().Contains(card.Type)) { return false; }
 			if (!actor.Hand.Contains(card)) { return false; }
 			// Banners can no longer be played once any player is king.

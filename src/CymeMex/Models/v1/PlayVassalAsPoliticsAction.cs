@@ -9,7 +9,7 @@ namespace CymeMex.Models.v1
     /// to a pending politics contest and so becomes its winning player.
     /// </summary>
     [Serializable]
-    public class PlayVassalAsPoliticsAction : OrtusAction
+    public class PlayVassalAsPoliticsAction : OrtusAction, ISimpleCardAction, ISubAction
     {
         public OrtusLocation sourceLocation;
 

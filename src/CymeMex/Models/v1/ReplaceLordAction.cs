@@ -117,7 +117,7 @@ namespace CymeMex.Models.v1
             if (!match.CurrentPlayer().Equals(actor)) return false;
             // Only one main action is allowed per turn.
             if (match.CurrentTurn().HasHadMainAction()) return false;
-            if (match.CurrentTurn().CurrentTurnState != TurnState.WaitingOnMainAction) return false;
+            if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) return false;
             if (!PossibleTriggerCardTypes().Contains( card.Type )) return false; 
             if (!actor.Hand.Contains(card)) return false; 
             if (!actor.Fiefs.Contains(fief)) return false;

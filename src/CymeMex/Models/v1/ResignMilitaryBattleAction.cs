@@ -9,7 +9,7 @@ namespace CymeMex.Models.v1
     /// has no effect of its own, so the outcome depends on how callers read this action.
     /// </summary>
     [Serializable]
-    public class ResignMilitaryBattleAction : OrtusAction
+    public class ResignMilitaryBattleAction : OrtusAction, ISubAction
     {
         public ResignMilitaryBattleAction (IMatch match, IPlayer actor, IAttackAction parentAction) 
             : base(match, actor, ActionType.AttackResignBattle)

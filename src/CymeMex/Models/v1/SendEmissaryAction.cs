@@ -118,7 +118,7 @@ namespace CymeMex.Models.v1
             //always check top level precondition first: is it the player's turn?
             if (triggerCard == null) return false;
             if (!match.CurrentPlayer().Equals(actor)) return false;
-            if (match.CurrentTurn().CurrentTurnState != TurnState.WaitingOnMainAction) return false;
+            if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) return false;
             if (match.CurrentTurn().HasHadMainAction()) return false;
             if (!PossibleTriggerCardTypes().Contains(triggerCard.Type)) return false;
             if (!actor.Hand.Contains(triggerCard)) return false;

@@ -104,7 +104,7 @@ namespace CymeMex.Models.v1
         {
             //always check top level precondition first: is it the player's turn?
             if (!match.CurrentPlayer().Equals(actor)) return false;
-            if (match.CurrentTurn().CurrentTurnState != TurnState.WaitingOnMainAction) return false;
+            if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) return false;
             if (!PossibleTriggerCardTypes().Contains( card.Type )) return false; 
             if (!actor.ArmyHand.Contains(card)) return false; 
             if (!leader.CanSlotArmy()) return false;

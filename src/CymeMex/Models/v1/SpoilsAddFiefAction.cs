@@ -9,7 +9,7 @@ namespace CymeMex.Models.v1
     /// center cards.
     /// </summary>
     [Serializable]
-    public class SpoilsAddFiefAction : OrtusAction
+    public class SpoilsAddFiefAction : OrtusAction, ISimpleCardAction, ISpoilsPlacementSubAction
     {
         IFief resultingFief;
 

@@ -69,7 +69,7 @@ namespace CymeMex.Models.v1 {
             if (!match.CurrentPlayer ().Equals (actor)) {
                 return false;
             }
-            if (match.CurrentTurn ().CurrentTurnState != TurnState.BeginTurn) {
+            if (match.CurrentTurn ().CurrentTurnState != TurnState.Idle) {
                 return false;
             }
             if (match.CurrentTurn ().HasHadMainAction()) {

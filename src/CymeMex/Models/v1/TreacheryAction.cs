@@ -241,7 +241,7 @@ namespace CymeMex.Models.v1 {
                 return false;
             }
 
-            if (match.CurrentTurn().CurrentTurnState != TurnState.BeginTurn) {
+            if (match.CurrentTurn().CurrentTurnState != TurnState.Idle) {
                 return false;
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ortus.Transport.Shared;
 using UnityEngine;
 
 namespace CymeMex.Models.v1

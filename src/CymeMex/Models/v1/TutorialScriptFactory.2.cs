@@ -1,5 +1,4 @@
 namespace CymeMex.Models.v1 {
-    using CymeMex.ObjectModel;
     using CymeMex.Utilities.Shared;
     using System;
     using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using CymeMex.Utilities.Shared;
 using System.Collections.Generic;
-using usequencer;
 
 namespace CymeMex.Models.v1
 {
@@ -8,6 +7,9 @@ namespace CymeMex.Models.v1
     {
         private sealed partial class RansomAndEmissarySteps
         {
+            internal IPlayer humanPlayer;
+            internal IPlayer aiPlayer;
+
             internal IOrtusAction OfferLandForRansom(IMatch match)
             {
                 // Highlights every property in the human's first fief as the candidate land for

@@ -1,7 +1,6 @@
 using CymeMex.Models;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Models.v1;
-using CymeMex.Models.v1.MatchActions;
 
 namespace CymeMex.Models.v1
 {
@@ -11,6 +10,9 @@ namespace CymeMex.Models.v1
 
         private sealed partial class ScriptedStepContext
         {
+            internal IPlayer humanPlayer;
+            internal IPlayer aiPlayer;
+
             internal IOrtusAction AssignHumanPlayerDamage(IMatch match)
             {
                 AttackAction attack = match.CurrentTurn().MainAction as AttackAction;

@@ -7,18 +7,6 @@ using UnityEngine;
 #endif
 namespace CymeMex.Models.v1
 {
-    public interface IVikingsModel : IModelArchivable, IGloballyIdentifiable
-    {
-        IMatch Match { get; set; }
-
-        IPlayer VikingPlayer { get; set; }
-
-        bool HaveDrawnArmyCards { get; set; }
-
-        bool PlayerHasAttackedThisRound { get; set; }
-
-        OrtusRandom RandomGenerator { get; }
-    }
     
 	[System.Serializable]
 	public class VikingsModel : IGloballyIdentifiable, IVikingsModel

@@ -1,7 +1,6 @@
 using CymeMex.Models.v1;
 using System;
 using System.Collections.Generic;
-using SafeLinqNet;
 
 namespace CymeMex.Utilities.Shared
 {

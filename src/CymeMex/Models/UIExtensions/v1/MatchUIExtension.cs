@@ -39,7 +39,7 @@ namespace CymeMex.Models.UIExtensions.v1 {
 			// An attack counts only in its battle states, not while the main action is still in
 			// progress, finished or waiting for spoils placement.
 			if (currentMainAction != null && currentMainAction is IAttackAction &&
-			    currentState != TurnState.MainActionInProgress && currentState != TurnState.Finished &&
+			    currentState != TurnState.Idle && currentState != TurnState.Finished &&
 			    currentState != TurnState.BattleWaitingForSpoilsPlacement) {
 				return (IAttackAction)currentMainAction;
 			}
