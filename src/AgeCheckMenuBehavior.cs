@@ -83,7 +83,7 @@ public class AgeCheckMenuBehavior : PanelControllerBehavior
 		GameObject childPrefab = NGUITools.AddChild(termsTable.gameObject, headerPrefab);
 		UILabel childLabel = childPrefab.GetComponent<UILabel>();
 		childLabel.ApplyNewLabelStyle(NewLabelStyle.PrettyLargeTextLabelStyle());
-		childLabel.text = TermsStringValues.OrtusTermsHeader;
+		childLabel.text = TermsStringValues.JalvelorTermsHeader;
 		// Header names start with a letter so the table can order rows by name: "A1" sorts before
 		// every terms row ("B...") and the policy block ("C1", "D...").
 		childLabel.name = "A1";
@@ -113,7 +113,7 @@ public class AgeCheckMenuBehavior : PanelControllerBehavior
 		childPrefab = NGUITools.AddChild(termsTable.gameObject, headerPrefab);
 		childLabel = childPrefab.GetComponent<UILabel>();
 		childLabel.ApplyNewLabelStyle(NewLabelStyle.PrettyLargeTextLabelStyle());
-		childLabel.text = TermsStringValues.OrtusPolicysHeader;
+		childLabel.text = TermsStringValues.JalvelorPolicysHeader;
 		childLabel.name = "C1";
 		termsLabels.Add(termsLabels[0]);
 

@@ -42,20 +42,20 @@ public class CampaignLobbyMenuBehavior : PanelControllerBehavior
 
 		switch(levelIndex) {
 			case 0: {
-				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.JohnsFirstTutorial();
+				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.ElredorFirstTutorial();
 				} break;
 			case 1: {
-				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.JohnsSecondTutorial();
+				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.ElredorSecondTutorial();
 			} break;
 			case 2: {
-				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.JohnsThirdTutorial();
+				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.ElredorThirdTutorial();
 			} break;
 			case 3: {
-				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.JohnsFourthTutorial();
+				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.ElredorFourthTutorial();
 			} break;
 			case 4:
 			default: {
-				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.JohnsFifthTutorial();
+				this.authMatch = CymeMex.Models.v1.TutorialScriptFactory.ElredorFifthTutorial();
 			} break;
 		}
 		

@@ -171,7 +171,7 @@ public class CymeMexSettings {
 			return (AIDifficultyMode)PlayerPrefs.GetInt("PreferredAIDifficulty", (int)DefaultDifficultySetting);
 		}
 		set{
-			if (value == AIDifficultyMode.UNKNOWN) {
+			if (value == AIDifficultyMode.Unselected) {
 				PlayerPrefs.DeleteKey ("PreferredAIDifficulty");
 			} else {
 				PlayerPrefs.SetInt ("PreferredAIDifficulty", (int)value);
@@ -551,7 +551,7 @@ public class CymeMexSettings {
 
 	public PlayerColor LastUsedPlayerColor {
 		get{
-			return (PlayerColor)PlayerPrefs.GetInt ("LastUsedPlayerColor", (int)PlayerColor.UNSELECTED);
+			return (PlayerColor)PlayerPrefs.GetInt ("LastUsedPlayerColor", (int)PlayerColor.Unselected);
 		}
 		set{
 			PlayerPrefs.SetInt("LastUsedPlayerColor", (int)value);
@@ -564,10 +564,10 @@ public class CymeMexSettings {
         {
 			// A prebuilt deck is rebuilt from its type; otherwise the deck is looked up by stored
 			// name.
-			var deckType = (PrebuiltDeckType)PlayerPrefs.GetInt("LastSelectedDeckType", (int)PrebuiltDeckType.NOT_PREBUILT);
+			var deckType = (PrebuiltDeckType)PlayerPrefs.GetInt("LastSelectedDeckType", (int)PrebuiltDeckType.NotPrebuilt);
             var deckName = PlayerPrefs.GetString("LastSelectedDeckName", string.Empty);
 
-			if (deckType == PrebuiltDeckType.NOT_PREBUILT) {
+			if (deckType == PrebuiltDeckType.NotPrebuilt) {
 				return DeckIOHelpers.GetDeckWithName(deckName);
 			} else {
 				return PrebuiltDeckFactory.DeckWithType(deckType);

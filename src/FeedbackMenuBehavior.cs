@@ -115,12 +115,12 @@ public class FeedbackMenuBehavior : PanelControllerBehavior
 		// the HUD stays up until one of the callbacks hides it.
 		InternetCheckerBehavior.Instance.QueueRequest(request);
 		
-		JalvelorProgressHUD.Instance.ShowProgressHUD("Submitting Feedback");
+		OrtusProgressHUD.Instance.ShowProgressHUD("Submitting Feedback");
 	}
 	
 	private void SubmitFeedbackSuccess(ORHTTPRequest<FeedbackMessage> request)
 	{
-		JalvelorProgressHUD.Instance.HideProgressHUD();
+		OrtusProgressHUD.Instance.HideProgressHUD();
 		
 		// Fields are cleared only on success, so a failed send keeps the user's text for retrying.
 		topicInput.value = string.Empty;
@@ -131,7 +131,7 @@ public class FeedbackMenuBehavior : PanelControllerBehavior
 	
 	private void SubmitFeedbackFailure(ORHTTPRequest<FeedbackMessage> request)
 	{
-		JalvelorProgressHUD.Instance.HideProgressHUD();
+		OrtusProgressHUD.Instance.HideProgressHUD();
 		
 		request.TryHandleFailureWithAlerts();
 	}

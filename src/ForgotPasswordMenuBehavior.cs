@@ -125,7 +125,7 @@ public class ForgotPasswordMenuBehavior : PanelControllerBehavior, IAlertMenuBeh
 		{
 			isWaitingForServer = true;
 			
-			JalvelorProgressHUD.Instance.ShowProgressHUD("Resetting password");
+			OrtusProgressHUD.Instance.ShowProgressHUD("Resetting password");
 			
 			UpdateEmailButtonIsEnabled();
 
@@ -148,7 +148,7 @@ public class ForgotPasswordMenuBehavior : PanelControllerBehavior, IAlertMenuBeh
 			
 			isWaitingForServer = false;
 			
-			JalvelorProgressHUD.Instance.HideProgressHUD();
+			OrtusProgressHUD.Instance.HideProgressHUD();
 			
 			UpdateEmailButtonIsEnabled();
 

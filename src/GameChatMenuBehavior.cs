@@ -116,7 +116,7 @@ public class GameChatMenuBehavior : PanelControllerBehavior, IGameChatDelegate
 		PlayerMatchEntry entry = PlayerMatchEntries.FirstOrDefault(x => x.User.ServiceIdentifier.Equals(serviceIdentifier));
 		
 		// The trailing [-] closes the NGUI colour tag opened before the name.
-		return (entry != null) ? JalvelorColors.BBCodeForPlayerColor(entry.PlayerColor) + entry.User.Username + "[-]" : JalvelorColors.BBCodeLabelGrey + "Unknown[-]";
+		return (entry != null) ? OrtusColors.BBCodeForPlayerColor(entry.PlayerColor) + entry.User.Username + "[-]" : OrtusColors.BBCodeLabelGrey + "Unknown[-]";
 	}
 	
 	public bool ContainsPlayerInfo(string serviceIdentifier)

@@ -5,11 +5,11 @@ using System.Collections.Generic;
 /// Table of chat rows with a date header inserted whenever the local day changes between
 /// consecutive messages.
 /// </summary>
-public class GameChatTableBehavior : MonoBehaviour, IJalvelorTableBehaviorDataSource
+public class GameChatTableBehavior : MonoBehaviour, IOrtusTableBehaviorDataSource
 {
 	#region Public Properties
 	
-	public JalvelorTableBehavior tableBehavior;
+	public OrtusTableBehavior tableBehavior;
 	public GameObject rowPrefab;
 	public GameObject headerPrefab;
 
@@ -209,12 +209,12 @@ public class GameChatTableBehavior : MonoBehaviour, IJalvelorTableBehaviorDataSo
 	
 	#region Delegate Methods
 	
-	public int NumberOfRowsInTable(JalvelorTableBehavior tableView)
+	public int NumberOfRowsInTable(OrtusTableBehavior tableView)
 	{
 		return rowWidgetList.Count;
 	}
 	
-	public UIWidget WidgetCellForRowAtIndex(JalvelorTableBehavior tableView, int index)
+	public UIWidget WidgetCellForRowAtIndex(OrtusTableBehavior tableView, int index)
 	{
 		return rowWidgetList[index];
 	}

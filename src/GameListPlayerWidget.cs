@@ -26,7 +26,7 @@ public class GameListPlayerWidget : MonoBehaviour
 
 		// A human player's difficulty sprite is hidden by alpha, not by deactivation; a reused
 		// tile keeps alpha 0 for a later computer player.
-		if(pme.PlayerAIType != AIType.None)
+		if(pme.PlayerAIType != AIType.NotAI)
 		{
 			aiSprite.spriteName = AISpriteNameForAIType(pme.AIDifficulty);
 		}

@@ -45,7 +45,7 @@ public class InGameOpponentsMenuBehavior : PanelControllerBehavior
                 FriendsListState flState = FriendsListState.NotFriends;
                 // Computer players keep NotFriends; the player widget hides the friend controls
                 // for them.
-                if (pme.PlayerAIType == CymeMex.Models.v1.PlayerAIType.None)
+                if (pme.PlayerAIType == CymeMex.Models.v1.AIType.NotAI)
                 {
                     // Approved is checked first, so a user in more than one list counts as a
                     // friend.

@@ -60,7 +60,7 @@ public class InGameOpponentsPlayerBehavior : UnityEngine.MonoBehaviour
         }
 
         //Set Avatar Image
-        if (pme.PlayerAIType != CymeMex.Models.v1.PlayerAIType.None) // if AI
+        if (pme.PlayerAIType != CymeMex.Models.v1.AIType.NotAI) // if AI
         {
             friendButton.gameObject.SetActive(false);
             profileButton.gameObject.SetActive(false);

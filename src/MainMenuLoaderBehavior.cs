@@ -175,7 +175,7 @@ public class MainMenuLoaderBehavior : MonoBehaviour, IAuthenticationFlowDelgate
 
         RequestOutcomeType outcome = versionRequest.GetOutcomeType();
         bool versionOutOfDate = false;
-		if(outcome == RequestOutcomeType.SuccessfulNetworkCommunication)
+		if(outcome == RequestOutcomeType.Success)
 		{
             OrtusVersion version = versionRequest.MappingResult.Payload;
             if (!version.Includes(CymeMexSettings.Instance.Version))
@@ -219,7 +219,7 @@ public class MainMenuLoaderBehavior : MonoBehaviour, IAuthenticationFlowDelgate
                 }
 
                 steamUserRequest.TryHandleFailureSilently(out outcome);
-                if (outcome == RequestOutcomeType.SuccessfulNetworkCommunication)
+                if (outcome == RequestOutcomeType.Success)
                 {
                     User steamLinkedUser = steamUserRequest.MappingResult.Payload;
                     if (steamLinkedUser != null) 
@@ -284,7 +284,7 @@ public class MainMenuLoaderBehavior : MonoBehaviour, IAuthenticationFlowDelgate
             if (refreshUserRequest != null && CymeMexSettings.Instance.IsLoggedIn) 
             {
                 refreshUserRequest.TryHandleFailureSilently(out outcome);
-                if (outcome == RequestOutcomeType.SuccessfulNetworkCommunication) 
+                if (outcome == RequestOutcomeType.Success) 
                 {
                     // Make sure that if the user refreshed and steam id was not blank
                     // that we set up the ortus steam manager association as well.
@@ -305,7 +305,7 @@ public class MainMenuLoaderBehavior : MonoBehaviour, IAuthenticationFlowDelgate
 
             bool gotServerMessage = false;
             serverMessageRequest.TryHandleFailureSilently(out outcome);
-            if (outcome == RequestOutcomeType.SuccessfulNetworkCommunication) 
+            if (outcome == RequestOutcomeType.Success) 
             {
                 EmergencyMessage message = serverMessageRequest.MappingResult.Payload;
                 if (message != null) 

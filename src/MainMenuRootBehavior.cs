@@ -184,16 +184,16 @@ public class MainMenuRootBehavior : MonoBehaviour, IRootBehavior {
 	}
 
 	public void SetUpJalvelorMessenger(){
-		if (JalvelorMessengerBehavior.Instance == null) {
+		if (OrtusMessengerBehavior.Instance == null) {
 			AttachedObject.AddChild ("JalvelorMessengerPrefabs/JalvelorMessengerPrefab");
 		} else {
 			// Reparents an existing messenger under this root so it sits in the menu's panel
 			// hierarchy.
-			JalvelorMessengerBehavior.Instance.transform.SetParent (AttachedObject.transform);
+			OrtusMessengerBehavior.Instance.transform.SetParent (AttachedObject.transform);
 		}
 
 		if (CymeMexSettings.Instance.IsLoggedIn && CymeMexSettings.Instance.UpgradedAccountPrivilegeEnabled) {
-			JalvelorMessengerBehavior.Instance.ShowMessenger ();
+			OrtusMessengerBehavior.Instance.ShowMessenger ();
 		}
 	}
 
@@ -676,7 +676,7 @@ public class MainMenuRootBehavior : MonoBehaviour, IRootBehavior {
 		if (Input.GetKey (KeyCode.Escape) && !backButtonDown) {
 			// While the foreground blocker is on (a slide is running) or the HUD is shown, the
 			// press is consumed and ignored.
-			if (!cachedForegroundCollider.enabled && !JalvelorProgressHUD.Instance.IsShowingHUD) {
+			if (!cachedForegroundCollider.enabled && !OrtusProgressHUD.Instance.IsShowingHUD) {
 				// Routes to the topmost overlay first: alert, popup, deck preview, messenger,
 				// informational panel, then the top menu panel, and only with no panel to the
 				// match.
@@ -686,8 +686,8 @@ public class MainMenuRootBehavior : MonoBehaviour, IRootBehavior {
 					PopupPanelBehavior.Instance.DidPressAndroidBackButton();
 				else if (FindObjectOfType<DeckPreviewPanelBehavior>() != null)
 					FindObjectOfType<DeckPreviewPanelBehavior>().Hide();
-				else if (JalvelorMessengerBehavior.Instance.IsOpen)
-					JalvelorMessengerBehavior.Instance.DidPressAndroidBackButton();
+				else if (OrtusMessengerBehavior.Instance.IsOpen)
+					OrtusMessengerBehavior.Instance.DidPressAndroidBackButton();
 				else if (InformationalPanelBehavior.Instance.IsShowing)
 					InformationalPanelBehavior.Instance.DidPressAndroidBackButton();
 				else if (TopPanelController != null){

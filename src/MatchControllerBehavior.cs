@@ -698,11 +698,11 @@ public abstract class MatchControllerBehavior : MonoBehaviour, IMatchControllerB
 			color = finiteDeck.DeckColor;
 		}
 		
-		InformationalPanelBehavior.Instance.SetUp(isTower ? CardType.DeckCardTower : card.Type, color);
+		InformationalPanelBehavior.Instance.SetUp(isTower ? CardType.Tower : card.Type, color);
 		InformationalPanelBehavior.Instance.FadeIn();
 		// Opening card info pauses the game; HideInformationalUIS unpauses it.
 		IsGamePaused = true;
-        OrtusAnalytics.CardInfo(isTower ? CardType.DeckCardTower : card.Type, AuthMatchType.ToString());
+        OrtusAnalytics.CardInfo(isTower ? CardType.Tower : card.Type, AuthMatchType.ToString());
 	}
 	
 	public virtual void ShowInformationalUIS (IDeck deck) {
@@ -994,7 +994,7 @@ public abstract class MatchControllerBehavior : MonoBehaviour, IMatchControllerB
 	public CymeMex.Models.v1.AIDifficultyMode GetAIDifficultyForPlayer (IPlayer player) {
 		PlayerMatchEntry playerMatchEntry = AuthMatch.PlayerMatchEntries.FirstOrDefault(x => x.User.ServiceIdentifier.Equals(player.UserServiceIdentifier));
 		// Non-AI players always report Unselected, whatever difficulty is stored.
-		if (playerMatchEntry.PlayerAIType == CymeMex.Models.DTO.v1.PlayerAIType.NotAI)
+		if (playerMatchEntry.PlayerAIType == CymeMex.Models.v1.AIType.NotAI)
 			return CymeMex.Models.v1.AIDifficultyMode.Unselected;
 		return playerMatchEntry.AIDifficulty;
 	}

@@ -22,49 +22,49 @@ public class NewLabelStyle {
 	
 	public static NewLabelStyle HeaderStyle() {
 		return new NewLabelStyle(Color.white, 
-								 JalvelorFonts.RievenFont,
+								 OrtusFonts.RievenFont,
 								 38, 2);
 	}
 	
 	public static NewLabelStyle SmallHeaderStyle() {
 		return new NewLabelStyle(Color.white, 
-		                         JalvelorFonts.RievenFont,
+		                         OrtusFonts.RievenFont,
 		                         28, 2);
 	}
 	
 	public static NewLabelStyle LargeWhiteStyle() {
 		return new NewLabelStyle(Color.white, 
-		                         JalvelorFonts.RievenFont,
+		                         OrtusFonts.RievenFont,
 		                         36, 2);
 	}
 
 	public static NewLabelStyle HeaderWhiteStyle() {
 		return new NewLabelStyle(Color.white, 
-		                         JalvelorFonts.RievenFont,
+		                         OrtusFonts.RievenFont,
 		                         60, 3);
 	}
 	
 	public static NewLabelStyle PlayerNameLabelStyle() {
 		return new NewLabelStyle(Color.white,
-								 JalvelorFonts.RievenFont,
+								 OrtusFonts.RievenFont,
 								 16, 1);
 	}
 
 	public static NewLabelStyle ButtonLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelGray,
+		                         OrtusFonts.RievenFont,
 		                         16, 1);
 	}
 	
 	public static NewLabelStyle SmallButtonLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelGray,
+		                         OrtusFonts.RievenFont,
 		                         14, 1);
 	}
 
 	public static NewLabelStyle BigButtonLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelGray,
+		                         OrtusFonts.RievenFont,
 		                         18, 1);
 	}
 	
@@ -72,26 +72,26 @@ public class NewLabelStyle {
 	/// The largest button label, at 43, uses the wider spacing of 3 like the 60-point header.
 	/// </summary>
 	public static NewLabelStyle GiantButtonLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelGray,
+		                         OrtusFonts.RievenFont,
 		                         43, 3);
 	}
 
 	public static NewLabelStyle NarrowButtonLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelGray,
+		                         OrtusFonts.RievenFont,
 		                         16, 1);
 	}
 
 	public static NewLabelStyle WhiteButtonLabelStyle() {
 		return new NewLabelStyle(Color.white,
-		                         JalvelorFonts.RievenFont,
+		                         OrtusFonts.RievenFont,
 		                         20, 2);
 	}
 
 	public static NewLabelStyle LargeWhiteButtonLabelStyle() {
 		return new NewLabelStyle(Color.white,
-		                         JalvelorFonts.RievenFont,
+		                         OrtusFonts.RievenFont,
 		                         24, 2);
 	}
 	
@@ -100,50 +100,50 @@ public class NewLabelStyle {
 	/// rising from 1 to 2 at 20.
 	/// </summary>
 	public static NewLabelStyle TinyTextLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelDarkGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelDarkGray,
+		                         OrtusFonts.RievenFont,
 		                         12, 1);
 	}
 	
 	public static NewLabelStyle SmallerTextLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelDarkGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelDarkGray,
+		                         OrtusFonts.RievenFont,
 		                         14, 1);
 	}
 	
 	public static NewLabelStyle SmallTextLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelDarkGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelDarkGray,
+		                         OrtusFonts.RievenFont,
 		                         16, 1);
 	}
 	
 	public static NewLabelStyle RegularTextLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelDarkGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelDarkGray,
+		                         OrtusFonts.RievenFont,
 		                         18, 1);
 	}
 
 	public static NewLabelStyle SlightlyLargeTextLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelDarkGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelDarkGray,
+		                         OrtusFonts.RievenFont,
 		                         20, 2);
 	}
 	
 	public static NewLabelStyle LargeTextLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelDarkGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelDarkGray,
+		                         OrtusFonts.RievenFont,
 		                         22, 2);
 	}
 		
 	public static NewLabelStyle PrettyLargeTextLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelDarkGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelDarkGray,
+		                         OrtusFonts.RievenFont,
 		                         24, 2);
 	}
 	
 	public static NewLabelStyle VeryLargeTextLabelStyle() {
-		return new NewLabelStyle(JalvelorColors.NewLabelDarkGray,
-		                         JalvelorFonts.RievenFont,
+		return new NewLabelStyle(OrtusColors.NewLabelDarkGray,
+		                         OrtusFonts.RievenFont,
 		                         26, 2);
 	}
 }

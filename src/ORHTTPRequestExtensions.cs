@@ -176,7 +176,7 @@ public static class ORHTTPRequestExtensions
 		{
 			outcomeType = RequestOutcomeType.MatchNotFound;
 		}
-		else if((ServiceReturnCodeMajor)request.MappingResult.Code == ServiceReturnCodeMajor.Success)
+		else if((ServiceReturnCodeMajor)request.MappingResult.Code == ServiceReturnCodeMajor.OK)
 		{
 			outcomeType = RequestOutcomeType.Success;
 		}

@@ -453,7 +453,7 @@ public class OnlineGameLobbyController : MonoBehaviour, IAlertMenuBehaviorDelega
         var startingDifficulty = AuthMatch.PlayerMatchEntries[row].AIDifficulty;
 
         // Only AI rows have a difficulty. Reaching this with a human row throws.
-        if (startingDifficulty == AIDifficultyMode.NotAI)
+        if (startingDifficulty == AIDifficultyMode.Unselected)
         {
             throw new Exception("difficulty unset in online game lobby controller");
         }

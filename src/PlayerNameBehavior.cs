@@ -86,7 +86,7 @@ public class PlayerNameBehavior : MonoBehaviour
 
         // Human players get NA and no icon; difficultyIcon then stays null, and later code checks
         // for that.
-        if (difficulty != AIDifficultyMode.NA)
+        if (difficulty != AIDifficultyMode.Unselected)
         {
             // Create Sprite object for difficulty icon
             GameObject levelIconObject = Instantiate(Resources.Load("Prefabs/InGameDifficultyIcon"), Vector3.zero, Quaternion.identity) as GameObject;

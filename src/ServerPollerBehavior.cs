@@ -278,7 +278,7 @@ public class ServerPollerBehavior : MonoBehaviour {
         LastActionInfo info = new LastActionInfo();
         info.MatchServiceIdentifier = authMatch.ServiceIdentifier;
 
-        IJalvelorAction lastAction = authMatch.Match.LastAction();
+        IOrtusAction lastAction = authMatch.Match.LastAction();
         if (lastAction != null) {
             info.ActionGUID = authMatch.Match.LastAction().GUID;
         } else {
@@ -334,7 +334,7 @@ public class ServerPollerBehavior : MonoBehaviour {
     /// <summary>
     /// Waits while loading or while an untimed game is paused before handing the action to the delegate.
     /// </summary>
-    IEnumerator TryToCommitRunner(IJalvelorAction action) {
+    IEnumerator TryToCommitRunner(IOrtusAction action) {
         // Waits frame by frame while loading, and while paused only in untimed games, since timed
         // games go on while paused.
         while (LoadingScreenManager.IsLoading || (!MatchControllerBehavior.Instance.IsGameTimed() && MatchControllerBehavior.Instance.IsGamePaused)) {

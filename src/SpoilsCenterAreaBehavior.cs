@@ -102,7 +102,7 @@ public class SpoilsCenterAreaBehavior : MonoBehaviour
     {
       // The eased alpha is set before the factor advances, so the last frame in the loop never
       // reaches the end value.
-      color = new Color(1f, 1f, 1f, JalvelorMath.QuadEaseOut(fadeTweenFactor));
+      color = new Color(1f, 1f, 1f, OrtusMath.QuadEaseOut(fadeTweenFactor));
       ransomIcon.color = shouldShowRansom ? color : Color.clear;
       attackIcon.color = shouldShowSpoils ? color : Color.clear;
       spoilsLabel.color = shouldShowSpoils ? color : Color.clear;

@@ -16,7 +16,7 @@ public class TargetSelectionUserInteractionState : BaseUserInteractionState
     /// </summary>
     private bool isShowingSelectionAndTargets;
 
-    public TargetSelectionUserInteractionState(UserInteractionBehaviour context, ICard card, List<IJalvelorAction> actions) : base(context)
+    public TargetSelectionUserInteractionState(UserInteractionBehaviour context, ICard card, List<IOrtusAction> actions) : base(context)
     {
         TriggerCard = card;
         ActiveActions = actions;
@@ -84,7 +84,7 @@ public class TargetSelectionUserInteractionState : BaseUserInteractionState
 
     public ICard TriggerCard { get; set; }
 
-    public List<IJalvelorAction> ActiveActions { get; set; }
+    public List<IOrtusAction> ActiveActions { get; set; }
 
     public override void SetUp()
     {
@@ -207,7 +207,7 @@ public class TargetSelectionUserInteractionState : BaseUserInteractionState
             bool didSomething = false;
 
             // check to see if this card being tapped corresponds to a target of an action
-            IJalvelorAction actionToPerform = ActionToPerformWithTarget(ActiveActions, cardBehavior);
+            IOrtusAction actionToPerform = ActionToPerformWithTarget(ActiveActions, cardBehavior);
 
             // Targets are hidden before committing so the highlight animation starts while the
             // action resolves.
@@ -230,7 +230,7 @@ public class TargetSelectionUserInteractionState : BaseUserInteractionState
     public override void DidTapPlayableAreaBehavior(PlayableAreaBehavior behavior)
     {
         // check to see if this footprint being tapped corresponds to a target of an action
-        IJalvelorAction actionToPerform = ActionToPerformWithTarget(ActiveActions, behavior.Behavior);
+        IOrtusAction actionToPerform = ActionToPerformWithTarget(ActiveActions, behavior.Behavior);
 
         if (actionToPerform != null)
         {
@@ -252,11 +252,11 @@ public class TargetSelectionUserInteractionState : BaseUserInteractionState
             if (behavior.Context is IPlayer)
             {
                 IPlayer targetPlayer = (IPlayer)behavior.Context;
-                List<IJalvelorAction> abbotActions = ActiveActions.Where(candidate => candidate is AbbotRevealAction).ToList();
+                List<IOrtusAction> abbotActions = ActiveActions.Where(candidate => candidate is AbbotRevealAction).ToList();
 
                 // First matching reveal for that player wins; no match does nothing and keeps the
                 // state open.
-                IJalvelorAction action = abbotActions.FirstOrDefault(delegate(IJalvelorAction arg)
+                IOrtusAction action = abbotActions.FirstOrDefault(delegate(IOrtusAction arg)
                 {
                     return ((AbbotRevealAction)arg).TargetPlayer.Equals(targetPlayer);
                 });
@@ -315,9 +315,9 @@ public class TargetSelectionUserInteractionState : BaseUserInteractionState
     /// Returns the first action in list order whose target matches, so the order of actions decides
     /// which of two matching actions runs; null when none match.
     /// </summary>
-    protected IJalvelorAction ActionToPerformWithTarget(List<IJalvelorAction> actions, object target)
+    protected IOrtusAction ActionToPerformWithTarget(List<IOrtusAction> actions, object target)
     {
-        foreach (IJalvelorAction action in actions)
+        foreach (IOrtusAction action in actions)
         {
             if (action is BuildFiefAction)
             {

@@ -14,7 +14,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 	{
 	}
 	
-	private List<Func<IMatch, IJalvelorAction>> realTimeActions;
+	private List<Func<IMatch, IOrtusAction>> realTimeActions;
 	private int userActionNumber;
 	private bool firstTutorialFinish;
 	
@@ -22,8 +22,8 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 	/// Copies the list so that removing finished steps never changes the caller's list. The step
 	/// counter restarts at zero.
 	/// </summary>
-	public void SetUp(List<Func<IMatch, IJalvelorAction>> actions) {
-		this.realTimeActions = new List<Func<IMatch, IJalvelorAction>>(actions);
+	public void SetUp(List<Func<IMatch, IOrtusAction>> actions) {
+		this.realTimeActions = new List<Func<IMatch, IOrtusAction>>(actions);
 		InGameHelpButtonBehavior.Instance.HideButton();
 		userActionNumber = 0;
 	}
@@ -43,7 +43,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 	/// The head of the script is a factory evaluated against the current match each call, so
 	/// repeated calls may build separate action objects.
 	/// </summary>
-	public override IJalvelorAction GetNextMandatoryAction() {
+	public override IOrtusAction GetNextMandatoryAction() {
 		if (this.realTimeActions.Count == 0) {
 			return null;
 		}
@@ -67,7 +67,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 				shouldPopMenuWithBackgroundTap = false;
 				UserInteractionBehaviour.Instance.CurrentState = new GameOverUserInteractionState(UserInteractionBehaviour.Instance);
 				UpdateCameraMode();
-				JalvelorAnalytics.TutorialFinish(GetTutorialLevel());
+				OrtusAnalytics.TutorialFinish(GetTutorialLevel());
 			}));
 		} else {
 			UserInteractionBehaviour uis = UserInteractionBehaviour.Instance;
@@ -124,7 +124,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 			} else if (state == TurnState.PoliticsWaitingForSpoilsPlacement) {
                 replacementState = new TutorialPoliticsIntrigueFiefSpoilsPlacementUserInteractionState(uis);
             } else if (state == TurnState.VikingPlayerControl) {
-                replacementState = new TutorialAttackPlayerSelectionUserInteractionState(uis, new List<IJalvelorAction>{GetNextMandatoryAction()});
+                replacementState = new TutorialAttackPlayerSelectionUserInteractionState(uis, new List<IOrtusAction>{GetNextMandatoryAction()});
             } else {
 				// The base class sets the state itself here, so replacementState stays null and
 				// the camera is not updated a second time.
@@ -157,7 +157,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 					IFiniteDeck deck = (IFiniteDeck)card.Deck;
 					color = deck.DeckColor;
 				}
-				InformationalPanelBehavior.Instance.SetUp(isTower ? CardType.TowerCard : card.Type, color);
+				InformationalPanelBehavior.Instance.SetUp(isTower ? CardType.Tower : card.Type, color);
 				InformationalPanelBehavior.Instance.FadeIn();
 			}
 		}
@@ -178,7 +178,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 	public override void DidTapReturnToMainMenuButton(bool fromGameOver) {
         GestureBehavior.Instance.CleanUpLookAroundMobileGesture();
 		LoadingScreenManager.Instance.LoadMainMenuScene(MainMenuState.CampaignMap, LoadingTipStringValues.TutorialQuitTip);
-		JalvelorAnalytics.TutorialQuit(GetTutorialLevel(), userActionNumber);
+		OrtusAnalytics.TutorialQuit(GetTutorialLevel(), userActionNumber);
 	}
 	
 	public void ReturnToMainMenuAfterGameOver() {
@@ -194,7 +194,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 		}
 	}
 	
-	public override void CommitAction(IJalvelorAction action, Action successCallback, Action failureCallback, bool actionAlreadyRendered) {
+	public override void CommitAction(IOrtusAction action, Action successCallback, Action failureCallback, bool actionAlreadyRendered) {
 		LogHelper.Log("commit tutorial action " + action);
 		// Counts only actions by the player whose perspective the camera shows; this count is
 		// reported when the player quits.
@@ -221,7 +221,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 	}
 	
 	public override bool GetCanAnotherPlayerControlUserInteraction() {
-		IJalvelorAction action = MatchControllerBehavior.Instance.GetNextMandatoryAction();
+		IOrtusAction action = MatchControllerBehavior.Instance.GetNextMandatoryAction();
 		if (action != null) {
 			// Discard-spoils steps are always handed to the other-player state; other scripted
 			// steps depend on whether the AI can act now.
@@ -237,7 +237,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 	/// Advances the script by dropping the head step. An empty script is left as it is, so a commit
 	/// past the end does not throw.
 	/// </summary>
-	private void FinishSuccessfulTutorialAction(IJalvelorAction action, Action successCallback) {
+	private void FinishSuccessfulTutorialAction(IOrtusAction action, Action successCallback) {
 		if (this.realTimeActions.Count > 0) {
 			this.realTimeActions.RemoveAt(0);
 		}
@@ -266,7 +266,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 			}
 			if (CymeMexSettings.Instance.IsLoggedIn) {
 				MainMenuRootBehavior.Instance.ShowBackgroundPanel();
-				JalvelorProgressHUD.Instance.ShowProgressHUD("Saving Progress");
+				OrtusProgressHUD.Instance.ShowProgressHUD("Saving Progress");
 				var request = CymeMex.Webservice.HTTPRequestBuilder.SetTutorialLevel(new TutorialProgress {
 					Progress = CymeMexSettings.Instance.TutorialCurrentLevel
 				}, CymeMexSettings.Instance.AuthToken, null, null);
@@ -276,7 +276,7 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 				while (!request.HasFinished) {
 					yield return null;
 				}
-				JalvelorProgressHUD.Instance.HideProgressHUD();
+				OrtusProgressHUD.Instance.HideProgressHUD();
 			}
 		}
 		callback();

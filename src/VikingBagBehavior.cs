@@ -49,8 +49,8 @@ public class VikingBagBehavior : MovableBehavior {
             Quaternion.AngleAxis(Random.Range(2, 10) * 90f, Vector3.up) *
             Quaternion.AngleAxis(Random.Range(2, 10) * 90f, Vector3.forward);
 
-        JalvelorTransform destTransform = new JalvelorTransform(localPos, randRot, tokenBehavior.transform.localScale);
-        JalvelorTransform originTransform = new JalvelorTransform(localPosOrigin, tokenBehavior.transform.localRotation, tokenBehavior.transform.localScale);
+        OrtusTransform destTransform = new OrtusTransform(localPos, randRot, tokenBehavior.transform.localScale);
+        OrtusTransform originTransform = new OrtusTransform(localPosOrigin, tokenBehavior.transform.localRotation, tokenBehavior.transform.localScale);
 
         AnimationActionManagerBehavior.Instance.AddTimedActionSequence(totalDuration,
             new System.Action(delegate () {
@@ -86,7 +86,7 @@ public class VikingBagBehavior : MovableBehavior {
             Quaternion.AngleAxis(Random.Range(2, 10) * 90f, Vector3.up) *
             Quaternion.AngleAxis(Random.Range(2, 10) * 90f, Vector3.forward);
 
-        JalvelorTransform destTransform = new JalvelorTransform(localPos, randRot, tokenBehavior.transform.localScale);
+        OrtusTransform destTransform = new OrtusTransform(localPos, randRot, tokenBehavior.transform.localScale);
 
         AnimationActionManagerBehavior.Instance.AddTimedActionSequence(totalDuration,
             new System.Action(delegate() {

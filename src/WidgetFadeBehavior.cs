@@ -56,7 +56,7 @@ public class WidgetFadeBehavior : MonoBehaviour {
         // applies no alpha in the loop.
         while( (fadeTweenDirection == 1f && fadeTweenFactor < 1f) ||
                (fadeTweenDirection == -1f && fadeTweenFactor > 0f)) {
-            tweenTarget.alpha = JalvelorMath.QuadEaseOut(fadeTweenFactor);
+            tweenTarget.alpha = OrtusMath.QuadEaseOut(fadeTweenFactor);
 
             // Over fadeTweenDuration 0.5 s, a 0.02 s frame moves the factor by 0.04.
             fadeTweenFactor += (Time.deltaTime / fadeTweenDuration) * fadeTweenDirection;

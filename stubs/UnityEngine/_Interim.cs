@@ -59,4 +59,33 @@ namespace UnityEngine
 	{
 		public static Object Load(string path, Type systemTypeInstance) { return null; }
 	}
+
+	public struct Resolution { public int width, height, refreshRate; }
+
+	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+	public static class Screen
+	{
+		public static Resolution currentResolution { get { return new Resolution { width = 1280, height = 720, refreshRate = 60 }; } }
+	}
+
+	public static class Application
+	{
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+	}
+
+	public static class PlayerPrefs
+	{
+		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		public static bool HasKey(string key) { return values.ContainsKey(key); }
+		public static void DeleteKey(string key) { values.Remove(key); }
+		public static void DeleteAll() { values.Clear(); }
+		public static int GetInt(string key, int defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+		public static void SetInt(string key, int value) { values[key] = value; }
+		public static float GetFloat(string key, float defaultValue = 0f) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
+		public static void SetFloat(string key, float value) { values[key] = value; }
+		public static string GetString(string key, string defaultValue = "") { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+		public static void SetString(string key, string value) { values[key] = value; }
+		public static void Save() { }
+	}
 }

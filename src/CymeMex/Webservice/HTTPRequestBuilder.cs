@@ -673,12 +673,12 @@ namespace CymeMex.Webservice
         }
 
         //SYSTEM
-        public static ORHTTPRequest<JalvelorVersion> GetMinimumVersionInfo(System.Action<ORHTTPRequest<JalvelorVersion>> success, System.Action<ORHTTPRequest<JalvelorVersion>> failure)
+        public static ORHTTPRequest<OrtusVersion> GetMinimumVersionInfo(System.Action<ORHTTPRequest<OrtusVersion>> success, System.Action<ORHTTPRequest<OrtusVersion>> failure)
         {
             // This needs no token, so it can run before login, for example to block an unsupported
             // client.
             var endpoint = @"System/GetPlatformSupportedVersions";
-            return new ORHTTPRequest<JalvelorVersion>(endpoint, HTTPMethods.Get, null, null, success, failure);
+            return new ORHTTPRequest<OrtusVersion>(endpoint, HTTPMethods.Get, null, null, success, failure);
         }
 
         //PRICING

@@ -150,7 +150,7 @@ namespace CymeMex.Webservice
 
                         // Success needs a 200 status, a mapped status whose Code is Success, and a
                         // non-null Payload unless T is JsonData.
-                        if (MappingResult != null && MappingResult.Code == ServiceReturnCodeMajor.Success)
+                        if (MappingResult != null && MappingResult.Code == ServiceReturnCodeMajor.OK)
                         {
                             // usual success conditions are that the mapper works and there's something in the payload
                             // however, in the case of GetChallengeBranchData, we are returning ServiceReturnStatus<JsonData>

@@ -307,7 +307,7 @@ namespace CymeMex.Client.Database.Managers
 		{
 			// Counts local-only matches that are neither Completed nor Forfeit, the same rule the
 			// offline cache uses.
-			return SafeLinq.Count (AllDBMatches (), new Func<DBMatch, bool>(x => x.ismatchonlylocal == true && x.matchstatus != (short)MatchStatus.Completed && x.matchstatus != (short)MatchStatus.Forfeit));
+			return SafeLinq.Count (AllDBMatches (), new Func<DBMatch, bool>(x => x.ismatchonlylocal == true && x.matchstatus != (short)MatchStatus.Complete && x.matchstatus != (short)MatchStatus.Cancelled));
 		}
 
 		public List<AuthoritativeMatch> GetAllUncompletedOfflineAuthMatches()
@@ -316,7 +316,7 @@ namespace CymeMex.Client.Database.Managers
 			var allMatches = AllDBMatches () ;
 			foreach(var match in allMatches)
 			{
-				if(match.matchstatus != (short)MatchStatus.Completed && match.matchstatus != (short)MatchStatus.Forfeit && match.ismatchonlylocal == true)
+				if(match.matchstatus != (short)MatchStatus.Complete && match.matchstatus != (short)MatchStatus.Cancelled && match.ismatchonlylocal == true)
 				{
 					var authMatch = AuthoritativeMatchFromDBMatch (match);
 					authMatches.Add (authMatch);
@@ -331,7 +331,7 @@ namespace CymeMex.Client.Database.Managers
 			var allMatches = AllDBMatches () ;
 			foreach(var match in allMatches)
 			{
-				if(match.matchstatus != (short)MatchStatus.Completed && match.matchstatus != (short)MatchStatus.Forfeit && match.ismatchonlylocal == false)
+				if(match.matchstatus != (short)MatchStatus.Complete && match.matchstatus != (short)MatchStatus.Cancelled && match.ismatchonlylocal == false)
 				{
 					var authMatch = AuthoritativeMatchFromDBMatch (match);
 					authMatches.Add (authMatch);
@@ -349,7 +349,7 @@ namespace CymeMex.Client.Database.Managers
 			var allMatches = AllDBMatches () ;
 			foreach(var match in allMatches)
 			{
-				if(match.matchstatus != (short)MatchStatus.Completed && match.matchstatus != (short)MatchStatus.Forfeit && match.ismatchonlylocal == false)
+				if(match.matchstatus != (short)MatchStatus.Complete && match.matchstatus != (short)MatchStatus.Cancelled && match.ismatchonlylocal == false)
 				{
 					var identMatch = new IdentifiableMatch ();
 					identMatch.ServiceIdentifier = match.psk;

@@ -230,12 +230,12 @@ namespace CymeMex.Client.Database.Managers
         /// Counts only messages from fromUserPsk to toUserPsk; with no messages the date is
         /// DateTime's default value.
         /// </summary>
-        public JalvelorMessengerFriendInfo GetDirectMessageInfoToUserFromUser(
+        public OrtusMessengerFriendInfo GetDirectMessageInfoToUserFromUser(
             string toUserPsk, string fromUserPsk)
         {
             var forwardMessages = GetAllToUserPsksFromUser(toUserPsk, fromUserPsk);
 
-            var info = new JalvelorMessengerFriendInfo();
+            var info = new OrtusMessengerFriendInfo();
             info.unreadCount = forwardMessages.Where(x => x.isread == false).Count(null);
 
             if (forwardMessages.Count > 0)
@@ -282,7 +282,7 @@ namespace CymeMex.Client.Database.Managers
                 var message = messages[i];
 
                 if (!message.isread && message.messagetype ==
-                    (short) DirectMessageType.GameInvite)
+                    (short) DirectMessageType.SystemInvite)
                 {
                     message.isread = true;
                     Save(message);
