@@ -57,7 +57,16 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path, Type systemTypeInstance) { return null; }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string root = Environment.GetEnvironmentVariable("UNITY_RESOURCES_DIR") ?? System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+			foreach (string extension in new[] { ".txt", ".csv", ".json", ".bytes", ".xml" })
+			{
+				string file = System.IO.Path.Combine(root, path + extension);
+				if (System.IO.File.Exists(file)) return new TextAsset { text = System.IO.File.ReadAllText(file), name = path };
+			}
+			return null;
+		}
 	}
 
 	public struct Resolution { public int width, height, refreshRate; }
