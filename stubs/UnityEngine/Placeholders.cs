@@ -1,0 +1,161 @@
+// Stand-in for the Unity engine (UnityEngine): Instantiate's copying, and the blank placeholders that answer for unwritten scenes and prefabs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	// Generic rules, no scene- or class-specific code:
+	// 1. an object made from a missing prefab is a placeholder, and so are its clones and the objects made by rule 3;
+	// 2. asking a placeholder for a concrete component it lacks adds it (GameObject.GetComponent / GetComponentInChildren);
+	// 3. a component added to a placeholder gets blank children for its editor-assigned object fields that are still null;
+	// 4. a tag that no object carries finds a new placeholder carrying it (GameObject.FindGameObjectWithTag).
+	internal static class Placeholders
+	{
+		const int MaxDepth = 3;
+		const BindingFlags DeclaredFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		internal static bool CanAdd(Type t)
+		{
+			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
+				&& t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform);
+		}
+
+		internal static GameObject NewObject(string name, bool template)
+		{
+			GameObject go = new GameObject(name);
+			go.placeholder = true;
+			go.template = template;
+			return go;
+		}
+
+		internal static GameObject ForTag(string tag)
+		{
+			GameObject go = NewObject(tag, false);
+			go.tag = tag;
+			return go;
+		}
+
+		// Rule 3: editor-assigned fields (public, or [SerializeField]) of a GameObject or component type that are still null.
+		internal static void FillFields(Component c)
+		{
+			GameObject go = c.gameObject;
+			if (go.placeholderDepth >= MaxDepth) return;
+			Type own = c.GetType();
+			for (Type t = own; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(DeclaredFields))
+				{
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					Type ft = f.FieldType;
+					if (ft.IsArray)
+					{
+						Type et = ft.GetElementType();
+						if (f.IsPublic && f.GetValue(c) == null && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)))
+							f.SetValue(c, Array.CreateInstance(et, 0));
+						continue;
+					}
+					if (ft != typeof(GameObject) && ft != typeof(Transform) && !CanAdd(ft)) continue;
+					if (!Object.IsNull(f.GetValue(c) as Object)) continue;
+					if (ft.IsAssignableFrom(own) || Array.Exists(go.placeholderChain, x => ft.IsAssignableFrom(x))) continue;
+					GameObject child = NewObject(f.Name, false);
+					child.placeholderDepth = go.placeholderDepth + 1;
+					child.placeholderChain = new List<Type>(go.placeholderChain) { own }.ToArray();
+					child.transform.SetParent(go.transform, false);
+					f.SetValue(c, ft == typeof(GameObject) ? child : ft == typeof(Transform) ? child.transform : (object)child.AddComponent(ft));
+				}
+			}
+		}
+	}
+
+	// Instantiate: copies a GameObject with its children and components, then wakes the copies.
+	internal static class Cloner
+	{
+		internal static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
+		{
+			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+			if (source == null)
+			{
+				Object copy = original.ShallowCopy();
+				copy.name = original.name + "(Clone)";
+				return copy;
+			}
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			GameObject root = CopyTree(source, null, map);
+			root.name = source.name + "(Clone)";
+			root.transform.localPosition = placed ? position : source.transform.position;
+			root.transform.localRotation = placed ? rotation : source.transform.rotation;
+			foreach (KeyValuePair<Object, Object> pair in map)
+				if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
+			foreach (Object o in map.Values)
+				if (o is MonoBehaviour mb) Lifecycle.Register(mb);
+			Lifecycle.AwakenTree(root);
+			return map[original];
+		}
+
+		static GameObject CopyTree(GameObject from, Transform parent, Dictionary<Object, Object> map)
+		{
+			GameObject to = new GameObject(from.name);
+			to.tag = from.tag;
+			to.layer = from.layer;
+			to.hideFlags = from.hideFlags;
+			to.placeholder = from.placeholder;
+			to.placeholderDepth = from.placeholderDepth;
+			to.placeholderChain = from.placeholderChain;
+			if (!from.activeSelf) to.SetActive(false);
+			map[from] = to;
+			map[from.transform] = to.transform;
+			to.transform.localPosition = from.transform.localPosition;
+			to.transform.localRotation = from.transform.localRotation;
+			to.transform.localScale = from.transform.localScale;
+			if (parent != null) to.transform.SetParent(parent, false);
+			foreach (Component c in from.components)
+			{
+				if (c is Transform) continue;
+				Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+				copy.owner = to;
+				if (c is Behaviour b) ((Behaviour)copy).SetEnabledQuietly(b.enabled);
+				to.components.Add(copy);
+				map[c] = copy;
+			}
+			foreach (Transform child in from.transform.children) CopyTree(child.gameObject, to.transform, map);
+			return to;
+		}
+
+		// Copies field values; references into the copied tree point at the copies. Lists and arrays are copied;
+		// delegates and other non-serialisable objects keep the new component's own values, as the engine does.
+		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+		{
+			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && TryCopy(f.GetValue(from), map, out object value))
+						f.SetValue(to, value);
+		}
+
+		static bool TryCopy(object value, Dictionary<Object, Object> map, out object copy)
+		{
+			copy = value;
+			if (value == null || value is string || value.GetType().IsValueType) return true;
+			if (value is Delegate) return false;
+			if (value is Object o) { copy = map.TryGetValue(o, out Object mapped) ? mapped : o; return true; }
+			if (value is Array array)
+			{
+				Array a = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+				for (int i = 0; i < a.Length; i++) { TryCopy(array.GetValue(i), map, out object e); a.SetValue(e, i); }
+				copy = a;
+				return true;
+			}
+			Type type = value.GetType();
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(type);
+				foreach (object item in (IList)value) { TryCopy(item, map, out object e); list.Add(e); }
+				copy = list;
+				return true;
+			}
+			return type.IsDefined(typeof(SerializableAttribute), false) && !(value is ICollection);
+		}
+	}
+}
