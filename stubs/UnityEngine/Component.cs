@@ -20,15 +20,15 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool isEnabled = true;
+		bool enabledState = true;
 
 		public bool enabled
 		{
-			get { return isEnabled; }
-			set { if (isEnabled != value) { isEnabled = value; Lifecycle.EnabledChanged(this); } }
+			get { return enabledState; }
+			set { if (enabledState != value) { enabledState = value; Lifecycle.EnabledChanged(this); } }
 		}
-		public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
-		internal void SetEnabledQuietly(bool value) { isEnabled = value; }
+		public bool isActiveAndEnabled { get { return enabledState && owner != null && owner.activeInHierarchy; } }
+		internal void SetEnabledQuietly(bool value) { enabledState = value; }
 	}
 
 	public class Transform : Component
@@ -57,7 +57,7 @@ namespace UnityEngine
 		internal Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 position)
@@ -89,7 +89,7 @@ namespace UnityEngine
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
-			if (IsNull(p)) p = null;
+			if (IsGone(p)) p = null;
 			if (ReferenceEquals(p, parentTransform)) return;
 			for (Transform t = p; t != null; t = t.parentTransform)
 				if (ReferenceEquals(t, this)) { Debug.LogError("Cannot make '" + name + "' a child of itself."); return; }

@@ -15,10 +15,20 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
 		internal static double now;
 		internal static int frames;
+		internal static int begun;   // frames begun, counting the one running
+		internal static bool inFrame;
 
 		public static float FrameSeconds { get; set; } = 1f / 30f;
 
 		public static void Frame()
+		{
+			inFrame = true;
+			begun++;
+			try { RunFrame(); }
+			finally { inFrame = false; }
+		}
+
+		static void RunFrame()
 		{
 			for (int n = mainThreadQueue.Count; n > 0 && mainThreadQueue.TryDequeue(out Action action); n--)
 			{
@@ -64,6 +74,7 @@ namespace UnityEngine
 			PlayerPrefs.Forget();
 			now = 0;
 			frames = 0;
+			begun = 0;
 		}
 
 		internal static void ScheduleDestroy(Object obj, float delay) { pendingDestroys.Add(new KeyValuePair<Object, double>(obj, now + Math.Max(0f, delay))); }
@@ -196,7 +207,7 @@ namespace UnityEngine
 
 		internal static void DestroyNow(Object o)
 		{
-			if (Object.IsNull(o) || !dying.Add(o)) return; // already gone, or being destroyed (OnDestroy destroying itself again)
+			if (Object.IsGone(o) || !dying.Add(o)) return; // already gone, or being destroyed (OnDestroy destroying itself again)
 			try
 			{
 				if (o is GameObject go) DestroyObject(go);

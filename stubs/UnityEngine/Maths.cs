@@ -154,7 +154,7 @@ namespace UnityEngine
 			}
 		}
 
-		static float Degrees(float radians) { float d = radians * Mathf.Rad2Deg % 360f; return d < 0f ? d + 360f : d; }
+		static float Degrees(float radians) { float d = radians * Mathf.Rad2Deg % 360f + 0f; return d < 0f ? d + 360f : d; }
 
 		static Quaternion Normalized(Quaternion q)
 		{

@@ -108,7 +108,7 @@ namespace UnityEngine
 				object yielded = top.Current;
 				if (yielded is IEnumerator nested) { c.stack.Push(nested); continue; }
 				c.waitingFor = yielded;
-				c.resumeFrame = yielded is WaitForEndOfFrame ? Time.frameCount : Time.frameCount + 1;
+				c.resumeFrame = yielded is WaitForEndOfFrame && EngineLoop.inFrame ? EngineLoop.begun : EngineLoop.begun + 1;
 				if (yielded is WaitForSeconds wait) c.resumeTime = EngineLoop.now + wait.seconds;
 				return;
 			}
@@ -116,7 +116,7 @@ namespace UnityEngine
 
 		static bool Ready(Coroutine c)
 		{
-			if (Time.frameCount < c.resumeFrame) return false;
+			if (EngineLoop.begun < c.resumeFrame) return false;
 			if (c.waitingFor is WaitForSeconds) return EngineLoop.now >= c.resumeTime - 1e-6;
 			if (c.waitingFor is Coroutine inner) return inner.done;
 			if (c.waitingFor is AsyncOperation op) return op.isDone;
@@ -129,7 +129,7 @@ namespace UnityEngine
 			foreach (Coroutine c in running.ToArray())
 			{
 				if (c.done) continue;
-				if (Object.IsNull(c.owner) || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
+				if (Object.IsGone(c.owner) || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
 				if ((c.waitingFor is WaitForEndOfFrame) == endOfFrame && Ready(c)) Step(c);
 			}
 			running.RemoveAll(c => c.done);

@@ -19,23 +19,23 @@ namespace UnityEngine
 		public HideFlags hideFlags { get; set; }
 
 		// A destroyed object compares equal to null, as in the engine.
-		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
-		public static bool operator ==(Object x, Object y) { return IsNull(x) || IsNull(y) ? IsNull(x) && IsNull(y) : ReferenceEquals(x, y); }
+		internal static bool IsGone(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		public static bool operator ==(Object x, Object y) { return IsGone(x) || IsGone(y) ? IsGone(x) && IsGone(y) : ReferenceEquals(x, y); }
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
+		public static implicit operator bool(Object o) { return !IsGone(o); }
 		public override bool Equals(object other) { return (other == null || other is Object) && this == (other as Object); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineLoop.ScheduleDestroy(obj, t); }
+		public static void Destroy(Object obj, float t) { if (!IsGone(obj)) EngineLoop.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Lifecycle.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (!IsNull(go)) go.keepOnLoad = true;
+			if (!IsGone(go)) go.keepOnLoad = true;
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, false, default(Vector3), default(Quaternion)); }

@@ -57,7 +57,7 @@ namespace UnityEngine
 						continue;
 					}
 					if (ft != typeof(GameObject) && ft != typeof(Transform) && !CanAdd(ft)) continue;
-					if (!Object.IsNull(f.GetValue(c) as Object)) continue;
+					if (!Object.IsGone(f.GetValue(c) as Object)) continue;
 					if (ft.IsAssignableFrom(own) || Array.Exists(go.placeholderChain, x => ft.IsAssignableFrom(x))) continue;
 					GameObject child = NewObject(f.Name, false);
 					child.placeholderDepth = go.placeholderDepth + 1;
@@ -74,7 +74,7 @@ namespace UnityEngine
 	{
 		internal static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
 		{
-			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (Object.IsGone(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null)
 			{

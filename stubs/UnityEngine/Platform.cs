@@ -113,9 +113,9 @@ namespace UnityEngine
 	// Sends nothing over the network: done on the next frame with a round trip of 0 ms.
 	public sealed class Ping
 	{
-		readonly int startFrame;
-		public Ping(string address) { startFrame = Time.frameCount; }
-		public bool isDone { get { return Time.frameCount > startFrame; } }
+		readonly int doneFrame;
+		public Ping(string address) { doneFrame = EngineLoop.begun + 1; }
+		public bool isDone { get { return EngineLoop.begun >= doneFrame; } }
 		public int time { get { return isDone ? 0 : -1; } }
 	}
 

@@ -36,7 +36,7 @@ namespace UnityEngine
 		{
 			Type type = systemTypeInstance ?? typeof(Object);
 			string key = Root + "|" + path + "|" + type.FullName;
-			if (loaded.TryGetValue(key, out Object asset) && !Object.IsNull(asset)) return asset;
+			if (loaded.TryGetValue(key, out Object asset) && !Object.IsGone(asset)) return asset;
 			asset = type == typeof(Object) || type == typeof(TextAsset) ? LoadText(path) : null;
 			if (asset == null) asset = Blank(path, type);
 			loaded[key] = asset;
