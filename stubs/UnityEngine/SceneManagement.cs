@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.SceneManagement): scene loading by name; scenes are not written, so loading only clears the old scene's objects and records the name.
+// Stand-in for the Unity engine (UnityEngine.SceneManagement, with UnityEngine.AsyncOperation): scene loading by name; scenes are not written, so a load only clears the old scene's objects and records the name.
 using System.Collections.Generic;
 
 namespace UnityEngine
