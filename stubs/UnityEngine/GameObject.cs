@@ -115,12 +115,12 @@ namespace UnityEngine
 		{
 			if (!go.active && !includeInactive) return;
 			foreach (Component c in go.components) if (c is T) found.Add((T)(object)c);
-			foreach (Transform child in go.ownTransform.children.ToArray()) CollectInChildren(child.gameObject, includeInactive, found);
+			foreach (Transform child in go.ownTransform.children) CollectInChildren(child.gameObject, includeInactive, found);
 		}
 
 		public static GameObject Find(string name)
 		{
-			foreach (GameObject go in all.ToArray()) if (go.name == name && go.activeInHierarchy) return go;
+			foreach (GameObject go in all) if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
 
@@ -128,7 +128,7 @@ namespace UnityEngine
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			bool carried = false;
-			foreach (GameObject go in all.ToArray())
+			foreach (GameObject go in all)
 			{
 				if (go.tag != tag || !go.InScene) continue;
 				if (go.activeInHierarchy) return go;
@@ -141,7 +141,7 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in all.ToArray()) if (go.tag == tag && go.activeInHierarchy) found.Add(go);
+			foreach (GameObject go in all) if (go.tag == tag && go.activeInHierarchy) found.Add(go);
 			return found.ToArray();
 		}
 	}

@@ -58,11 +58,11 @@ namespace UnityEngine
 		// Objects (and their components) in a loaded scene whose GameObject is active, oldest first.
 		static IEnumerable<Object> LiveObjects(Type type)
 		{
-			foreach (GameObject go in GameObject.all.ToArray())
+			foreach (GameObject go in GameObject.all) // no engine message runs while this is enumerated
 			{
 				if (!go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) yield return go;
-				foreach (Component c in go.components.ToArray()) if (type.IsInstanceOfType(c)) yield return c;
+				foreach (Component c in go.components) if (type.IsInstanceOfType(c)) yield return c;
 			}
 		}
 	}
