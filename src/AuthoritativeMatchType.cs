@@ -1,4 +1,3 @@
-using CymeMex.Controllers.Game;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Models.v1;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using CymeMex.Models;
 using CymeMex.Models.JsonCompat;
-using CymeMex.Models.v1.API;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Webservice;
 using CymeMex.Models.v1;
@@ -12,7 +11,7 @@ using BestHTTP;
 /// Sorts a finished request into a RequestOutcomeType, logs failures and optionally shows a
 /// one-button alert.
 /// </summary>
-public static class ORHTTPRequestExtensions
+public static partial class ORHTTPRequestExtensions
 {
 
 	public static void TryHandleFailureWithAlerts<T>(this ORHTTPRequest<T> request, out RequestOutcomeType requestOutcome)
@@ -141,54 +140,6 @@ public static class ORHTTPRequestExtensions
 	}
 
 	/// <summary>
-	/// The order of checks is the priority: a null MappingResult wins over everything, and the
-	/// connection and no-internet codes are tested before MappingException and the HTTP status.
-	/// </summary>
-	public static RequestOutcomeType GetOutcomeType<T>(this ORHTTPRequest<T> request)
-	{
-		RequestOutcomeType outcomeType;
-
-		if(request.MappingResult == null)
-		{
-			outcomeType = RequestOutcomeType.NullMappingResult;
-		}
-		else if(request.MappingResult.Code == ServiceReturnCodeMajor.ConnectionToServerFailed)
-		{
-			outcomeType = RequestOutcomeType.ConnectionToServerFailed;
-		}
-		else if(request.MappingResult.Code == ServiceReturnCodeMajor.NoInternet)
-		{
-			outcomeType = RequestOutcomeType.NoInternet;
-		}
-		else if(request.MappingException != null) 
-		{
-			outcomeType = RequestOutcomeType.MappingException;
-		}
-		else if(request.Request.Response.StatusCode == 401)
-		{
-			outcomeType = RequestOutcomeType.HTTP401Error;
-		}
-		else if(request.MappingResult.SubCode == ServiceReturnCodeMinor.InvalidPlatformVersion)
-		{
-			outcomeType = RequestOutcomeType.InvalidPlatformVersion;
-		}
-		else if(request.MappingResult.SubCode == ServiceReturnCodeMinor.MatchDTOMatchNotFound)
-		{
-			outcomeType = RequestOutcomeType.MatchNotFound;
-		}
-		else if((ServiceReturnCodeMajor)request.MappingResult.Code == ServiceReturnCodeMajor.OK)
-		{
-			outcomeType = RequestOutcomeType.Success;
-		}
-		else
-		{
-			outcomeType = RequestOutcomeType.OtherError;
-		}
-
-		return outcomeType;
-	}
-
-	/// <summary>
 	/// Logs out, then returns to the title panel, either by popping within an already loaded
 	/// MainMenuScene or by loading that scene.
 	/// </summary>
@@ -223,12 +174,4 @@ public static class ORHTTPRequestExtensions
 		}
 	}
 
-	/// <summary>
-	/// Parses the response body text as JSON straight into ServiceReturnStatus&lt;T&gt;.
-	/// </summary>
-	public static ServiceReturnStatus<T> ConvertHTTPResponse<T>(this HTTPResponse response)
-	{
-		ServiceReturnStatus<T> serviceReturnStatus = JsonMapper.ToObject<ServiceReturnStatus<T>>(response.DataAsText);
-		return serviceReturnStatus;
-	}
 }

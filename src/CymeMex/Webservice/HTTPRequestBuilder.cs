@@ -31,7 +31,7 @@ namespace CymeMex.Webservice
         /// has no session yet. The callbacks receive a User-typed request, so the server is
         /// expected to reply with the created account.
         /// </summary>
-        public static ORHTTPRequest<User> CreateAccountRequest(User user, System.Action<ORHTTPRequest<User>> success, System.Action<ORHTTPRequest<User>> failure)
+        public static ORHTTPRequest<User> CreateAccountRequest(User user, System.Action<ORHTTPRequest<User>> success = null, System.Action<ORHTTPRequest<User>> failure = null)
         {
             var endpoint = @"Accounts/CreateBattleCenterAccount";
             return new ORHTTPRequest<User>(endpoint, HTTPMethods.Post, user, null, success, failure);
@@ -40,7 +40,7 @@ namespace CymeMex.Webservice
         /// <summary>
         /// A null token means the credentials in the User body are the only identification sent.
         /// </summary>
-        public static ORHTTPRequest<User> LoginRequest(User user, System.Action<ORHTTPRequest<User>> success, System.Action<ORHTTPRequest<User>> failure)
+        public static ORHTTPRequest<User> LoginRequest(User user, System.Action<ORHTTPRequest<User>> success = null, System.Action<ORHTTPRequest<User>> failure = null)
         {
             var endpoint = @"Accounts/Login";
             return new ORHTTPRequest<User>(endpoint, HTTPMethods.Post, user, null, success, failure);
@@ -50,7 +50,7 @@ namespace CymeMex.Webservice
         /// This is unauthenticated like login. The JsonData result type means the reply is taken as
         /// loose JSON with no DTO mapping.
         /// </summary>
-        public static ORHTTPRequest<JsonData> ResetPasswordRequest(User user, System.Action<ORHTTPRequest<JsonData>> success, System.Action<ORHTTPRequest<JsonData>> failure)
+        public static ORHTTPRequest<JsonData> ResetPasswordRequest(User user, System.Action<ORHTTPRequest<JsonData>> success = null, System.Action<ORHTTPRequest<JsonData>> failure = null)
         {
             var endpoint = @"Accounts/ResetPassword";
             return new ORHTTPRequest<JsonData>(endpoint, HTTPMethods.Post, user, null, success, failure);
@@ -60,19 +60,19 @@ namespace CymeMex.Webservice
         /// The token is required here and on every later account call. If the caller holds a null
         /// token, this sends the same shape as the unauthenticated calls.
         /// </summary>
-        public static ORHTTPRequest<User> RefreshAccountRequest(User user, string authToken, System.Action<ORHTTPRequest<User>> success, System.Action<ORHTTPRequest<User>> failure)
+        public static ORHTTPRequest<User> RefreshAccountRequest(User user, string authToken, System.Action<ORHTTPRequest<User>> success = null, System.Action<ORHTTPRequest<User>> failure = null)
         {
             var endpoint = @"Accounts/RefreshUserDetails";
             return new ORHTTPRequest<User>(endpoint, HTTPMethods.Post, user, authToken, success, failure);
         }
 
-        public static ORHTTPRequest<JsonData> ChangePasswordRequest(User user, string authToken, System.Action<ORHTTPRequest<JsonData>> success, System.Action<ORHTTPRequest<JsonData>> failure)
+        public static ORHTTPRequest<JsonData> ChangePasswordRequest(User user, string authToken, System.Action<ORHTTPRequest<JsonData>> success = null, System.Action<ORHTTPRequest<JsonData>> failure = null)
         {
             var endpoint = @"Accounts/ChangePassword";
             return new ORHTTPRequest<JsonData>(endpoint, HTTPMethods.Post, user, authToken, success, failure);
         }
 
-        public static ORHTTPRequest<JsonData> ChangeUsernameRequest(User user, string authToken, System.Action<ORHTTPRequest<JsonData>> success, System.Action<ORHTTPRequest<JsonData>> failure)
+        public static ORHTTPRequest<JsonData> ChangeUsernameRequest(User user, string authToken, System.Action<ORHTTPRequest<JsonData>> success = null, System.Action<ORHTTPRequest<JsonData>> failure = null)
         {
             var endpoint = @"Accounts/ChangeUsername";
             return new ORHTTPRequest<JsonData>(endpoint, HTTPMethods.Post, user, authToken, success, failure);
@@ -95,13 +95,13 @@ namespace CymeMex.Webservice
         /// These two Steam calls take no token, so they can run before any session exists. Linking
         /// and unlinking, above, need one.
         /// </summary>
-        public static ORHTTPRequest<User> CheckSteamAccountRequest(User user, System.Action<ORHTTPRequest<User>> success, System.Action<ORHTTPRequest<User>> failure)
+        public static ORHTTPRequest<User> CheckSteamAccountRequest(User user, System.Action<ORHTTPRequest<User>> success = null, System.Action<ORHTTPRequest<User>> failure = null)
         {
             var endpoint = @"Accounts/CheckSteamAccount";
             return new ORHTTPRequest<User>(endpoint, HTTPMethods.Post, user, null, success, failure);
         }
 
-        public static ORHTTPRequest<User> SteamLoginRequest(User user, System.Action<ORHTTPRequest<User>> success, System.Action<ORHTTPRequest<User>> failure)
+        public static ORHTTPRequest<User> SteamLoginRequest(User user, System.Action<ORHTTPRequest<User>> success = null, System.Action<ORHTTPRequest<User>> failure = null)
         {
             var endpoint = @"Accounts/LoginThroughSteam";
             return new ORHTTPRequest<User>(endpoint, HTTPMethods.Post, user, null, success, failure);
@@ -202,7 +202,7 @@ namespace CymeMex.Webservice
         /// Reading stats is a POST that sends a UserMatchStatistics body. The body acts as the
         /// query, so it must carry whatever identifies the player or season.
         /// </summary>
-        public static ORHTTPRequest<UserMatchStatistics> GetPlayerStats(UserMatchStatistics stats, string authToken, System.Action<ORHTTPRequest<UserMatchStatistics>> success, System.Action<ORHTTPRequest<UserMatchStatistics>> failure)
+        public static ORHTTPRequest<UserMatchStatistics> GetPlayerStats(UserMatchStatistics stats, string authToken, System.Action<ORHTTPRequest<UserMatchStatistics>> success = null, System.Action<ORHTTPRequest<UserMatchStatistics>> failure = null)
         {
             var endpoint = @"UserStats/GetUserStats";
             return new ORHTTPRequest<UserMatchStatistics>(endpoint, HTTPMethods.Post, stats, authToken, success, failure);
@@ -212,7 +212,7 @@ namespace CymeMex.Webservice
         /// This uploads stats gathered while offline. The server's returned copy should replace the
         /// local one, because the reply type is the same DTO.
         /// </summary>
-        public static ORHTTPRequest<UserMatchStatistics> SaveOfflinePlayerStats(UserMatchStatistics stats, string authToken, System.Action<ORHTTPRequest<UserMatchStatistics>> success, System.Action<ORHTTPRequest<UserMatchStatistics>> failure)
+        public static ORHTTPRequest<UserMatchStatistics> SaveOfflinePlayerStats(UserMatchStatistics stats, string authToken, System.Action<ORHTTPRequest<UserMatchStatistics>> success = null, System.Action<ORHTTPRequest<UserMatchStatistics>> failure = null)
         {
             var endpoint = @"UserStats/UpdateOfflineStats";
             return new ORHTTPRequest<UserMatchStatistics>(endpoint, HTTPMethods.Post, stats, authToken, success, failure);
@@ -603,7 +603,7 @@ namespace CymeMex.Webservice
         /// MatchMessageTime acts as the cursor. Only messages the server places after it are
         /// returned.
         /// </summary>
-        public static ORHTTPRequest<DTOList<MatchMessage>> GetMatchMessages(MatchMessageTime time, string authToken, System.Action<ORHTTPRequest<DTOList<MatchMessage>>> success, System.Action<ORHTTPRequest<DTOList<MatchMessage>>> failure)
+        public static ORHTTPRequest<DTOList<MatchMessage>> GetMatchMessages(MatchMessageTime time, string authToken, System.Action<ORHTTPRequest<DTOList<MatchMessage>>> success = null, System.Action<ORHTTPRequest<DTOList<MatchMessage>>> failure = null)
         {
             var endpoint = @"Messaging/GetMatchMessages";
             return new ORHTTPRequest<DTOList<MatchMessage>>(endpoint, HTTPMethods.Post, time, authToken, success, failure);
@@ -616,7 +616,7 @@ namespace CymeMex.Webservice
         }
 
         //Tutorial Methods
-        public static ORHTTPRequest<TutorialProgress> SetTutorialLevel(TutorialProgress progress, string authToken, System.Action<ORHTTPRequest<TutorialProgress>> success, System.Action<ORHTTPRequest<TutorialProgress>> failure)
+        public static ORHTTPRequest<TutorialProgress> SetTutorialLevel(TutorialProgress progress, string authToken, System.Action<ORHTTPRequest<TutorialProgress>> success = null, System.Action<ORHTTPRequest<TutorialProgress>> failure = null)
         {
             // Tutorial progress lives under the Accounts routes. Saving returns the stored
             // progress.
@@ -624,7 +624,7 @@ namespace CymeMex.Webservice
             return new ORHTTPRequest<TutorialProgress>(endpoint, HTTPMethods.Post, progress, authToken, success, failure);
         }
 
-        public static ORHTTPRequest<TutorialProgress> GetTutorialLevel(string authToken, System.Action<ORHTTPRequest<TutorialProgress>> success, System.Action<ORHTTPRequest<TutorialProgress>> failure)
+        public static ORHTTPRequest<TutorialProgress> GetTutorialLevel(string authToken, System.Action<ORHTTPRequest<TutorialProgress>> success = null, System.Action<ORHTTPRequest<TutorialProgress>> failure = null)
         {
             var endpoint = @"Accounts/GetTutorial";
             return new ORHTTPRequest<TutorialProgress>(endpoint, HTTPMethods.Get, null, authToken, success, failure);
@@ -673,7 +673,7 @@ namespace CymeMex.Webservice
         }
 
         //SYSTEM
-        public static ORHTTPRequest<OrtusVersion> GetMinimumVersionInfo(System.Action<ORHTTPRequest<OrtusVersion>> success, System.Action<ORHTTPRequest<OrtusVersion>> failure)
+        public static ORHTTPRequest<OrtusVersion> GetMinimumVersionInfo(System.Action<ORHTTPRequest<OrtusVersion>> success = null, System.Action<ORHTTPRequest<OrtusVersion>> failure = null)
         {
             // This needs no token, so it can run before login, for example to block an unsupported
             // client.
@@ -689,7 +689,7 @@ namespace CymeMex.Webservice
             return new ORHTTPRequest<UpgradePrice>(endpoint, HTTPMethods.Get, null, null, success, failure);
         }
 
-        public static ORHTTPRequest<EmergencyMessage> GetEmergencyMessage(System.Action<ORHTTPRequest<EmergencyMessage>> success, System.Action<ORHTTPRequest<EmergencyMessage>> failure)
+        public static ORHTTPRequest<EmergencyMessage> GetEmergencyMessage(System.Action<ORHTTPRequest<EmergencyMessage>> success = null, System.Action<ORHTTPRequest<EmergencyMessage>> failure = null)
         {
             var endpoint = @"System/EmergencyMessage";
             return new ORHTTPRequest<EmergencyMessage>(endpoint, HTTPMethods.Get, null, null, success, failure);
