@@ -155,7 +155,7 @@ public class GameChatWebserviceBehavior : MonoBehaviour
 		GameChatDelegate.GameChatTable.ResetInput(false);
 		
 		// A MessagingMatchInviteNotFound failure gets no alert.
-		if (request.MappingResult.SubCode != ServiceReturnCodeMinor.MessagingMatchInviteNotFound)
+		if (request.MappingResult == null || request.MappingResult.SubCode != ServiceReturnCodeMinor.MessagingMatchInviteNotFound)
 		{
 			request.TryHandleFailureWithAlerts();
 		}

@@ -273,7 +273,7 @@ public class LogInMenuBehavior : PanelControllerBehavior {
             // something is wrong
 
             // client server version mismatch
-            if (request.MappingResult.SubCode == ServiceReturnCodeMinor.ClientServerVersionMismatch)
+            if (request.MappingResult != null && request.MappingResult.SubCode == ServiceReturnCodeMinor.ClientServerVersionMismatch)
             {
             	var alertMenuEvents = new AlertMenuEvents();
 				var alertButtonLabel = "OK";

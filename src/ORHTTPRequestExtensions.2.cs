@@ -19,7 +19,8 @@ public static partial class ORHTTPRequestExtensions
 
 		if(request.MappingResult == null)
 		{
-			outcomeType = RequestOutcomeType.NullMappingResult;
+			// Only a 200 reply is mapped, so a 401 (an expired session) arrives here, not at the 401 check below.
+			outcomeType = request.Request.Response != null && request.Request.Response.StatusCode == 401 ? RequestOutcomeType.HTTP401Error : RequestOutcomeType.NullMappingResult;
 		}
 		else if(request.MappingResult.Code == ServiceReturnCodeMajor.ConnectionToServerFailed)
 		{

@@ -219,7 +219,7 @@ public class UpgradeAccountMenuBehavior : PanelControllerBehavior, IAuthenticati
 	{
 		// Up to 3 retries, only when the failure is neither a lost connection nor a receipt data
 		// error, so one first try plus 3 retries means at most 4 sends.
-		if (request.MappingResult.Code != ServiceReturnCodeMajor.NoInternet && request.MappingResult.SubCode != ServiceReturnCodeMinor.ReceiptDataError && receiptAttempts < 3) { //Weird Case: Give some chance to try again before giving up
+		if ((request.MappingResult == null || request.MappingResult.Code != ServiceReturnCodeMajor.NoInternet && request.MappingResult.SubCode != ServiceReturnCodeMinor.ReceiptDataError) && receiptAttempts < 3) { //Weird Case: Give some chance to try again before giving up
 			receiptAttempts ++;
 			SaveAppleReceipt(receipt);
 		}

@@ -253,5 +253,26 @@ namespace Game.Tests
 				Assert.Equal(RequestOutcomeType.NullMappingResult, login.GetOutcomeType());
 			}
 		}
+
+		/// <summary>
+		/// A reply of HTTP 401 (an expired session) leaves no mapping result; it must still read as
+		/// HTTP401Error, the outcome that logs the player out.
+		/// </summary>
+		[Fact]
+		public void AnUnauthorizedReplyIsAnHttp401Error()
+		{
+			using (var web = new WebSession(serverRunning: false))
+			using (var listener = new HttpListener()) {
+				listener.Prefixes.Add(CymeMexSettings.Instance.CustomServerURL);
+				listener.Start();
+				listener.BeginGetContext(result => {
+					HttpListenerContext context = listener.EndGetContext(result);
+					context.Response.StatusCode = 401;
+					context.Response.Close();
+				}, null);
+				var refresh = web.Send(HTTPRequestBuilder.RefreshAccountRequest(new User(), "expired"));
+				Assert.Equal(RequestOutcomeType.HTTP401Error, refresh.GetOutcomeType());
+			}
+		}
 	}
 }
