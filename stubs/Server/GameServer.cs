@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text.Json.Nodes;
-using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -63,6 +62,9 @@ namespace Server
 		/// </summary>
 		public event Action<string, string> MailSent;
 
+		/// <summary>
+		/// The feedback messages received, oldest first.
+		/// </summary>
 		public IReadOnlyList<JsonObject> Feedback
 		{
 			get { lock (gate) { return feedback.Select(f => (JsonObject)f.DeepClone()).ToList(); } }
@@ -77,13 +79,13 @@ namespace Server
 			builder.WebHost.UseUrls("http://127.0.0.1:" + port);
 			builder.Logging.ClearProviders();
 			app = builder.Build();
+			// one file of routes per group of jobs
 			SystemRoutes.Map(this);
 			AccountRoutes.Map(this);
 			PlayerRoutes.Map(this);
 			app.StartAsync().GetAwaiter().GetResult();
-			string address = app.Services.GetService(typeof(IServer)) is IServer server
-				? server.Features.Get<IServerAddressesFeature>().Addresses.First() : null;
-			Port = new Uri(address).Port;
+			var server = (IServer)app.Services.GetService(typeof(IServer));
+			Port = new Uri(server.Features.Get<IServerAddressesFeature>().Addresses.First()).Port;
 		}
 
 		public void Stop()
@@ -152,7 +154,8 @@ namespace Server
 
 		/// <summary>
 		/// Before the handler: a body that is not JSON is refused, and a client below the minimum
-		/// version is refused everywhere but the System routes (which tell it so).
+		/// version is refused everywhere but the System routes (which tell it so). A handler's
+		/// exception is answered as a server error.
 		/// </summary>
 		private void Map(string method, string route, Func<Call, Reply> handler)
 		{
@@ -166,7 +169,12 @@ namespace Server
 					} else if (!route.StartsWith("System/") && !Versions.AtLeast(call.Version, MinimumVersion)) {
 						reply = Reply.Refuse(Subcode.InvalidPlatformVersion);
 					} else {
-						reply = handler(call);
+						try {
+							reply = handler(call);
+						} catch (Exception e) {
+							Console.Error.WriteLine(route + ": " + e);
+							reply = Reply.ServerError();
+						}
 					}
 				}
 				if (reply.AuthToken != null) {

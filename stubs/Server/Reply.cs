@@ -27,6 +27,14 @@ namespace Server
 			return new Reply { code = 1, subcode = subcode };
 		}
 
+		/// <summary>
+		/// A server error (code -1): a handler failed.
+		/// </summary>
+		public static Reply ServerError()
+		{
+			return new Reply { code = -1, subcode = Subcode.UnhandledException };
+		}
+
 		public string ToJson()
 		{
 			return new JsonObject { ["code"] = code, ["subcode"] = subcode, ["payload"] = payload }.ToJsonString();
@@ -52,6 +60,7 @@ namespace Server
 		public const int ReceiptDataError = 0x56;
 		public const int NoPlatformPriceInfo = 0x59;
 		public const int InvalidAuthorization = 0x5B;
+		public const int UnhandledException = 0x5C;
 		public const int UserSteamIdInvalid = 0x6A;
 		public const int UserSteamNotLinked = 0x6B;
 	}
