@@ -158,6 +158,27 @@ namespace Game.Tests
 			return action;
 		}
 
+		/// <summary>
+		/// Plays fresh matches until an action of the kind asked for has just been committed, and
+		/// returns it with the match as it stands right after.
+		/// </summary>
+		public static T PlayUntil<T>(Func<T, bool> wanted = null, int maxGames = 300) where T : class, IOrtusAction
+		{
+			Random random = new Random();
+			for (int game = 0; game < maxGames; game++) {
+				Match match = NewMatch(2 + game % 3);
+				StartGame(match);
+				while (!match.IsGameOver()) {
+					IOrtusAction action = NextMove(match, random);
+					match.CommitAction(action);
+					if (action is T && (wanted == null || wanted((T)action))) {
+						return (T)action;
+					}
+				}
+			}
+			throw new Exception("no " + typeof(T).Name + " was committed in " + maxGames + " matches");
+		}
+
 		public static void Step(Match match, Random random)
 		{
 			match.CommitAction(NextMove(match, random));
