@@ -6,7 +6,7 @@ using CymeMex.Webservice;
 using Steamworks;
 
 /// <summary>
-/// The Steam log-in of OrtusSteamManager, which ends in the alerts of ORHTTPRequestExtensions.cs.
+/// The platform log-in of OrtusSteamManager, which ends in the alerts of ORHTTPRequestExtensions.cs.
 /// </summary>
 public partial class OrtusSteamManager
 {

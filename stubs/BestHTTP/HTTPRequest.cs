@@ -1,4 +1,4 @@
-// Stand-in for the BestHTTP plug-in's HTTPRequest: sends through one shared HttpClient and calls back on the main thread.
+// Stand-in for the HTTP plug-in's HTTPRequest (namespace BestHTTP): sends through one shared HttpClient and calls back on the main thread.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

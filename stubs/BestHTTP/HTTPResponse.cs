@@ -1,4 +1,4 @@
-// Stand-in for the BestHTTP plug-in's HTTPResponse: status, body and headers of one reply.
+// Stand-in for the HTTP plug-in's HTTPResponse (namespace BestHTTP): status, body and headers of one reply.
 using System.Collections.Generic;
 using System.Text;
 

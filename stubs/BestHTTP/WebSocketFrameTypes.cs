@@ -1,4 +1,4 @@
-// Stand-in for the BestHTTP plug-in's WebSocketFrameTypes, the enum the game's copy of IWebSocketFrameWriter names.
+// Stand-in for the HTTP plug-in's WebSocketFrameTypes, the enum the game's copy of IWebSocketFrameWriter names.
 namespace BestHTTP.WebSocket.Frames
 {
 	public enum WebSocketFrameTypes : byte

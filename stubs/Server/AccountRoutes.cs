@@ -1,4 +1,4 @@
-// Stand-in for the game's web server: accounts, log-in, passwords, and the Steam and upgrade routes it refuses.
+// Stand-in for the game's web server: accounts, log-in, passwords, and the platform-account and upgrade routes it refuses.
 using System;
 using System.Security.Cryptography;
 
@@ -15,7 +15,7 @@ namespace Server
 			server.Post("Accounts/ChangePassword", GameServer.LoggedIn(ChangePassword));
 			server.Post("Accounts/ChangeUsername", GameServer.LoggedIn((call, account) => ChangeUsername(server, call, account)));
 
-			// Steam is not reachable from here, so no Steam account is ever linked.
+			// The game platform's client is not running, so no platform account is ever linked.
 			server.Post("Accounts/CheckSteamAccount", call => Reply.Refuse(Subcode.UserSteamNotLinked));
 			server.Post("Accounts/LoginThroughSteam", call => Reply.Refuse(Subcode.UserSteamNotLinked));
 			server.Post("Accounts/LinkSteamAccount", GameServer.LoggedIn((call, account) => Reply.Refuse(Subcode.UserSteamIdInvalid)));

@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET's SteamManager sample script (global namespace): Steam is not running, so it never initialises.
+// Stand-in for the game-platform plug-in's SteamManager sample script (global namespace): the platform's client is not running, so it never initialises.
 using UnityEngine;
 
 public class SteamManager : MonoBehaviour

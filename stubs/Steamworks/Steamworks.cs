@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET (namespace Steamworks): Steam is not running, so every call fails and no callback ever fires.
+// Stand-in for the game-platform plug-in (namespace Steamworks): the platform's client is not running, so every call fails and no callback ever fires.
 namespace Steamworks
 {
 	public struct CSteamID
@@ -21,7 +21,7 @@ namespace Steamworks
 		public delegate void DispatchDelegate(T param);
 
 		/// <summary>
-		/// Registers nothing: with no Steam client the callback is never dispatched.
+		/// Registers nothing: with no platform client the callback is never dispatched.
 		/// </summary>
 		public static Callback<T> Create(DispatchDelegate func)
 		{

@@ -33,7 +33,7 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 			EngineLoop.Reset();
-			// the Steam prefab's manager, which logging out reaches
+			// the platform prefab's manager, which logging out reaches
 			new GameObject("SteamManager").AddComponent<OrtusSteamManager>();
 			Server = new GameServer(minimumVersion);
 			if (serverRunning) {
