@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Assets.Scripts.AI;
-using CymeMex.DataAccessLayer.v1;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
-using CymeMex.Utilities.Shared.ModelHelpers;
-using Random = UnityEngine.Random;
 
 public abstract partial class IntentFactory
 {
@@ -320,7 +316,7 @@ public abstract partial class IntentFactory
         };
     }
 
-    public virtual void AddSendVassalEmissary(List<AIIntent> intents, bool requireReasonableVikingChance)
+    public virtual void AddSendVassalEmissary(List<AIIntent> intents, bool requireReasonableVikingChance = true)
     {
         var intent = new AIIntent();
         intent.Name = "Send Vassal";

@@ -14,7 +14,7 @@ using CymeMex.Utilities.Shared;
 // 		For example look at the AIDecisions contained within AddSiegeFief.
 // AIIntent defines the decisions under the hood. IntentFactory's purpose is to define the action and the decisions for those actions
 public abstract partial class IntentFactory {
-	public virtual void AddSiegeFief(List<AIIntent> intents, bool requirePrinceOrVassal, bool isVikingAttack = false) {
+	public virtual void AddSiegeFief(List<AIIntent> intents, bool requirePrinceOrVassal = false, bool isVikingAttack = false) {
 		CustomAIDecision intentsCustomDecision = null;
 		var intent = new AIIntent {
 			Name = "Siege Property",
@@ -155,7 +155,7 @@ public abstract partial class IntentFactory {
 			Func<IFief, bool> filter = forceCheck;
 			// The ordering and the filter are applied together. The first fiefs in the resulting
 			// list are the preferred targets.
-			var filteredList = intentParam.GetAllFilteredFiefs(targetedPlayers, orderingFunc: defenseOrdering, filter: filter);
+			var filteredList = intentParam.GetAllFilteredFiefs(targetedPlayers, customComparator: defenseOrdering, customFiefReq: filter);
 			if (filteredList.Count == 0) {
 				return false;
 			}
@@ -177,7 +177,7 @@ public abstract partial class IntentFactory {
 		intents.Add(intent);
 	}
 
-	public virtual void AddRaidProperty(List<AIIntent> intents, bool requirePrinceOrVassal, bool isVikingAttack = false) {
+	public virtual void AddRaidProperty(List<AIIntent> intents, bool requirePrinceOrVassal = false, bool isVikingAttack = false) {
 		CustomAIDecision intentsCustomDecision = null;
 		var intent = new AIIntent {
 			Name = "Raid property",
@@ -185,7 +185,7 @@ public abstract partial class IntentFactory {
 			Action = (intentParam) => {
 				var match = AIIntent.Match;
 				var player = intentParam.TargetPlayer;
-				return new AttackAction(match, match.CurrentPlayer(), player, intentParam.TargetFief, ActionType.AttackLoot, isVikingAttack);
+				return new AttackAction(match, match.CurrentPlayer(), player, intentParam.TargetFief, ActionType.AttackRaid, isVikingAttack);
 			},
 		};
 		intentsCustomDecision = new CustomAIDecision();
@@ -382,9 +382,8 @@ public abstract partial class IntentFactory {
 		intent.Action = (intentParam) => {
 			var match = AIIntent.Match;
 			var targetPlayer = intentParam.TargetPlayer;
-			// Towers.First() depends on the tower decision below, which keeps only opponents
-			// holding at least one tower.
-			return new AttackAction(match, match.CurrentPlayer(), targetPlayer, targetPlayer.Towers.First(), ActionType.AttackTower, isVikingAttack);
+			// A tower attack passes no fief.
+			return new AttackAction(match, match.CurrentPlayer(), targetPlayer, null, ActionType.AttackTowers, isVikingAttack);
 		};
 
 		var decision = new AIDecision {
@@ -403,52 +402,16 @@ public abstract partial class IntentFactory {
 				return false;
 			}
 
-			if (!isVikingAttack) {
-                var unleashedCoupCathedralAttackRequirement = match.Details.HostSettings.SetQuestion(QuestionSettings.SNEAK_ATTACK_REQUIREMENT);
-                // With the host setting on, an adversary that holds a cathedral never attacks
-                // towers unless the attack is a Viking attack.
-                if (player.IsAdversary && unleashedCoupCathedralAttackRequirement && match.GetPlayersWithCathedral().Contains(player)) {
-                    return false;
-                }
-            }
-
-            var targetPlayers = GetSpecializedPossibleTargetPlayersForIntent(intent);
-            // When only one player is targetable and that player can absorb less than 1 damage,
-            // the tower attack is dropped.
-            if (!isVikingAttack && targetPlayers.Count == 1 && GetTargetForcesForPlayer(targetPlayers[0].Index).TargetAbsorbableDamage() < 1) {
-                return false;
-            }
-
 			//Return false if no remaining possible player to attack.
+			var targetPlayers = GetSpecializedPossibleTargetPlayersForIntent(intent);
 			if(targetPlayers.Count == 0) {
 				return false;
 			}
-			var techConquest = player.HasEnabledTechnology(TechCategories.Conquest);
-			var filteredList =
-				Intent.GetIdealTargets(targetPlayers, player, x => {
-					if(x.HasWallDamage() && !match.TechFullTowerAttacksEnabled(player)) {
-						return false;
-					}
-					return x.HasWeakTower(techConquest, 1);
-				});
-			if(filteredList.Count == 0) {
-				return false;
-			}
-			// Only the first ideal target is used, so the order from GetIdealTargets decides the
-			// victim.
-			intentParam.TargetPlayer = filteredList.FirstOrDefault();
-			if(intentParam.TargetPlayer == null) {
-				return false;
-			}
-			var remainingDamage = GetTargetForcesForPlayer(intentParam.TargetPlayer.Index).GetRemainingDamage();
-			// The margin is the damage left in the target's force minus the damage the target can
-			// safely deal back while defending.
-			var curDmg = remainingDamage - intentParam.TargetPlayer.EstimatedSafeDefensiveDamage();
-			// Worked example: a margin of 0 gives 0 and -1, so the check passes. A margin of 1
-			// gives 1 and 1, so it fails. A margin of 2 fails at once. The tower attack is taken
-			// only when the margin is 0 or less.
-			var curDmgLast = curDmg != 1 ? curDmg - 1 : curDmg;
-			return curDmg < 2 && curDmgLast < 1;
+			// A Viking attack takes the first target. The player's own attack needs its damage to
+			// exceed the target's sticky absorption, towers included, by more than 2.
+			intentParam.TargetPlayer = isVikingAttack ? targetPlayers.FirstOrDefault()
+				: targetPlayers.FirstOrDefault(x => player.GetPotentialDamageDealt(false) > x.GetStickyDamageAbsorption(true) + 2);
+			return intentParam.TargetPlayer != null;
 		};
 
 	}
@@ -497,7 +460,7 @@ public abstract partial class IntentFactory {
 
 			// Special logic to not always play the game. Unless we're dominant, cancel out of this intent.
 			// We don't want to waste turns constantly killing of vassals.
-			if (AIDifficulty != AIDifficultyMode.Low && careAboutOpponentVassals && !PlayerHasSuperiorPoliticalForceForTarget(intentParam, targetAtLowDecks: false)) {
+			if (AIDifficulty != AIDifficultyMode.Low && careAboutOpponentVassals && !PlayerHasSuperiorPoliticalForceForTarget(intentParam, canBeEqual: false)) {
 				return false;
 			}
 			return IntrigueAction.CanPerformAction(match, match.CurrentPlayer(), intentParam.GetCurrentPlayerCardInHand(CardType.Intrigue), intentParam.TargetPlayer, intentParam.TargetArmyLeader);
@@ -556,7 +519,7 @@ public abstract partial class IntentFactory {
 			intentParam.GetAndSetTargetPlayerAndArmyLeader(filteredFiefs, targetedPlayers);
 			// Special logic to not always play the game. Unless we're dominant, cancel out of this intent.
 			// We don't want to waste turns constantly killing of vassals.
-            if (AIDifficulty != AIDifficultyMode.Low && careAboutOpponentVassals && !PlayerHasSuperiorPoliticalForceForTarget(intentParam, targetAtLowDecks: false)) {
+            if (AIDifficulty != AIDifficultyMode.Low && careAboutOpponentVassals && !PlayerHasSuperiorPoliticalForceForTarget(intentParam, canBeEqual: false)) {
                 return false;
             }
 

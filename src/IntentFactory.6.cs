@@ -1,29 +1,27 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.AI.AIIntent;
+using Assets.Scripts.AI;
 using CymeMex.Models.v1;
-using CymeMex.Models.v1.RoundModels;
 using CymeMex.Utilities.Shared;
-using CymeMex.ViewModels.v1;
 
 public abstract partial class IntentFactory
 {
     protected virtual IOrtusAction CreateDefendingMilitaryForceSelectionAction()
     {
-        var attackAction = Match.CurrentTurn().MainAction as AttackAction;
-        IPlayer currentPlayer = Match.CurrentPlayer();
+        var attackAction = AIIntent.Match.CurrentTurn().MainAction as AttackAction;
+        IPlayer currentPlayer = AIIntent.Match.CurrentPlayer();
         var orderedMilitaryForce = GetMilitaryForceInList(currentPlayer, true);
 
         // This is 0 when no military force is available and 1 otherwise. If it stays 0, the method
         // resigns the battle instead of selecting a force.
         int desiredForceAmount = Math.Min(orderedMilitaryForce.Count, 1);
-        var attackAction2 = Match.CurrentTurn().MainAction as AttackAction;
+        var attackAction2 = AIIntent.Match.CurrentTurn().MainAction as AttackAction;
         int attackDamage = attackAction2.AttackForce.Damage();
         if (attackAction2.Type != ActionType.AttackTowers)
         {
             // Every attack except a tower attack loses one point of damage per tower we own before
             // we size the defence.
-            attackDamage -= Match.CurrentPlayer().Towers.Count;
+            attackDamage -= AIIntent.Match.CurrentPlayer().Towers.Count;
         }
         if (attackAction2.Type == ActionType.AttackSiege)
         {
@@ -195,7 +193,7 @@ public abstract partial class IntentFactory
     /// </summary>
     protected virtual IOrtusAction CreateAttackingMilitaryForceSelectionAction(int desiredAttackingForce, int estimatedDefensiveForce)
     {
-        var attackAction = Match.CurrentTurn().MainAction as AttackAction;
+        var attackAction = AIIntent.Match.CurrentTurn().MainAction as AttackAction;
         IMilitaryForce militaryForce = MilitaryForceForAttack(attackAction, desiredAttackingForce, estimatedDefensiveForce);
         return new MilitaryForceSelectionAction(Assets.Scripts.AI.AIIntent.Match, Assets.Scripts.AI.AIIntent.Match.CurrentPlayer(),
             attackAction, true) { SelectedMilitaryForce = militaryForce };
@@ -206,12 +204,12 @@ public abstract partial class IntentFactory
         IMilitaryForce militaryForce;
         // A viking main player always fields the whole viking army hand, whatever the desired
         // force is.
-        if (Match.CurrentTurn().MainPlayer.IsVikingPlayer)
+        if (AIIntent.Match.CurrentTurn().MainPlayer.IsVikingPlayer)
         {
             militaryForce = GetVikingOwnedAttackingForce();
             return militaryForce;
         }
-        var currentPlayer = Match.CurrentPlayer();
+        var currentPlayer = AIIntent.Match.CurrentPlayer();
         // This is true for every attack type except towers. It is passed as considerInHand, so
         // lords in hand are only offered for non-tower attacks.
         bool attackTowers = (action.Type != ActionType.AttackTowers);
@@ -560,8 +558,8 @@ public abstract partial class IntentFactory
 
     public virtual bool CanEnterJoustAndFreeJoustSpoilsAreClaimableOnEntry()
     {
-        IPlayer player = Match.CurrentPlayer();
-        IOrtusAction mainAction = Match.CurrentTurn().MainAction;
+        IPlayer player = AIIntent.Match.CurrentPlayer();
+        IOrtusAction mainAction = AIIntent.Match.CurrentTurn().MainAction;
         // This only applies while the current player is the actor of a joust main action.
         if (mainAction == null || !(mainAction is IJoustParentAction))
         {

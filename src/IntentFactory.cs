@@ -1,15 +1,9 @@
 using Assets.Scripts.AI;
-using Opencoding.Shared.EventEngine;
-using Opencoding.Shared.GameModeEngine;
-using Opencoding.Shared.State;
-using CymeMex.Agents.AI;
 using CymeMex.Models.v1;
 using CymeMex.Utilities;
 using CymeMex.Utilities.Shared;
-using Server.GameLogic;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using CymeMex;
 

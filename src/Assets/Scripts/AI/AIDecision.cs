@@ -1,3 +1,4 @@
+using System;
 using CymeMex.Models.v1;
 
 namespace Assets.Scripts.AI
@@ -8,6 +9,41 @@ namespace Assets.Scripts.AI
 	public interface IAIDecision
 	{
 		bool AreRequirementsMet(PlayerGroup playerGroup, AIIntent intent, IMatch match);
+	}
+
+	/// <summary>
+	/// A rule that counts a QuantifiableCategory for the players of a group and compares the count.
+	/// CardType narrows property and card counts; its default, Palace, means any property.
+	/// </summary>
+	public class AIDecision : IAIDecision
+	{
+		public QuantityDecision QuantityDecision { get; set; }
+
+		public QuantifiableCategory QuantifiableCategory { get; set; }
+
+		public CardType CardType { get; set; }
+
+		public int QuantityNumber { get; set; }
+
+		public bool IsNot { get; set; }
+
+		public bool AreRequirementsMet(PlayerGroup playerGroup, AIIntent intent, IMatch match)
+		{
+			return AIIntentRequirementExtensions.AreRequirementsMet(this, playerGroup, match);
+		}
+	}
+
+	/// <summary>
+	/// A rule written as a function of the intent.
+	/// </summary>
+	public class CustomAIDecision : IAIDecision
+	{
+		public Func<AIIntent, bool> CustomDecision { get; set; }
+
+		public bool AreRequirementsMet(PlayerGroup playerGroup, AIIntent intent, IMatch match)
+		{
+			return CustomDecision(intent);
+		}
 	}
 
 	public enum PlayerGroup
@@ -62,6 +98,7 @@ namespace Assets.Scripts.AI
 		LessThanCurrentOpponent,
 		MoreThanCurrentPlayer,
 		LessThanCurrentPlayer,
-		LessThanVikings
+		LessThanVikings,
+		Any
 	}
 }

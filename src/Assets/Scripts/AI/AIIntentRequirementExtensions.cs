@@ -3,7 +3,6 @@ using Assets.Scripts.AI;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 using System.Collections.Generic;
-using Assets.Scripts.Filters;
 
 namespace Assets.Scripts.AI
 {
@@ -237,6 +236,26 @@ namespace Assets.Scripts.AI
                 return ((IAttackAction)action).TargetPlayer;
             }
             throw new NotImplementedException("Getting opponent for " + action + " not implemented");
+        }
+
+        /// <summary>
+        /// True for the kinds FulfillsRelativeRequirements compares against other players.
+        /// </summary>
+        public static bool IsRelativeToOtherPlayer(this QuantityDecision quantityDecision)
+        {
+            switch (quantityDecision)
+            {
+                case QuantityDecision.MoreThanAnyOpponent:
+                case QuantityDecision.LessThanAnyOpponent:
+                case QuantityDecision.MoreThanCurrentOpponent:
+                case QuantityDecision.LessThanCurrentOpponent:
+                case QuantityDecision.MoreThanCurrentPlayer:
+                case QuantityDecision.LessThanCurrentPlayer:
+                case QuantityDecision.LessThanVikings:
+                    return true;
+                default:
+                    return false;
+            }
         }
 
         /// <summary>

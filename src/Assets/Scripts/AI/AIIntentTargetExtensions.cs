@@ -75,7 +75,7 @@ namespace Assets.Scripts.AI
             // Targeting the current player ignores playersToFocusOn entirely and uses
             // CurrentPlayerTargetDecisions; the opponent branch uses OpponentTargetFiefDecisions
             // instead.
-            if (intent.IntentTarget == IntentTarget.CurrentPlayer)
+            if (intent.IntentTarget == PlayerGroup.CurrentPlayer)
             {
                 fiefs.AddRange(currentPlayer.Fiefs);
                 fiefs.FilterByDecisions(intent.CurrentPlayerTargetDecisions);
@@ -193,7 +193,7 @@ namespace Assets.Scripts.AI
             var armyLeaders = new List<IArmyLeader>();
             // Targeting the current player ignores playersToFocusOn and uses
             // CurrentPlayerTargetDecisions; opponents use OpponentTargetLeaderDecisions.
-            if (intent.IntentTarget == IntentTarget.CurrentPlayer)
+            if (intent.IntentTarget == PlayerGroup.CurrentPlayer)
             {
                 armyLeaders.AddRange(currentPlayer.ArmyLeaders);
                 armyLeaders.FilterByDecisions(intent.CurrentPlayerTargetDecisions);
@@ -297,7 +297,7 @@ namespace Assets.Scripts.AI
             // static AIIntent.Match.
             var currentPlayer = match.CurrentPlayer();
             var armyLeaders = new List<IArmyLeader>();
-            if (intent.IntentTarget == IntentTarget.CurrentPlayer)
+            if (intent.IntentTarget == PlayerGroup.CurrentPlayer)
             {
                 armyLeaders.AddRange(currentPlayer.ArmyLeaders);
                 armyLeaders.FilterByDecisions(intent.CurrentPlayerTargetDecisions);

@@ -53,7 +53,7 @@ namespace Assets.Scripts.AI
         /// </summary>
         float PlayerValueForPlayer(IPlayer player)
         {
-            return player.GetPotentialDamageDealt() + player.Hand.Count * .25f + AIIntent.Match.Vikings.TokenDictionary[player] * .5f +
+            return player.GetPotentialDamageDealt(false) + player.Hand.Count * .25f + AIIntent.Match.Vikings.TokenDictionary[player] * .5f +
                 player.Fiefs.Count * .75f + player.Fiefs.Sum(item => item.Properties.Count) * .5f + player.Towers.Count * .25f;
         }
     }

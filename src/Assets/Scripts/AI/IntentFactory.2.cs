@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Utilities;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 
-namespace Assets.Scripts.AI
-{
+using Assets.Scripts.AI;
 	public abstract partial class IntentFactory
 	{
 		public virtual void AddSlotMonkOnChurch(List<AIIntent> intents)
@@ -44,7 +42,7 @@ namespace Assets.Scripts.AI
 			hasValidTargets.CustomDecision = (intentParam) => InstallLordAction.CanPerformAction(AIIntent.Match, AIIntent.Match.CurrentPlayer(), intentParam.GetCurrentPlayerCardInHand(CardType.Monk), intentParam.GetTargetFief());
 		}
 
-		public virtual void AddPlayMercenary(List<AIIntent> intents, bool requireArmyPool)
+		public virtual void AddPlayMercenary(List<AIIntent> intents, bool requireArmyPool = true)
 		{
 			// check if the current player has any mercenaries
 			var playMercenaryAction = new AIIntent();
@@ -317,7 +315,7 @@ namespace Assets.Scripts.AI
 				}
 			}
 
-			var outcome = CardType.None;
+			var outcome = CardType.Unknown;
 			// The chooser always rules for their own side when involved in the battle.
 			var playerIsAttacker = attackAction.Actor == choosingPlayer;
 			var playerIsDefender = attackAction.TargetPlayer == choosingPlayer;
@@ -478,4 +476,3 @@ namespace Assets.Scripts.AI
         }
 
     }
-}

@@ -2,11 +2,9 @@ using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
-namespace Assets.Scripts.AI
-{
+using Assets.Scripts.AI;
     public abstract partial class IntentFactory
     {
         #region Functions
@@ -43,11 +41,11 @@ namespace Assets.Scripts.AI
 
                 // Own force counts card-origin pairs while the Viking estimate uses Damage(). The
                 // comparison mixes the two scales on purpose of the shown formula only as written.
-                var myHighestForce = this.GetMilitaryForce(player).CardOriginPairs.Count;
+                var myHighestForce = GetMilitaryForce(player, false).CardOriginPairs.Count;
                 var playerWithHighestMilitaryCount = 0;
                 foreach (var opponent in match.LivingPlayers.Where(item => item != player))
                 {
-                    playerWithHighestMilitaryCount = Math.Max(playerWithHighestMilitaryCount, this.GetMilitaryForce(opponent).CardOriginPairs.Count);
+                    playerWithHighestMilitaryCount = Math.Max(playerWithHighestMilitaryCount, GetMilitaryForce(opponent, false).CardOriginPairs.Count);
                 }
                 var viking = match.Vikings;
                 var vikingBeadsRemaining = viking.RemainingBeads();
@@ -57,7 +55,7 @@ namespace Assets.Scripts.AI
                 // is only assumed when beads are nearly spent. Because && binds tighter than ||,
                 // that means zero beads left, or one bead left with no player having attacked this
                 // round.
-                if (viking.HaveDrawnArmyCards) { vikingOpponentMilitary = this.GetMilitaryForce(match.VikingsPlayer).Damage(); }
+                if (viking.HaveDrawnArmyCards) { vikingOpponentMilitary = GetMilitaryForce(match.VikingsPlayer, false).Damage(); }
                 else
                     if (vikingBeadsRemaining == 0 || vikingBeadsRemaining == 1 && !viking.PlayerHasAttackedThisRound)
                     { vikingOpponentMilitary = (int)((match.Players.Count + 1) * 1.33f); }
@@ -475,4 +473,3 @@ namespace Assets.Scripts.AI
         }
         #endregion
     }
-}

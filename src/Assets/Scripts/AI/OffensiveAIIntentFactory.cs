@@ -1,6 +1,3 @@
-using Assets.Plugins.Opencoding.CommandHandlers.Extensions;
-using Assets.Scripts.AI.IntentParams;
-using CymeMex.HighLogic;
 using CymeMex.Models.v1;
 using UnityEngine;
 using CymeMex.Utilities.Shared;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using CymeMex.Models.v1;
-using CymeMex.Models.v1.VikingActions;
 using UnityEngine;
 using CymeMex.Utilities.Shared;
 

@@ -3,12 +3,10 @@ using CymeMex.Utilities.Shared;
 using System;
 using System.Collections.Generic;
 
-namespace Assets.Scripts.AI.Intents
-{
+using Assets.Scripts.AI;
     public abstract partial class IntentFactory
     {
 
-        protected static int LowDeckPanicCardCount;
 
         /// <summary>
         /// Picks the card to stake in a joust by walking fixed tiers in order; the first tier that
@@ -363,4 +361,3 @@ namespace Assets.Scripts.AI.Intents
         }
 
     }
-}
