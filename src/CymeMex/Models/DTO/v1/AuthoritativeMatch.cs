@@ -7,7 +7,7 @@ using CymeMex.Models.v1;
 namespace CymeMex.Models.DTO.v1
 {
     [JsonObject(MemberSerialization = MemberSerialization.OptIn)]
-    public class AuthoritativeMatch : IdentifiableMatch
+    public partial class AuthoritativeMatch : IdentifiableMatch
     {
         [JsonProperty(PropertyName = "offline")]
         private bool isMatchOnlyLocal;
