@@ -125,8 +125,8 @@ public abstract partial class IntentFactory {
 					var yPlayer = targetedPlayers.FirstOrDefault(f => f.Fiefs.Contains(y));
 					if (xPlayer != yPlayer) {
 						//I compute the remaining damage in a roundabout way here.
-						var xDamage = Math.Max(disposableAttackers, Math.Min(EstimatedDefensiveDamageForPlayer(xPlayer) - stickyAttackers, 0));
-						var yDamage = Math.Max(disposableAttackers, Math.Min(EstimatedDefensiveDamageForPlayer(yPlayer) - stickyAttackers, 0));
+						var xDamage = Math.Max(disposableAttackers, Math.Max(EstimatedDefensiveDamageForPlayer(xPlayer) - stickyAttackers, 0));
+						var yDamage = Math.Max(disposableAttackers, Math.Max(EstimatedDefensiveDamageForPlayer(yPlayer) - stickyAttackers, 0));
 						result = xDamage.CompareTo(yDamage);
 					}
 				}
@@ -467,6 +467,7 @@ public abstract partial class IntentFactory {
 		};
 		var decision = new AIDecision();
 		intent.OpponentTargetPlayerDecisions.Add(decision);
+		intent.OpponentTargetLeaderDecisions.Add(decision);
 		decision.QuantifiableCategory = QuantifiableCategory.SpecificFieldedArmyLeader;
 		decision.QuantityDecision = QuantityDecision.WithAny;
 		decision.CardType = CardType.Mercenary;
@@ -484,6 +485,7 @@ public abstract partial class IntentFactory {
 
 		var decision = new AIDecision();
 		intent.OpponentTargetPlayerDecisions.Add(decision);
+		intent.OpponentTargetLeaderDecisions.Add(decision);
 		decision.QuantifiableCategory = QuantifiableCategory.SpecificFieldedArmyLeader;
 		decision.QuantityDecision = QuantityDecision.WithAny;
 		decision.CardType = CardType.Mercenary;

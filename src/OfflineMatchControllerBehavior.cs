@@ -54,9 +54,9 @@ public class OfflineMatchControllerBehavior : MatchControllerBehavior
 			{
 				numAIPlayers++;
 
-				// A Default difficulty is stored back on the entry as Medium before the manager is
+				// An unselected difficulty is stored back on the entry as Medium before the manager is
 				// built, so later reads see Medium too.
-				if (playerMatchEntry.AIDifficulty == AIDifficultyMode.Default)
+				if (playerMatchEntry.AIDifficulty == AIDifficultyMode.Unselected)
 				{
 					playerMatchEntry.AIDifficulty = AIDifficultyMode.Medium;
 				}

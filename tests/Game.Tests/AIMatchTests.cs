@@ -11,6 +11,7 @@ namespace Game.Tests
     /// Offline matches against computer players, set up as the offline lobby does and played by
     /// one AIActionManager per seat the way the waiting-for-non-human state drives them.
     /// </summary>
+    [Collection("AIIntent.Match")]
     public class AIMatchTests
     {
         [Fact]

@@ -555,6 +555,7 @@ namespace Assets.Scripts.AI
                         return 1;
                     }
                 case QuantifiableCategory.FiefWithProperty:
+                case QuantifiableCategory.Property:
                     // For these four property types only matching properties count; any other
                     // CardType falls through and counts all properties.
                     switch (decision.CardType)
@@ -575,8 +576,6 @@ namespace Assets.Scripts.AI
                                 return toReturn;
                             }
                     }
-                    return fief.Properties.Count;
-                case QuantifiableCategory.Property:
                     return fief.Properties.Count;
                 default:
                     throw new NotImplementedException("The following isn't implemented: " +

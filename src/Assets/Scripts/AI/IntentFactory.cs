@@ -390,8 +390,6 @@ using Assets.Scripts.AI;
             lowCardsRequirement.QuantityDecision = QuantityDecision.LessThan;
             lowCardsRequirement.QuantityNumber = LowDeckPanicCardCount;
             playChurchLowDeckPanic.CurrentPlayerRequirements.Add(lowCardsRequirement);
-
-            intents.Add(playChurchLowDeckPanic);
         }
 
         public virtual void AddReplaceLordWithPrinceLowDeckPanic(List<AIIntent> intents)

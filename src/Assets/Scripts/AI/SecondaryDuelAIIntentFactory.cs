@@ -34,6 +34,7 @@ namespace Assets.Scripts.AI
             opponentTargetArmyLeaderDecision.QuantityDecision = QuantityDecision.MoreThan;
             opponentTargetArmyLeaderDecision.QuantityNumber = 1;
             opponentTargetArmyLeaderDecision.CardType = CardType.Mercenary;
+            intent.OpponentTargetLeaderDecisions.Add(new AIDecision { QuantifiableCategory = QuantifiableCategory.SpecificFieldedArmyLeader, QuantityDecision = QuantityDecision.WithAny, CardType = CardType.Mercenary });
 
             AIDecision currentPlayerHasTreachery = new AIDecision();
             intent.CurrentPlayerRequirements.Add(currentPlayerHasTreachery);
