@@ -1,6 +1,5 @@
 using System;
 using CymeMex.Models.DTO.v1;
-using CymeMex.Models.Online.Request;
 using CymeMex.Models.v1;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
-using CommandListener;
 using CymeMex;
-using CymeMex.Localization;
 using UnityEngine;
 using CymeMex.Webservice;
 using DarkTonic.MasterAudio;

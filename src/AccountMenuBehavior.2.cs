@@ -1,10 +1,8 @@
-using CommandListener;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Webservice;
 using UnityEngine;
 using System;
 using System.Collections;
-using Sniper.Core.SharedRuntime.Models.ResponseDataModels;
 
 public class AccountMenuBehavior : PanelControllerBehavior, IUpgradeFlowDelegate
 {

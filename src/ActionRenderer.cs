@@ -1,7 +1,5 @@
 using DarkTonic.MasterAudio;
-using CymeMex.GESM;
 using CymeMex.Models.v1;
-using CymeMex.Shared;
 using CymeMex.Utilities;
 using CymeMex.Utilities.Shared;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CymeMex.Models.v1;
-using CymeMex.UI;
 using UnityEngine;
 using CymeMex.Utilities.Shared;
 

@@ -3,14 +3,6 @@ using System.Collections.Generic;
 using CymeMex.Models.v1;
 using UnityEngine;
 
-/// <summary>
-/// Receives the deck the player chose, including the fallback deck chosen when the menu is left
-/// with the back button.
-/// </summary>
-public interface IDeckSelectionDelegate
-{
-	void DidSelectDeck(CustomDeckSelectionMenuBehavior menuBehavior, IFiniteDeck selectedDeck);
-}
 
 /// <summary>
 /// Lets the player pick a deck for a match. Rows are saved decks in deckSort order, followed by the

@@ -4,10 +4,6 @@ using System.Collections.Generic;
 using CymeMex.Models.v1;
 using CymeMex.Webservice;
 using LitJson;
-using UsStdTypes;
-using UsStdTypesUnity;
-using Logger = CymeMex.Util.Logger;
-using LogLevel = CymeMex.Util.LogLevel;
 
 /// <summary>
 /// Screen for naming and saving DeckToSave; lists saved decks so one can be picked to overwrite.

@@ -3,8 +3,6 @@ using System;
 
 using CymeMex.Models.v1;
 
-using Logger = CymeMex.Util.Logger;
-using LogLevel = CymeMex.Util.LogLevel;
 
 /// <summary>
 /// One row of a deck list; SetUpWithDeck must be called before Start, which throws if no deck was

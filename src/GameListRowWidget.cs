@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CymeMex.Client.Database.Managers;
 using CymeMex.Models.DTO.v1;
-using CymeMex.Models.Online.Request;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 using UnityEngine;

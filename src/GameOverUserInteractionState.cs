@@ -1,6 +1,5 @@
 using CymeMex.Models.Shared;
 using CymeMex.Models.v1;
-using CymeMex.UI;
 using CymeMex.Utilities.Shared;
 using UnityEngine;
 

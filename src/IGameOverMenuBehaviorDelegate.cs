@@ -1,4 +1,3 @@
-using Assets.Scripts.Network;
 using CymeMex.Models.DTO.v1;
 
 /// <summary>

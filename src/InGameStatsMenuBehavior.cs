@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CymeMex.Models.DTO.v1;
-using CymeMex.Models.Utilities;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 using UnityEngine;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using CymeMex.Models.v1;
 
 using UnityEngine;
-using uTools;
 
 /// <summary>
 /// Runs the introduction walkthrough, showing each group of card stacks in turn, then closes the

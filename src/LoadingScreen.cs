@@ -3,7 +3,6 @@ using System.Collections;
 using System.Timers;
 using DarkTonic.MasterAudio;
 using CymeMex.Client.Database.Managers;
-using CymeMex.Managers;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Utilities.Shared;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Opencoding.Shared;
 
 /// <summary>
 /// Root of the main-menu panel stack: owns the pushed panel controllers, slides them in and out one

@@ -1,15 +1,9 @@
 using DarkTonic.MasterAudio;
-using Glyph;
 using CymeMex;
-using CymeMex.Client.Callers;
-using CymeMex.Client.Database.Core;
-using CymeMex.Client.Database.Extensions;
 using CymeMex.Client.Database.Managers;
-using CymeMex.Helpers;
 using CymeMex.Models;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Models.v1;
-using CymeMex.CymeMexAPI.Shared;
 using CymeMex.Utilities.Shared;
 using System;
 using System.Collections;

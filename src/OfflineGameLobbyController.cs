@@ -2,7 +2,6 @@ using System;
 using CymeMex.Models.DTO.v1;
 using UnityEngine;
 
-using CymeMex.Analytics;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 

@@ -8,8 +8,6 @@ using CymeMex.Models.DTO.v1;
 using CymeMex.Webservice;
 using Assets.Scripts.AI;
 using CymeMex.Utilities.Shared;
-using CymeMex.Models.GameModes.v1;
-using CymeMex.Models.GameModes;
 using MATCH = CymeMex.Models.v1.IMatch;
 using PLAYER = CymeMex.Models.v1.IPlayer;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Utilities.Shared;
 using System.Linq;
-using CymeMex.Services;
 using CymeMex.Models;
 
 public class OnlineGameLobbyMenuViewModel : IGameLobbyMenuBehaviorViewModel

@@ -8,11 +8,8 @@ using CymeMex.Webservice;
 using CymeMex.Models;
 using CymeMex.Models.v1;
 using CymeMex.Models.DTO.v1;
-using CymeMex.Client.View.Serialization;
 using CymeMex.Utilities.Shared;
 using CymeMex.Client.Database.Managers;
-using NGUIExtensions;
-using CymeMex.Client.Database.DTO;
 using CymeMex.Client.Database;
 using DarkTonic.MasterAudio;
 

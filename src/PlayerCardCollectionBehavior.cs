@@ -52,6 +52,19 @@ public abstract class PlayerCardCollectionBehavior : CardHolderBehavior, ICardCo
         return array;
     }
 
+    public List<ICardBehavior> AllCardBehaviorsWithFilter(Func<ICardBehavior, bool> filter)
+    {
+        var array = new List<ICardBehavior>();
+        foreach (var item in this.AllCardBehaviors)
+        {
+            if (filter(item))
+            {
+                array.Add(item);
+            }
+        }
+        return array;
+    }
+
     public void SetBothFacesEnabled()
     {
         foreach (var item in this.AllCards)

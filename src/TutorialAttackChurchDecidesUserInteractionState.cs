@@ -1,9 +1,6 @@
 using UnityEngine;
 using CymeMex.Models.v1;
-using CymeMex.Utilities.Shared.ScenarioConstants;
 using CymeMex.Utilities.Shared;
-using CymeMex.Utilities.Shared.TutorialConstants;
-using CymeMex.Behavior;
 
 /// <summary>
 /// Tutorial version of the victor step: the player must pick the one battle outcome the scripted

@@ -2,8 +2,6 @@ using UnityEngine;
 using CymeMex.Models.v1;
 using System.Collections.Generic;
 using CymeMex.Utilities.Shared;
-using CymeMex.Utilities.Shared.TutorialConstants;
-using CymeMex.Behavior;
 
 /// <summary>
 /// Tutorial damage step: the scripted damage split is replayed one card at a time, in a fixed

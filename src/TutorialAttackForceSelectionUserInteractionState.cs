@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CymeMex.Models.v1;
-using CymeMex.Models.v1.Commands.Combat;
-using CymeMex.Behavior;
-using CymeMex.Utilities.Shared.TutorialConstants;
 using CymeMex.Utilities.Shared;
 
 /// <summary>

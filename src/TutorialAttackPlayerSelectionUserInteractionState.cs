@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using CymeMex.Behavior;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
-using CymeMex.Utilities.Shared.ScenarioConstants;
 
 /// This class represents the pimplementation of the choose player step only.
 ///

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using CymeMex.Behavior;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
-using CymeMex.Utilities.Shared.TutorialConstants;
 using UnityEngine;
 
 /// <summary>

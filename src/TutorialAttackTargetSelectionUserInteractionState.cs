@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CymeMex.Behavior;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CymeMex.Client.Game;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 using UnityEngine;

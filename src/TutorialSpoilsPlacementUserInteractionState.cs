@@ -1,4 +1,3 @@
-using CymeMex.Client.Game;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using CymeMex.Client.Animations;
-using CymeMex.Client.Game;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CymeMex.GameModel.v1;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 

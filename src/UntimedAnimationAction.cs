@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using CymeMex.Common.Animation;
 
 public class UntimedAnimationAction {
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CymeMex.Client.Animations;
 using CymeMex.Client.Database.Managers;
-using CymeMex.Client.Game;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 using UnityEngine;

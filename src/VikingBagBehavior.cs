@@ -1,5 +1,4 @@
 using DarkTonic.MasterAudio;
-using CymeMex.Common.Animation;
 using CymeMex.Models.v1;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using CymeMex.Client.Animations;
 using CymeMex.Client.Database.Managers;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.AI;
-using Assets.Scripts.HandlerCommands;
-using OpenCoding.Shared.Commands;
-using CymeMex.HTTPResponseMappingWrappers;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
 using CymeMex.Webservice;

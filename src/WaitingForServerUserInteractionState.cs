@@ -1,9 +1,7 @@
-using Assets.Scripts.HandlerCommands;
 using CymeMex.Models.v1;
 using CymeMex.Webservice;
 using UnityEngine;
 using System;
-using OpenCoding.Shared.Commands;
 
 /// <summary>
 /// Shown while another player acts on the server; relies on the polling base for updates, so base

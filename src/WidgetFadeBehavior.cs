@@ -1,4 +1,3 @@
-using CymeMex.Common.Animation;
 using UnityEngine;
 
 /// <summary>
