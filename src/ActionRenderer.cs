@@ -2316,8 +2316,8 @@ public partial class ActionRenderer
             gameBehavior.HideJoustDeckAtCenter(duration, parentAction.Actor);
         }));
 
-        // Any starting mode other than Default or TopDown returns to PlayerFiefs instead.
-        if (startingMode != CameraZoomMode.Default
+        // Any starting mode other than PlayerFiefs or TopDown returns to PlayerFiefs instead.
+        if (startingMode != CameraZoomMode.PlayerFiefs
             && startingMode != CameraZoomMode.TopDown)
         {
             startingMode = CameraZoomMode.PlayerFiefs;
@@ -2859,6 +2859,14 @@ public partial class ActionRenderer
         }
 
         AnimationActionManagerBehavior.Instance.AddTimedActionSequence(1, callback, animationActions.ToArray());
+    }
+
+    /// <summary>
+    /// The towers the assignment destroyed: the cards its manifest takes out of the towers.
+    /// </summary>
+    private System.Collections.Generic.List<ICard> TowerTookDamageInDamageAssignmentAction(MilitaryDamageAssignmentAction action)
+    {
+        return SafeLinq.ToList(SafeLinq.Where(action.Manifest.TransferedCards(), card => action.Manifest.OriginForCard(card).Matches(GameLocation.Towers)));
     }
 
     private void RemoveDeadPlayers(CleanUpManifest manifest, Action callback)

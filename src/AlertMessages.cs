@@ -113,8 +113,8 @@ public static class AlertMessages
     public const string InvalidDateOfBirth = "Sorry, you can't create an account due to age restrictions.";
     public const string MatchCannotResume = "Sorry, this match cannot be resumed.";
     /// <summary>
-    /// The limits quoted in this text and in PasswordTooShort are only wording. The checks that
-    /// enforce them are elsewhere, so a changed limit has to be updated in both places.
+    /// The limits quoted in this text and in PasswordTooShort are only wording. LogInValidation
+    /// enforces them, so a changed limit has to be updated in both places.
     /// </summary>
     public const string InvalidUsername = "Username must be 1 to 25 characters in length.";
     public const string PasswordTooShort = "Passwords must be at least 6 characters in length";

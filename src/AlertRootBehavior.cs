@@ -31,7 +31,7 @@ public class AlertRootBehavior : MonoBehaviour
         }
     }
 
-    public void PresentAlertPanel(string title, string description, string element, IAlertMenuBehaviorDelegate alertDelegate)
+    public void PresentAlertPanel(string title, string description, string element, IAlertMenuBehaviorDelegate alertDelegate = null)
     {
         PresentAlertPanel(title, description, new AlertElement(element, AlertElement.AlertElementType.Plain), null, alertDelegate);
     }

@@ -50,7 +50,7 @@ public class AlertWidgetBehavior : MonoBehaviour
 		contentType = alertType;
 		alertSender = sender;
 		nameLabel.text = alertSender.Username;
-		if (alertType == AlertContentType.MessageReceived) {
+		if (alertType == AlertContentType.DirectMessage) {
 			messageLabel.text = customMessage;
 		} else if (alertType == AlertContentType.FriendRequest) {
 			messageLabel.text = StringValues.AlertFriendRequest;

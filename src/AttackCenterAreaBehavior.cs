@@ -369,6 +369,21 @@ public partial class AttackCenterAreaBehavior : CenterAreaBehavior
         return GameConstants.DrawOrder.CenterArea;
     }
 
+    /// <summary>
+    /// A temporary spoil lies over the front edge of the lord it belongs to, fanned out with that
+    /// lord's other temporary spoils.
+    /// </summary>
+    private OrtusTransform OrtusTransformForTemporarySpoil(ICard spoil) {
+        ICard lord = dummySpoilsToLordMap.FirstOrDefault(x => x.Key.Equals(spoil)).Value;
+        bool isAttacker = AttackForce.CardOriginPairs.Any(x => x.Card.Equals(lord));
+        var lordSpoils = dummySpoilsToLordMap.Where(x => x.Value.Equals(lord)).Select(x => x.Key).ToList();
+
+        var xForm = OrtusTransformForCardInForce(lord, isAttacker);
+        var offset = new Vector3(tempSpoilsPlacementHelper.XOffsetForCard(lordSpoils.Count, lordSpoils.IndexOf(spoil)) / kMaxTempSpoilsWidth, 0, CardBehavior.CardSize.z * 0.5f * (isAttacker ? 1 : -1));
+        xForm.Position += xForm.Rotation * offset;
+        return xForm;
+    }
+
     private GameConstants.DrawOrder CardDepthForTemporarySpoil(ICard spoil) {
         var lordPair = dummySpoilsToLordMap.FirstOrDefault(x => x.Key.Equals(spoil));
         ICard lord = lordPair.Value;

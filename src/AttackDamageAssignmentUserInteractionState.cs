@@ -63,12 +63,12 @@ public class AttackDamageAssignmentUserInteractionState : AttackBaseUserInteract
                 activeAction = new MilitaryDamageAssignmentAction(Context.Match, attackAction.Actor, attackAction, true);
                 // Required damage is pre-assigned so the player only places the remainder; reserve
                 // points are left for manual choice.
-                activeAction.DamageAssignment.AutoAssignRequiredDamage(autoAssignReservePoints: false);
+                activeAction.DamageAssignment.AutoAssignRequiredDamage(forceFullDamage: false);
             }
             else
             {
                 activeAction = new MilitaryDamageAssignmentAction(Context.Match, attackAction.TargetPlayer, attackAction, false);
-                activeAction.DamageAssignment.AutoAssignRequiredDamage(autoAssignReservePoints: false);
+                activeAction.DamageAssignment.AutoAssignRequiredDamage(forceFullDamage: false);
             }
         }
 

@@ -168,7 +168,7 @@ public class AttackForceSelectionUserInteractionState : AttackBaseUserInteractio
             SubmitForceSelection();
             PlayerBehavior playerBehavior = (PlayerBehavior)ModelBehaviorMapper.Instance.GetBehaviorForModel(ActiveForce.Owner);
             // The hand is raised after confirm unless it is fully down.
-            if (playerBehavior.PlayerHandMode != PlayerHandMode.HandDown)
+            if (playerBehavior.PlayerHandMode != PlayerHandMode.AllDown)
             {
                 playerBehavior.SetPlayerHandMode(PlayerHandMode.HandUp, 0.5f);
             }

@@ -86,7 +86,7 @@ public class AvailableCardsContainerBehavior : MovableBehavior
         return true;
     }
 
-    public void AddCard(ICard card, float duration, Action callback = null)
+    public void AddCard(ICard card, float duration = 0f, Action callback = null)
     {
         DeckBuilderStackBehavior stack;
         this.allStacks.TryGetValue(card.Type, out stack);

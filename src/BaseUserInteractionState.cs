@@ -53,13 +53,13 @@ public abstract class BaseUserInteractionState : IUserInteractionState, ITouchHa
 		InGameControlManager.Instance.SetActionButtons(hideAttackButton, buttonTypes);
 	}
 
-	public void ShowConfirmAndCancelButtons(bool confirmEnabled, bool cancelEnabled, 
+	public void ShowConfirmAndCancelButtons(bool confirmEnabled, bool cancelEnabled = false, 
 		string confirmString = "Confirm", string cancelString = "Cancel"){
 		InGameControlManager.Instance.SetButtonDoubleStates(confirmEnabled, cancelEnabled,
 			confirmString, cancelString);
 	}
 
-	public void ShowTextButton(string buttonText, bool buttonEnabled)
+	public void ShowTextButton(string buttonText, bool buttonEnabled = true)
 	{
 		InGameControlManager.Instance.SetButtonSingleLabelAndState(buttonText, buttonEnabled);
 	}

@@ -427,7 +427,7 @@ public class CameraBehavior : CardHolderBehavior, ICameraBehavior
         AdjustCameraFocus(this.PlayerWithFocus, mode, duration, isGesture);
     }
 
-    public void AdjustCameraFocus(IPlayer focusPlayer, CameraZoomMode mode, float duration = 1.2f, bool isGesture = false)
+    public void AdjustCameraFocus(IPlayer focusPlayer, CameraZoomMode mode, float duration = 1.2f, bool isGesture = false, bool updatePlayerWithFocus = true)
     {
         if (focusPlayer == null)
         {
@@ -467,8 +467,10 @@ public class CameraBehavior : CardHolderBehavior, ICameraBehavior
         }
 
         // The new player and mode must be stored before the menu, name and offset logic below,
-        // which read the properties rather than the parameters.
-        this.PlayerWithFocus = focusPlayer;
+        // which read the properties rather than the parameters. Looking around keeps the player
+        // with focus.
+        if (updatePlayerWithFocus)
+            this.PlayerWithFocus = focusPlayer;
         this.Mode = mode;
 
 

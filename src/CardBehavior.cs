@@ -698,7 +698,7 @@ public class CardBehavior : MovableBehavior, ICardBehavior
     /// </summary>
     public void ShowRansomIndicator(RansomBorderType type, Color color)
     {
-        this.RansomIndicator = AddChildBehaviorWithResourceName<RansomBorderBehavior>("Prefabs/RansomBorder");
+        this.RansomIndicator = this.AddChildBehaviorWithResourceName<RansomBorderBehavior>("Prefabs/RansomBorder");
         RansomIndicator.transform.localScale = Vector3.one;
         RansomIndicator.SetUp(sprFace.sortingOrder, type, color);
     }

@@ -71,7 +71,7 @@ public abstract class CardHolderBehavior : MovableBehavior, ICardHolderBehavior
 		this.AddCards(new List<ICard> { card }, duration, shouldUpdateFaces);
 	}
 
-	public void AddCards(List<ICard> cards, float duration, bool shouldUpdateFaces = true)
+	public void AddCards(List<ICard> cards, float duration = 0f, bool shouldUpdateFaces = true)
 	{
 		this.InitializeIfNecessary();
 		// New cards get temporary draw orders counting down from 75 + count - 1 to 75, so the
@@ -154,12 +154,12 @@ public abstract class CardHolderBehavior : MovableBehavior, ICardHolderBehavior
 		}
 	}
 
-	public void RemoveCard(ICard card, float duration)
+	public void RemoveCard(ICard card, float duration = 0f)
 	{
 		this.RemoveCards(new List<ICard> { card }, duration);
 	}
 
-	public void RemoveCards(List<ICard> cards, float duration)
+	public void RemoveCards(List<ICard> cards, float duration = 0f)
 	{
 		this.InitializeIfNecessary();
 

@@ -102,7 +102,7 @@ public class ChangePasswordMenuBehavior : PanelControllerBehavior, IAlertMenuBeh
     /// Call before the panel is used. The email is sent with the login, and a null delegate makes
     /// success simply pop this panel.
     /// </summary>
-    public void SetUp(string userEmail, IAuthenticationFlowDelgate authDelegate)
+    public void SetUp(string userEmail, IAuthenticationFlowDelgate authDelegate = null)
     {
         UserEmail = userEmail;
         Delegate = authDelegate;

@@ -98,7 +98,7 @@ public class ChosenCardsContainerBehavior : MovableBehavior {
 		return true;	
 	}
 	
-	public void AddCard(ICard card, float duration, Action callback = null) {
+	public void AddCard(ICard card, float duration = 0f, Action callback = null) {
 		var stackIndex = FirstEmptyStackIndex();
 		// The caller must check CanAddCard first; with no empty stack the index is -1 and the
 		// array access throws.

@@ -109,7 +109,7 @@ public class DeckBehavior : CardHolderBehavior, IDeckBehavior
     /// Can be called only once with a deck that is not null. A second call throws, so the mapper
     /// never holds two decks for this behavior.
     /// </summary>
-    public void SetupNewDeck(IDeck deck, float duration)
+    public void SetupNewDeck(IDeck deck, float duration = 0f)
     {
         if (deck == null)
         {

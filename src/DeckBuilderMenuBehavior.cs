@@ -246,7 +246,7 @@ public class DeckBuilderMenuBehavior : DeckMenuBehavior, IAlertMenuBehaviorDeleg
 		{
 			deckBuilderBehavior.DeckToEdit = deck;
 
-			if(deck.PrebuiltType == PrebuiltType.NotPrebuilt)
+			if(deck.PrebuiltType == PrebuiltDeckType.NotPrebuilt)
 			{
 				deckBuilderBehavior.DeckName = deck.Name;				
 			}
@@ -281,7 +281,7 @@ public class DeckBuilderMenuBehavior : DeckMenuBehavior, IAlertMenuBehaviorDeleg
 		DeckListRowWidgetBehavior deckRow = null;
 
 		// Both branches currently build the same row from deckRowPrefab.
-		if(deck.PrebuiltType == PrebuiltType.NotPrebuilt)
+		if(deck.PrebuiltType == PrebuiltDeckType.NotPrebuilt)
 		{
 			var deckRowGameObject = this.gameObject.AddChild(deckRowPrefab);
 			deckRow = deckRowGameObject.GetComponent<DeckListRowWidgetBehavior>();

@@ -11,7 +11,7 @@ public static class DeckExtension
 	/// Checks that the deck holds at least as many cards of each type as the list names; a type
 	/// listed twice needs two matching cards, which is why matched cards are removed from a copy.
 	/// </summary>
-	public static bool DoesDeckContainCards(IFiniteDeck deck, List<CardType> cardTypes) {
+	public static bool DoesDeckContainCards(this IFiniteDeck deck, List<CardType> cardTypes) {
 		// Work on a copy so removing matched cards never touches the deck itself.
 		List<ICard> tempCards = new List<ICard>();
 		tempCards.AddRange(deck.Cards);
@@ -63,7 +63,7 @@ public static class DeckExtension
 	/// Equal when shallowly equal and every card type appears the same number of times in both
 	/// decks; card order and identity beyond type are ignored.
 	/// </summary>
-	public static bool AreDecksDeeplyEqual(IFiniteDeck deck1, IFiniteDeck deck2) {
+	public static bool AreDecksDeeplyEqual(this IFiniteDeck deck1, IFiniteDeck deck2) {
 
 		// if they aren't at least shallowly equal, we're done
 		if (!AreDecksShallowlyEqual(deck1, deck2)) {
@@ -179,7 +179,7 @@ public static class DeckExtension
 	/// </summary>
 	/// <param name="cards">List of cards</param>
 	/// <returns>Cards sorted by card type, the type of the last card always displayed last</returns>
-	public static IList<ICard> DeckBuilderLazySort(List<ICard> cards)
+	public static IList<ICard> DeckBuilderLazySort(this List<ICard> cards)
 	{
 		// Throws on an empty list, because GetLast returns null there and Type is then read from
 		// it.
@@ -227,7 +227,7 @@ public static class DeckExtension
 	/// any stragglers to the end.	
 	/// </summary>
 	/// <param name="cards">Cards.</param>
-	public static IList<ICard> DeckBuilderSort(List<ICard> cards)
+	public static IList<ICard> DeckBuilderSort(this List<ICard> cards)
 	{
 		// Groups are built in first-seen type order, one list per type.
 		List<CardType> cardTypes = new List<CardType>();

@@ -49,7 +49,7 @@ public class DeckMenuBehavior : PanelControllerBehavior
             (request) => { GetDecksDidFail(request); }
         );
 
-        CymeMex.Webservice.InternetCheckerBehavior.Instance.QueueRequest<DTOList<DTODeck>>(getDecksRequest);
+        CymeMex.Webservice.InternetCheckerBehavior.Instance.QueueRequest(getDecksRequest);
         Debug.Log("Getting cloud decks");
     }
 	

@@ -493,7 +493,7 @@ public class FiniteDeckBehavior : CardHolderBehavior, IDeckBehavior
         foreach(ICard card in cards) {
             CardBehavior cBehav = (CardBehavior)ModelBehaviorMapper.Instance.GetBehaviorForModel(card);
             if(cBehav.IsNull()) {
-                cBehav = this.AddCardBehaviorForCard(card);
+                cBehav = (CardBehavior)this.AddCardBehaviorForCard(card);
                 cBehav.transform.localPosition = Vector3.zero;
                 cBehav.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, 180);
             }

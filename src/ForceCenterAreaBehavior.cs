@@ -86,8 +86,8 @@ public class ForceCenterAreaBehavior : MonoBehaviour
 	
 	private void UpdateColor(Color color) 
 	{
-		// Any type other than Army or Defender leaves all colours unchanged.
-		if (centerType == ForceCenterAreaType.Army) 
+		// Any type other than AttackerOnly or Defender leaves all colours unchanged.
+		if (centerType == ForceCenterAreaType.AttackerOnly) 
 		{
 			topAttackIcon.color = Color.clear;
 			topDefenseIcon.color = Color.clear;

@@ -10,7 +10,7 @@ public class ForfeitHelper {
 	/// Online matches send a forfeit request; offline matches either commit a forfeit action or, if
 	/// it is not this player's turn, end the match locally.
 	/// </summary>
-	public static void ForfeitMatch(AuthoritativeMatch authMatch, bool showAlerts, Action<RequestOutcomeType> resultCallback) {
+	public static void ForfeitMatch(AuthoritativeMatch authMatch, bool showAlerts, Action<RequestOutcomeType> resultCallback = null) {
 		if (authMatch.IsGameOnline ()) {
 			IdentifiableMatch idMatch = new IdentifiableMatch();
 			idMatch.ServiceIdentifier = authMatch.ServiceIdentifier;

@@ -122,7 +122,7 @@ public class GameBehavior : MovableBehavior, IGameBehavior
     /// Order matters. Players must be mapped before the decks, the center area and the highlights,
     /// because all of them look up player behaviors through the mapper.
     /// </summary>
-    public void SetupMatch(IMatch match, float duration)
+    public void SetupMatch(IMatch match, float duration = 0f)
     {
         if (match == null)
         {
@@ -185,7 +185,7 @@ public class GameBehavior : MovableBehavior, IGameBehavior
         {
             SetupAttackCenterArea((IAttackAction)matchAction);
             // Between turns the attack area is still built, but the braid highlight is skipped.
-            if (MatchModel.CurrentTurn().CurrentTurnState != TurnState.BetweenTurns)
+            if (MatchModel.CurrentTurn().CurrentTurnState != TurnState.Finished)
             {
                 CenterBraidBehavior.ShowHighlight(matchAction.Actor, ((IAttackAction)matchAction).TargetPlayer);
             }
@@ -446,7 +446,7 @@ public class GameBehavior : MovableBehavior, IGameBehavior
         }
     }
     
-    public void ShowTargetsForActions(List<IOrtusAction> actions, float duration)
+    public void ShowTargetsForActions(List<IOrtusAction> actions, float duration = 1f)
     {
         foreach (var action in actions)
         {
@@ -712,7 +712,7 @@ public class GameBehavior : MovableBehavior, IGameBehavior
             }
         }
     }
-    public void HideTargetsForActions(List<IOrtusAction> actions, float duration)
+    public void HideTargetsForActions(List<IOrtusAction> actions, float duration = 1f)
     {
         foreach (var action in actions)
         {

@@ -28,7 +28,7 @@ public class GameConstants {
 	/// A new list is returned on each call, so callers may modify it.
 	/// </summary>
 	public static List<MatchSceneName> SceneNames() {
-		return new List<MatchSceneName>() { MatchSceneName.Action, MatchSceneName.End, MatchSceneName.Draw, MatchSceneName.Mulligan, MatchSceneName.Opening };
+		return new List<MatchSceneName>() { MatchSceneName.Cathedral, MatchSceneName.GreatHall, MatchSceneName.Pub, MatchSceneName.WarRoom, MatchSceneName.WarTent };
 	}
 
 }

@@ -24,6 +24,19 @@ public static class GenericExtensions
 	}
 
 	/// <summary>
+	/// The elements that pass the filter, in their order, as a new list.
+	/// </summary>
+	public static List<T> Filter<T>(this IEnumerable<T> list, System.Func<T, bool> filter) {
+		List<T> filtered = new List<T>();
+		foreach (T item in list) {
+			if (filter(item)) {
+				filtered.Add(item);
+			}
+		}
+		return filtered;
+	}
+
+	/// <summary>
 	/// Returns default(T) on an empty list.
 	/// </summary>
 	public static T GetRandom<T>(this IList<T> list) {

@@ -20,8 +20,8 @@ public interface ICardBehavior
     }
 
     void SetHighlighted(bool selected);
-    void SetOutlinedGold(bool selected, float duration);
-    void SetOutlinedRed(bool selectable, float duration);
+    void SetOutlinedGold(bool selected, float duration = 1.0f);
+    void SetOutlinedRed(bool selectable, float duration = 1.0f);
     void SetGlowingGold(bool selected, float duration);
     /// <summary>
     /// The material and indicator default to Full and None when omitted.

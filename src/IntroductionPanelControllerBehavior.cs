@@ -155,7 +155,7 @@ public class IntroductionPanelControllerBehavior : PanelControllerBehavior
 		// End
 		UpdateConstants.fadeFromWhite(UpdateConstants.FadeDuration, 
 		                             delegate() {
-			AppMenuRootBehavior.Instance.PopMenu(PanelControllerTransitionType.Up);
+			MainMenuRootBehavior.Instance.PopPanelController(PanelControllerTransitionType.Up);
 		});
 	}
 

@@ -59,6 +59,22 @@ public class IntroductionTutorialBehavior : MonoBehaviour, ITouchHandler {
 		TouchEventManager.Instance.UnregisterObserver(this);
 	}
 
+	/// <summary>
+	/// The stacks of the available cards, one per card type.
+	/// </summary>
+	public List<DeckBuilderStackBehavior> allStacks {
+		get { return availableCardsContainer.AllStacks; }
+	}
+
+	/// <summary>
+	/// Shows only the given stacks of the available cards.
+	/// </summary>
+	public void ShowStacks(List<DeckBuilderStackBehavior> stacks) {
+		foreach (DeckBuilderStackBehavior stack in allStacks) {
+			stack.gameObject.SetActive(stacks.Contains(stack));
+		}
+	}
+
 	public void ShowDeckBuilderParent() {
 		deckBuilderParent.gameObject.SetActive(true);
 	}

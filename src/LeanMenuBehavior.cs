@@ -71,9 +71,9 @@ public class LeanMenuBehavior : MonoBehaviour
 
 	private void UpdateState(InGameControlState state)
 	{
-		// Opens only when the camera focuses on a player other than its own in Standard mode, or
+		// Opens only when the camera focuses on a player other than its own in PlayerFiefs mode, or
 		// in AngleCenter mode; otherwise the menu closes.
-		if ((CameraBehavior.Instance.PlayerWithFocus != CameraBehavior.Instance.PlayerWithPerspective && CameraBehavior.Instance.Mode == CameraZoomMode.Standard)
+		if ((CameraBehavior.Instance.PlayerWithFocus != CameraBehavior.Instance.PlayerWithPerspective && CameraBehavior.Instance.Mode == CameraZoomMode.PlayerFiefs)
 		    || CameraBehavior.Instance.Mode == CameraZoomMode.AngleCenter)
 		{
 			if (state == InGameControlState.SingleButton)

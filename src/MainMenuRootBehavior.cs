@@ -256,7 +256,7 @@ public class MainMenuRootBehavior : MonoBehaviour, IRootBehavior {
 	}
 	
 	// replace the current list with an entirely new list
-	public void ReplacePanelControllers(List<PanelControllerBehavior> replacementPanelControllers, PanelControllerTransitionType transitionType)
+	public void ReplacePanelControllers(List<PanelControllerBehavior> replacementPanelControllers, PanelControllerTransitionType transitionType = PanelControllerTransitionType.Left)
 	{
 		// Unlike push and pop, which silently return, replacing mid-transition throws, so callers
 		// should use DelayedPushPanelController with shouldReplace.
@@ -405,7 +405,7 @@ public class MainMenuRootBehavior : MonoBehaviour, IRootBehavior {
 	}
 	
 	// pop the top element of the stack
-	public void PopPanelController(PanelControllerTransitionType transitionType)
+	public void PopPanelController(PanelControllerTransitionType transitionType = PanelControllerTransitionType.Right)
 	{
 		if (currentStackTransition != null) {
 			return;		

@@ -183,10 +183,10 @@ public abstract class MatchControllerBehavior : MonoBehaviour, IMatchControllerB
 		int localPlayerIndex = AuthMatch.Match.Players.IndexOf(playerWithPerspective);
 		int numberOfPlayers = AuthMatch.PlayerMatchEntries.Count;
 		
-		// True only when no action has been committed yet; any tutorial level other than
-		// OpeningMoves forces it back to false.
+		// True only when no action has been committed yet; any tutorial level other than the
+		// opening moves (level 0) forces it back to false.
 		bool hasBegunGame = AuthMatch.Match.GetAllCommittedActions().Count == 0;
-		if (AuthMatch.Match is TutorialMatch && (AuthMatch.Match as TutorialMatch).TutorialLevel != TutorialLevel.OpeningMoves)
+		if (AuthMatch.Match is TutorialMatch && (AuthMatch.Match as TutorialMatch).TutorialLevel != 0)
 			hasBegunGame = false;
 		
 		IntroSequenceBehavior.Instance.PlaySequence(localPlayerIndex, numberOfPlayers, hasBegunGame, delegate() {
@@ -305,7 +305,7 @@ public abstract class MatchControllerBehavior : MonoBehaviour, IMatchControllerB
 			if (!IsLocalTurn) {
 				IsLocalTurn = true;
 				
-                if (AuthMatch.Match.CurrentTurn().CurrentTurnState == TurnState.BattleWaitingForUserInput)
+                if (AuthMatch.Match.CurrentTurn().CurrentTurnState == TurnState.Idle)
                 {
                     if(!AuthMatch.Match.CurrentTurn().HasHadMainAction())
                     {
@@ -401,7 +401,7 @@ public abstract class MatchControllerBehavior : MonoBehaviour, IMatchControllerB
 				break;
 			}
 			case AttackAction _: {
-				if (AuthMatch.Match.CurrentTurn().CurrentTurnState == TurnState.BattleWaitingForUserInput)
+				if (AuthMatch.Match.CurrentTurn().CurrentTurnState == TurnState.Idle)
 					GameBehavior.Instance.CenterBraidBehavior.HideHighlight();
 				break;
 			}
@@ -463,7 +463,7 @@ public abstract class MatchControllerBehavior : MonoBehaviour, IMatchControllerB
 					newState = null;
 				} else if (GetCanAnotherPlayerControlUserInteraction()) {
 					newState = GetAnotherPlayerCanActUserInteractionState();
-				} else if (state == TurnState.BattleWaitingForUserInput) {
+				} else if (state == TurnState.Idle) {
 					newState = new IdleUserInteractionState(interaction);
 				} else if (state == TurnState.BattleAttackDamageResolution || state == TurnState.BattleDefenseDamageResolution) {
 					newState = new AttackDamageAssignmentUserInteractionState(interaction);

@@ -97,7 +97,7 @@ public class MovableBehavior : MonoBehaviour
         }
 	}
 
-	public void SetLocalPositionAndRotation(OrtusTransform ortusTransform, float duration) {
+	public void SetLocalPositionAndRotation(OrtusTransform ortusTransform, float duration = 0f) {
 		SetLocalPositionAndRotation(ortusTransform, duration, null);
 	}
 
@@ -106,7 +106,7 @@ public class MovableBehavior : MonoBehaviour
 		SetLocalPositionAndRotation(ortusTransform, duration, callback);
 	}
 
-	public void SetLocalPositionAndRotation(Vector3 localPosition, Quaternion localRotation, float duration) {
+	public void SetLocalPositionAndRotation(Vector3 localPosition, Quaternion localRotation, float duration = 0f) {
 		SetLocalPositionAndRotation(localPosition, localRotation, duration, null);
 	}
 

@@ -7,7 +7,7 @@ public static class NGUIToolsExtras {
     /// parent's layer. The result is null if the resource is not a GameObject. With a null parent
     /// the object is still created, just not parented.
     /// </summary>
-    public static GameObject AddChild (GameObject parent, string resourceName) {
+    public static GameObject AddChild (this GameObject parent, string resourceName) {
         var newItem = Resources.Load(resourceName);
         var go = GameObject.Instantiate(newItem) as GameObject;
         if (go != null && parent != null) {

@@ -486,7 +486,7 @@ public class OnlineGameLobbyController : MonoBehaviour, IAlertMenuBehaviorDelega
 
         var entry = AuthMatch.PlayerMatchEntries[row];
 
-        if (entry.InviteStatus == InviteStatus.Invited)
+        if (entry.InviteStatus == MatchInviteStatus.Invited)
         {
             RemoveInvitedPlayer(entry);
         }

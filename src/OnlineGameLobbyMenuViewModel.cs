@@ -3,7 +3,6 @@ using CymeMex.Models.v1;
 using UnityEngine;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Utilities.Shared;
-using System.Linq;
 using CymeMex.Models;
 
 public class OnlineGameLobbyMenuViewModel : IGameLobbyMenuBehaviorViewModel

@@ -77,7 +77,7 @@ public class OnlineMatchControllerBehavior : MatchControllerBehavior, ITimerDele
 	{
 		base.StopUpdatingUISAfterForfeit();
 		if (IsGameTimed()) {
-			TimerWidget.SetTimerVisibility(shouldShowStrikes:false, shouldShowTimeText:false, animated: true);
+			TimerWidget.SetTimerVisibility(false, false, true);
 		}
 	}
 
@@ -360,7 +360,7 @@ public class OnlineMatchControllerBehavior : MatchControllerBehavior, ITimerDele
 			// with that action.
 			if(ma != null && ma.ActionCausedStrike && ma.Action.Actor.Equals(this.GetPlayerWhoShouldHavePerspective())) {
 				this.TimerWidget.ShowNumStrikes(ma.ActorStrikes);
-				TimerWidget.SetTimerVisibility(shouldShowStrikes:true, shouldShowTimeText:true, animated:false);
+				TimerWidget.SetTimerVisibility(true);
 				MasterAudio.PlaySound("timerStrike");
 			}
 
@@ -786,7 +786,7 @@ public class OnlineMatchControllerBehavior : MatchControllerBehavior, ITimerDele
 		if(IsGameTimed()) {
 			// The timer is hidden and polls stop whenever the action changes the turn timer, or
 			// when the local player has just mulliganed.
-			if(MatchTurnTimerExtension.TurnTimerAfterAction(AuthMatch.Match, action, GetPlayerWhoShouldHavePerspective()).timerAction != MatchSerializationHelper.TurnTimerAction.TimerDoesNothing ||
+			if(MatchTurnTimerExtension.TurnTimerAfterAction(AuthMatch.Match, action, GetPlayerWhoShouldHavePerspective()).timerAction != TimerAction.ContinueTiming ||
 					(action is MulliganAction && action.Actor.Equals(GetPlayerWhoShouldHavePerspective()))) {
 				TimerWidget.SetTimerVisibility(false, false, false);
 				ResetTimerAndPauseTimePolls();

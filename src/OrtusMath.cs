@@ -2,14 +2,13 @@ using System;
 /// <summary>
 /// Class containing a collection of easing and other useful math functions
 /// </summary>
-public class OrtusMath
+public static class OrtusMath
 {
-	public OrtusMath() { }
 
 	/// <summary>
   	/// Quad ease-out function.
   	/// </summary>
-    public static float QuadEaseOut(float factor) {
+    public static float QuadEaseOut(this float factor) {
         // Scales factor to 0..2 so each half uses its own quadratic: 0.25 gives 0.125, 0.75 gives
         // 0.875.
         factor *= 2.0f;
@@ -42,7 +41,7 @@ public class OrtusMath
 	/// <summary>
 	/// Back ease in function.
 	/// </summary>
-	public static float BackEaseIn(float factor) {
+	public static float BackEaseIn(this float factor) {
 		float val = factor * factor;
 		float val2 = val * factor;
 		return val * val2 - 2.5f * val * val + 2.0f * val2 + val - 0.5f * factor;
@@ -58,7 +57,7 @@ public class OrtusMath
 	/// <summary>
 	/// Back ease out function supposedly smoother than the original version
 	/// </summary>
-	public static float SmoothBackEaseOut(float factor) {
+	public static float SmoothBackEaseOut(this float factor) {
 		float val = factor * factor;
 		float val2 = val * factor;
 		return 6 * val * val2 - 11 * val * val + 2 * val2 + 4 * val;

@@ -31,7 +31,7 @@ public class OrtusProgressHUD : MonoBehaviour
 	{
 		get
 		{
-			return CymeMex.Utilities.Shared.MonoBehaviourExtension.GetSingletonInstanceWithTag<OrtusProgressHUD>("OrtusProgressHUD"); 
+			return MonoBehaviourExtension.GetSingletonInstanceWithTag<OrtusProgressHUD>("OrtusProgressHUD"); 
 		}
 	}
 

@@ -9,11 +9,11 @@ public class OverlappingPlacementHelper
 	/// <summary>
 	/// maxWidth caps the row; maxCardBuffer is the preferred gap between cards.
 	/// </summary>
-	public OverlappingPlacementHelper(float maxWidth, float maxCardBuffer, bool normalized)
+	public OverlappingPlacementHelper(float maxWidth, float maxCardBuffer, bool rowWrapping)
 	{
 		MaxWidth = maxWidth;
 		MaxCardBuffer = maxCardBuffer;
-		Normalized = normalized;
+		Normalized = rowWrapping;
 	}
 	
 	public float MaxWidth { get; set; }

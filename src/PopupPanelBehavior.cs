@@ -271,7 +271,7 @@ public class PopupPanelBehavior : UnityEngine.MonoBehaviour
 
 
     //custom panel animations:
-    public void TransitionPanel(UIWidget widget, bool toRight, bool isShown)
+    public void TransitionPanel(UIWidget widget, bool toRight, bool isShown = false)
     {
         StartCoroutine(TransitionAnimation(widget, toRight, isShown));
     }

@@ -35,7 +35,7 @@ public interface IRootBehavior
 
 	void PushPanelController(
 		PanelControllerBehavior panelController,
-		PanelControllerTransitionType transitionType);
+		PanelControllerTransitionType transitionType = PanelControllerTransitionType.Left);
 
 	void PopToRootPanelController(
 		PanelControllerTransitionType transitionType);

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
@@ -152,7 +151,7 @@ public class TutorialIdleUserInteractionState : IdleUserInteractionState
                 // Only an action whose trigger card equals the tapped card counts; any other card
                 // tap is silently ignored.
                 var actionsOfType = allPoliticsActions.Where(x => x is ISimpleCardAction && (x as ISimpleCardAction).TriggerCard.Equals(card));
-                if (actionsOfType.Any())
+                if (actionsOfType.Count() > 0)
                 {
                     //if intrigue and treachery
                     if (allPoliticsActions.Any(x => x is IPoliticsAction))

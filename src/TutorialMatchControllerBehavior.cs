@@ -185,12 +185,12 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
         GestureBehavior.Instance.CleanUpLookAroundMobileGesture();
         int tutorialLevel = (AuthMatch.Match as TutorialMatch).TutorialLevel;
         string tip = LoadingTipStringValues.StringForTutorial(tutorialLevel, false);
-		// Only the last level leads away from the campaign map: to the account screen on the first
-		// full completion, otherwise home.
+		// Only the last level leads away from the campaign map, to the title menu (the menu has no
+		// state of its own for the account screen).
 		if (tutorialLevel != CymeMex.Models.v1.ModelConstants.NUM_TUTORIAL_LEVELS - 1) {
 			LoadingScreenManager.Instance.LoadMainMenuScene(MainMenuState.CampaignMap, tip);
 		} else {
-			LoadingScreenManager.Instance.LoadMainMenuScene(firstTutorialFinish ? MainMenuState.Account : MainMenuState.Home, tip);
+			LoadingScreenManager.Instance.LoadMainMenuScene(MainMenuState.Default, tip);
 		}
 	}
 	

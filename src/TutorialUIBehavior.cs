@@ -277,6 +277,17 @@ public class TutorialUIBehavior : MonoBehaviour
 	#endregion
 	
 	#region PUBLIC HEADER PANEL METHODS
+	/// <summary>
+	/// Shows the message in the panel with the pointing border.
+	/// </summary>
+	public void SetTutorialBoxText(string message) {
+		ShowHeaderPanel(string.Empty, message, true);
+	}
+
+	public void SetPromptTapToContinue(bool isPrompting) {
+		tutorialPanel.continueLabel.alpha = isPrompting ? 1f : 0f;
+	}
+
 	public void ShowHeaderPanel(string headerMessage, string contentMessage, bool isHeader) {
 		tutorialPanel.ShowHeaderPanel(headerMessage, contentMessage, isHeader);
 	}

@@ -107,7 +107,7 @@ public class VikingBehavior : MonoBehaviour, IVikingBehavior
 
         // The army hand is split by card type. Cards that are neither Viking nor Chieftain go to
         // neither hand.
-        var infantryCards = PlayerModel.ArmyHand.ToList().FilteredCards(x => x.Type.Equals(CardType.VikingArmyViking));
+        var infantryCards = ModelUtils.FilteredCards(PlayerModel.ArmyHand.ToList(), x => x.Type.Equals(CardType.VikingArmyViking));
 
         InfantryArmyHandBehavior.AddCards(infantryCards, 0f, true);
     }
@@ -118,7 +118,7 @@ public class VikingBehavior : MonoBehaviour, IVikingBehavior
         // The chieftain row sits one card depth further along z than the infantry row, so the two
         // hands don't overlap.
         ChieftainArmyHandBehavior.transform.localPosition = CardStartingPosition + new Vector3(0, 0, CardBehavior.CardSize.z);
-        var chieftainCards = PlayerModel.ArmyHand.ToList().FilteredCards(x => x.Type.Equals(CardType.VikingArmyChieftain));
+        var chieftainCards = ModelUtils.FilteredCards(PlayerModel.ArmyHand.ToList(), x => x.Type.Equals(CardType.VikingArmyChieftain));
 
         ChieftainArmyHandBehavior.AddCards(chieftainCards, 0f, true);
     }
@@ -183,7 +183,7 @@ public class VikingBehavior : MonoBehaviour, IVikingBehavior
     {
         // Keeps the deck's current position and lowers it 2 units, but resets its rotation to
         // identity.
-        ArmyDeckBehavior.SetLocalPositionAndRotation(new OrtusTransform(this.OrtusTransform(ArmyDeckBehavior).Position + Vector3.down * 2f, Quaternion.identity));
+        ArmyDeckBehavior.SetLocalPositionAndRotation(new OrtusTransform(ArmyDeckBehavior.OrtusTransform().Position + Vector3.down * 2f, Quaternion.identity));
 
         // kBagOriginPosition is read as a world point and turned into this object's local space.
         // Unlike the other bag constants, it therefore stays at a fixed table position wherever
@@ -304,8 +304,8 @@ public class VikingBehavior : MonoBehaviour, IVikingBehavior
     {
         List<AnimationAction> actions = new List<AnimationAction>();
 
-        var infantryCards = cards.FilteredCards(x => x.Type.Equals(CardType.VikingArmyViking));
-        var chieftainCards = cards.FilteredCards(x => x.Type.Equals(CardType.VikingArmyChieftain));
+        var infantryCards = ModelUtils.FilteredCards(cards, x => x.Type.Equals(CardType.VikingArmyViking));
+        var chieftainCards = ModelUtils.FilteredCards(cards, x => x.Type.Equals(CardType.VikingArmyChieftain));
 
         if(infantryCards.Count > 0)
         {

@@ -16,7 +16,7 @@ namespace CymeMex.Models.v1
 			};
 		}
 
-		public static PlayerColor ColorAfterColor (PlayerColor color)
+		public static PlayerColor ColorAfterColor (this PlayerColor color)
 		{
 			var index = PlayerColors ().IndexOf (color);
 			return PlayerColors () [(index + 1) % PlayerColors ().Count];
@@ -33,7 +33,7 @@ namespace CymeMex.Models.v1
 			return PlayerColor.Unselected;
 		}
 
-		public static PlayerColor NextAvailablePlayerColor (List<PlayerColor> usedColors, PlayerColor currentColor)
+		public static PlayerColor NextAvailablePlayerColor (this List<PlayerColor> usedColors, PlayerColor currentColor)
 		{
 			var colors = PlayerColors ();
 			var currentIndex = colors.IndexOf (currentColor);

@@ -21,5 +21,25 @@ namespace CymeMex.Utilities.Shared
 		{
 			return UnixEpoch.AddSeconds(timestamp);
 		}
+
+		/// <summary>
+		/// How long ago the time was, in its largest whole unit ("Just now", "1 minute ago",
+		/// "3 days ago"), or null for a time never set.
+		/// </summary>
+		public static string DateTimeTimeSince(DateTime date)
+		{
+			if (date == DateTime.MinValue)
+			{
+				return null;
+			}
+			TimeSpan since = DateTime.UtcNow - date.ToUniversalTime();
+			if (since.TotalMinutes < 1)
+			{
+				return "Just now";
+			}
+			int count = since.TotalDays >= 1 ? (int)since.TotalDays : since.TotalHours >= 1 ? (int)since.TotalHours : (int)since.TotalMinutes;
+			string unit = since.TotalDays >= 1 ? "day" : since.TotalHours >= 1 ? "hour" : "minute";
+			return count + " " + unit + (count == 1 ? "" : "s") + " ago";
+		}
 	}
 }

@@ -471,7 +471,7 @@ namespace CymeMex.Utilities.Shared
 		/// <summary>
 		/// Takes a string and parses it by adding ~consistent~ text win/text highlight coloring, adding interaction verbage, and then inserting variables all in one readable method
 		/// </summary>
-		public static string ParseTutorialText( string textToParse, string[] variables )
+		public static string ParseTutorialText( string textToParse, params string[] variables )
 		{
 			// The whole text is opened in the plain text colour and closed with "[-]". Every
 			// highlight below ends by reopening that plain colour, so the tags stay paired. For

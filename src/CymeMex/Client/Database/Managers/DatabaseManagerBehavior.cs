@@ -4,7 +4,6 @@ using CymeMex.Client.Database.Models;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
-using CymeMex.Utilities.Unity;
 using SimpleSQL;
 using System;
 using System.Collections.Generic;
