@@ -1,26 +1,30 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using CymeMex.Models.DTO.v1;
 using CymeMex.Models.v1;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The campaign's scripted match, started as the campaign lobby starts it.
+    /// The campaign's scripted matches, started as the campaign lobby starts them.
     /// </summary>
     [Collection("AIIntent.Match")]
     public class CampaignTests
     {
-        [Fact]
-        public void ScriptedMatchStartsRiggedAndRunsItsFirstSteps()
+        public static IEnumerable<object[]> Tutorials()
         {
-            var authMatch = TutorialScriptFactory.ElredorFirstTutorial();
-            authMatch.RiggedStart();
-            var match = (TutorialMatch)authMatch.Match;
-            var human = match.Players[0];
+            return new[] { TutorialScriptFactory.ElredorFirstTutorial, TutorialScriptFactory.ElredorSecondTutorial, TutorialScriptFactory.ElredorThirdTutorial,
+                TutorialScriptFactory.ElredorFourthTutorial, TutorialScriptFactory.ElredorFifthTutorial }.Select((tutorial, level) => new object[] { level, tutorial });
+        }
 
-            // The first ten steps: the player's land and tower, then the computer's land and the
-            // Vikings' turn. The text-only steps are shown, not committed.
-            foreach (var step in match.RealTimeActions.Take(10))
+        /// <summary>
+        /// Runs the script's steps; the text-only ones are shown, not committed.
+        /// </summary>
+        private static void RunSteps(TutorialMatch match, IEnumerable<Func<IMatch, IOrtusAction>> steps)
+        {
+            foreach (var step in steps)
             {
                 var action = step(match);
                 if (!(action is TutorialInterstitialAction || action is TutorialSequentialAction || action is TutorialInformationalAction))
@@ -28,11 +32,36 @@ namespace Game.Tests
                     match.CommitAction(action);
                 }
             }
+        }
 
-            Assert.Single(human.Fiefs[0].Properties);
-            Assert.Single(human.Towers);
-            Assert.Same(human, match.CurrentPlayer());
-            Assert.Equal(TurnState.Idle, match.CurrentTurn().CurrentTurnState);
+        [Theory]
+        [MemberData(nameof(Tutorials))]
+        public void EachScriptedMatchStartsRiggedAndRunsToItsLastStep(int level, TutorialScriptFactory.CustomCreation tutorial)
+        {
+            AuthoritativeMatch authMatch = tutorial();
+            authMatch.RiggedStart();
+            var match = (TutorialMatch)authMatch.Match;
+
+            RunSteps(match, match.RealTimeActions);
+
+            Assert.Equal(level, match.TutorialLevel);
+            Assert.NotEmpty(match.GetAllCommittedActions());
+            // Only the last lesson plays the match out to a winner.
+            Assert.Equal(level == 4, match.IsGameOver());
+        }
+
+        [Fact]
+        public void AScriptedMatchInProgressIsSavedAndLoaded()
+        {
+            AuthoritativeMatch authMatch = TutorialScriptFactory.ElredorSecondTutorial();
+            authMatch.RiggedStart();
+            var match = (TutorialMatch)authMatch.Match;
+            RunSteps(match, match.RealTimeActions.Take(12));
+
+            Match loaded = ArchiveTests.SaveAndLoad(match);
+
+            Assert.IsType<TutorialMatch>(loaded);
+            Assert.Equal(ArchiveTests.Fingerprint(match), ArchiveTests.Fingerprint(loaded));
         }
     }
 }

@@ -9,6 +9,10 @@ namespace CymeMex.Models.v1
     /// </summary>
     public class TutorialDeck : Deck
     {
+        public TutorialDeck(ModelArchive archive) : base(archive)
+        {
+        }
+
         public TutorialDeck(string name, List<ICard> cards)
         {
             GUID = GUIDGenerator.NewGuid();

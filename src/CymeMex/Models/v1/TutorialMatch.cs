@@ -10,6 +10,10 @@ namespace CymeMex.Models.v1
 		{
 		}
 
+		public TutorialMatch (ModelArchive archive) : base(archive)
+		{
+		}
+
 		public int TutorialLevel { get; set; }
 
 		public IPlayer StartingPlayer { get; set; }
