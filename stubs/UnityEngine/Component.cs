@@ -87,6 +87,8 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
+		public void SetParent(Transform p) { SetParent(p, true); }
+
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (IsGone(p)) p = null;
