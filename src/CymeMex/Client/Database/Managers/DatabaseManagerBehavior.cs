@@ -4,7 +4,6 @@ using CymeMex.Client.Database.Models;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Models.v1;
 using CymeMex.Utilities.Shared;
-using CymeMex.Utilities.Unity;
 using SimpleSQL;
 using System;
 using System.Collections.Generic;
@@ -106,6 +105,13 @@ namespace CymeMex.Client.Database.Managers
 
 			this.serializingJobList = new List<ThreadedDatabaseOperation>();
 			this.savingJobList = new List<ThreadedDatabaseOperation>();
+
+			// The shipped database asset held the version-1 tables; a new database file gets them
+			// here, and UpdateDatabaseIfNecessary upgrades it from there.
+			foreach (var createTable in DBBaseTables.Version1)
+			{
+				Execute (createTable);
+			}
 		}
 
 		/// <summary>

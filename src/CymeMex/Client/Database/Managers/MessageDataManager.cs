@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using CymeMex.Client.Database.SQLite;
 using CymeMex.Client.Database.Models;
 using CymeMex.Utilities.Shared;
 

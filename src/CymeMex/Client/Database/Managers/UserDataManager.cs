@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using CymeMex.Client.Database.SQLite;
 using CymeMex.Client.Database.Models;
 using CymeMex.Utilities.Shared;
 
