@@ -105,6 +105,13 @@ namespace CymeMex.Client.Database.Managers
 
 			this.serializingJobList = new List<ThreadedDatabaseOperation>();
 			this.savingJobList = new List<ThreadedDatabaseOperation>();
+
+			// The shipped database asset held the version-1 tables; a new database file gets them
+			// here, and UpdateDatabaseIfNecessary upgrades it from there.
+			foreach (var createTable in DBBaseTables.Version1)
+			{
+				Execute (createTable);
+			}
 		}
 
 		/// <summary>
