@@ -63,6 +63,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.owner = this;
 			components.Add(c);
+			Placeholders.SerializedDefaults(c);
 			if (placeholder) Placeholders.FillFields(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)

@@ -38,7 +38,7 @@ namespace UnityEngine
 			if (!IsGone(go)) go.keepOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, false, default(Vector3), default(Quaternion)); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original ?? Placeholders.NewObject("Placeholder", true), false, default(Vector3), default(Quaternion)); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, false, default(Vector3), default(Quaternion)); }
 
@@ -46,7 +46,7 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach (Object o in LiveObjects(type)) return o;
-			return null;
+			return Placeholders.ForScript(type);
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{

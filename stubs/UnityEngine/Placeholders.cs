@@ -10,7 +10,11 @@ namespace UnityEngine
 	// 1. an object made from a missing prefab is a placeholder, and so are its clones and the objects made by rule 3;
 	// 2. asking a placeholder for a concrete component it lacks adds it (GameObject.GetComponent / GetComponentInChildren);
 	// 3. a component added to a placeholder gets blank children for its editor-assigned object fields that are still null;
-	// 4. a tag that no object carries finds a new placeholder carrying it (GameObject.FindGameObjectWithTag).
+	// 4. a tag that no object carries finds a new placeholder carrying it (GameObject.FindGameObjectWithTag);
+	// 5. instantiating a prefab field that no scene assigned (null) gives a blank placeholder;
+	// 6. FindObjectOfType of a script that no live object carries finds it on the blank placeholder of a prefab
+	//    named after that script (e.g. prefab "SteamManager" for a script named "...SteamManager"), adding it there.
+	// As the engine's serializer does for any component, a null array or list field it serializes starts empty.
 	internal static class Placeholders
 	{
 		const int MaxDepth = 3;
@@ -35,6 +39,31 @@ namespace UnityEngine
 			GameObject go = NewObject(tag, false);
 			go.tag = tag;
 			return go;
+		}
+
+		internal static void SerializedDefaults(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(DeclaredFields))
+				{
+					Type ft = f.FieldType;
+					bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+					if (f.IsInitOnly || !(ft.IsArray || list) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
+					f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+				}
+		}
+
+		// Rule 6.
+		internal static Component ForScript(Type type)
+		{
+			if (!CanAdd(type)) return null;
+			foreach (GameObject go in GameObject.all)
+			{
+				if (!go.placeholder || go.template || !go.activeInHierarchy) continue;
+				string name = go.name.Replace("(Clone)", "");
+				if (name.Length > 0 && type.Name.EndsWith(name, StringComparison.Ordinal)) return go.AddComponent(type);
+			}
+			return null;
 		}
 
 		// Rule 3: editor-assigned fields (public, or [SerializeField]) of a GameObject or component type that are still null.
