@@ -22,6 +22,15 @@ namespace Server
 		public readonly Dictionary<string, JsonObject> Decks = new Dictionary<string, JsonObject>();
 		public readonly List<JsonObject> Registrations = new List<JsonObject>();
 
+		// The friend graph, by account id: friends; requests sent and not yet answered; accounts blocked.
+		public readonly HashSet<string> Friends = new HashSet<string>();
+		public readonly List<string> RequestsSent = new List<string>();
+		public readonly HashSet<string> Blocked = new HashSet<string>();
+		// Presence as the client's UserStatus number (0 Offline until a client sets one).
+		public short Status;
+		// The direct messages sent to or by the account, oldest first.
+		public readonly List<JsonObject> DirectMessages = new List<JsonObject>();
+
 		/// <summary>
 		/// Keeps only a salted hash of the password.
 		/// </summary>
@@ -59,6 +68,20 @@ namespace Server
 				["verified"] = false,
 				["emailsub"] = EmailSubscription,
 				["steamId"] = null
+			};
+		}
+
+		/// <summary>
+		/// The User other players see in friend lists: no permissions or registrations; the presence
+		/// only when shown to a friend.
+		/// </summary>
+		public JsonObject ToPublicUser(bool withStatus)
+		{
+			return new JsonObject {
+				["userId"] = Id,
+				["username"] = Username,
+				["email"] = Email,
+				["status"] = withStatus ? Status : (short)0
 			};
 		}
 

@@ -83,6 +83,7 @@ namespace Server
 			SystemRoutes.Map(this);
 			AccountRoutes.Map(this);
 			PlayerRoutes.Map(this);
+			FriendRoutes.Map(this);
 			app.StartAsync().GetAwaiter().GetResult();
 			var server = (IServer)app.Services.GetService(typeof(IServer));
 			Port = new Uri(server.Features.Get<IServerAddressesFeature>().Addresses.First()).Port;
