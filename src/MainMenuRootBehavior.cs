@@ -184,7 +184,7 @@ public class MainMenuRootBehavior : MonoBehaviour, IRootBehavior {
 
 	public void SetUpJalvelorMessenger(){
 		if (OrtusMessengerBehavior.Instance == null) {
-			AttachedObject.AddChild ("JalvelorMessengerPrefabs/JalvelorMessengerPrefab");
+			AttachedObject.AddChild ("JalvelorMessengerPrefabs/JalvelorMessengerPrefab").GetComponent<OrtusMessengerBehavior> ();
 		} else {
 			// Reparents an existing messenger under this root so it sits in the menu's panel
 			// hierarchy.
