@@ -160,9 +160,9 @@ public class InviteFriendsMenuBehavior : PanelControllerBehavior, IOrtusTableBeh
 					result = dummyFriendList.IndexOf(user1).CompareTo(dummyFriendList.IndexOf(user2));
 				}
 			}
-			else if (user1.Status != user2.Status)
+			else if ((user1.Status == UserStatus.Offline) != (user2.Status == UserStatus.Offline))
 			{
-				if (user1.Status != UserStatus.Online)
+				if (user1.Status == UserStatus.Offline)
 				{
 					result = -1;
 				}

@@ -193,8 +193,8 @@ public class PlayerProfileMenuBehavior : PanelControllerBehavior
 	private void SetUpFriendLabel()
 	{
 		// Each state sets the button and pending text together so nothing stale from an earlier
-		// state remains. Any other state, such as FriendNormal, changes neither.
-		if(requestState == FriendsListState.NotReady)
+		// state remains.
+		if(requestState == FriendsListState.FriendNormal)
 		{
 			friendButton.gameObject.SetActive(false);
 			pendingLabel.text = string.Empty;
@@ -381,8 +381,7 @@ public class PlayerProfileMenuBehavior : PanelControllerBehavior
 	private void HandleApproveFriendSuccess(ORHTTPRequest<JsonData> request)
 	{
 		FriendsListBehavior.Instance.AddNewFriendToList(playerMatchEntry.User);
-		// FriendNormal is not handled by SetUpFriendLabel, so the accept button stays on screen
-		// with its old text.
+		// FriendNormal hides the friend button and clears the pending text.
 		requestState = FriendsListState.FriendNormal;
 		SetUpFriendLabel();
 		OrtusProgressHUD.Instance.HideProgressHUD();
