@@ -133,7 +133,7 @@ namespace UnityEngine
 			if (result is IEnumerator routine) Coroutines.Start(mb, routine, null); // IEnumerator Start() runs as a coroutine
 		}
 
-		internal static void Register(MonoBehaviour mb) { behaviours.Add(mb); unstarted.Add(mb); }
+		internal static void Register(MonoBehaviour mb) { behaviours.Add(mb); unstarted.Add(mb); Placeholders.WasLive(mb); }
 
 		internal static void Clear() { behaviours.Clear(); unstarted.Clear(); }
 

@@ -85,7 +85,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && placeholder && Placeholders.CanAdd(type)) c = AddComponent(type);
+			if (c == null && placeholder) type = Placeholders.Concrete(type, name);
+			if (c == null && placeholder && type != null && Placeholders.CanAdd(type)) c = AddComponent(type);
 			return c;
 		}
 
@@ -142,7 +143,14 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in all) if (go.tag == tag && go.activeInHierarchy) found.Add(go);
+			bool carried = false;
+			foreach (GameObject go in all)
+			{
+				if (go.tag != tag || !go.InScene) continue;
+				if (go.activeInHierarchy) found.Add(go);
+				carried = true;
+			}
+			if (!carried) found.Add(Placeholders.ForTag(tag));
 			return found.ToArray();
 		}
 	}

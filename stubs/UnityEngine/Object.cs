@@ -39,8 +39,8 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original ?? Placeholders.NewObject("Placeholder", true), false, default(Vector3), default(Quaternion)); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, false, default(Vector3), default(Quaternion)); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original ?? Placeholders.NewObject("Placeholder", true), true, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original ?? (Object)Placeholders.NewObject("Placeholder", true), false, default(Vector3), default(Quaternion)); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type)

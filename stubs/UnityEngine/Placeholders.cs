@@ -10,10 +10,14 @@ namespace UnityEngine
 	// 1. an object made from a missing prefab is a placeholder, and so are its clones and the objects made by rule 3;
 	// 2. asking a placeholder for a concrete component it lacks adds it (GameObject.GetComponent / GetComponentInChildren);
 	// 3. a component added to a placeholder gets blank children for its editor-assigned object fields that are still null;
-	// 4. a tag that no object carries finds a new placeholder carrying it (GameObject.FindGameObjectWithTag);
+	// 4. a tag that no object carries finds a new placeholder carrying it (GameObject.FindGameObjectWithTag(s));
 	// 5. instantiating a prefab field that no scene assigned (null) gives a blank placeholder;
 	// 6. FindObjectOfType of a script that no live object carries finds it on the blank placeholder of a prefab
-	//    named after that script (e.g. prefab "SteamManager" for a script named "...SteamManager"), adding it there.
+	//    named after that script (e.g. prefab "SteamManager" for a script named "...SteamManager"), adding it there;
+	//    else, for a script with editor-assigned fields (one meant to be placed in a scene) that has never been live,
+	//    on the placeholder of the last unwritten scene loaded (the scene would hold it);
+	// 7. asking a placeholder made from a prefab for an abstract script adds the concrete script whose name begins
+	//    most like the prefab's (prefab "ChangePasswordMenuPanel" holds a ChangePasswordMenuBehavior).
 	// As the engine's serializer does for any component, a null array or list field it serializes starts empty.
 	internal static class Placeholders
 	{
@@ -53,6 +57,14 @@ namespace UnityEngine
 				}
 		}
 
+		static readonly HashSet<Type> everLive = new HashSet<Type>();
+		static readonly Dictionary<string, GameObject> scenes = new Dictionary<string, GameObject>();
+		static string lastScene;
+
+		internal static void WasLive(MonoBehaviour mb) { everLive.Add(mb.GetType()); }
+
+		internal static void SceneLoaded(string name) { lastScene = name; }
+
 		// Rule 6.
 		internal static Component ForScript(Type type)
 		{
@@ -63,7 +75,39 @@ namespace UnityEngine
 				string name = go.name.Replace("(Clone)", "");
 				if (name.Length > 0 && type.Name.EndsWith(name, StringComparison.Ordinal)) return go.AddComponent(type);
 			}
-			return null;
+			if (string.IsNullOrEmpty(lastScene) || everLive.Contains(type) || !HasEditorFields(type)) return null;
+			GameObject scene;
+			if (!scenes.TryGetValue(lastScene, out scene) || Object.IsGone(scene)) scenes[lastScene] = scene = NewObject(lastScene, false);
+			return scene.AddComponent(type);
+		}
+
+		static bool HasEditorFields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(DeclaredFields))
+				{
+					Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))) return true;
+				}
+			return false;
+		}
+
+		// Rule 7: the concrete type to add for the type asked; null when none fits.
+		internal static Type Concrete(Type type, string prefabName)
+		{
+			if (!type.IsAbstract) return type;
+			string name = prefabName.Replace("(Clone)", "");
+			Type best = null;
+			int bestLength = 0;
+			foreach (Type t in type.Assembly.GetTypes())
+			{
+				if (!type.IsAssignableFrom(t) || !CanAdd(t)) continue;
+				int n = 0;
+				while (n < name.Length && n < t.Name.Length && name[n] == t.Name[n]) n++;
+				if (n > bestLength) { best = t; bestLength = n; }
+				else if (n == bestLength) best = null;
+			}
+			return best;
 		}
 
 		// Rule 3: editor-assigned fields (public, or [SerializeField]) of a GameObject or component type that are still null.

@@ -67,6 +67,7 @@ namespace UnityEngine.SceneManagement
 				active = sceneName;
 			}
 			loaded.Add(sceneName);
+			Placeholders.SceneLoaded(sceneName);
 		}
 
 		internal static void ResetScenes()
