@@ -27,6 +27,8 @@ namespace Server
 		internal readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 		internal readonly Dictionary<string, string> AccountIdsByToken = new Dictionary<string, string>();
 		private readonly List<JsonObject> feedback = new List<JsonObject>();
+		internal readonly Dictionary<string, ServerMatch> Matches = new Dictionary<string, ServerMatch>();
+		internal readonly Matchmaking Matchmaking = new Matchmaking();
 
 		public GameServer(string minimumVersion = "1.0")
 		{
@@ -83,6 +85,9 @@ namespace Server
 			SystemRoutes.Map(this);
 			AccountRoutes.Map(this);
 			PlayerRoutes.Map(this);
+			MatchRoutes.Map(this);
+			MatchmakingRoutes.Map(this);
+			ChatRoutes.Map(this);
 			app.StartAsync().GetAwaiter().GetResult();
 			var server = (IServer)app.Services.GetService(typeof(IServer));
 			Port = new Uri(server.Features.Get<IServerAddressesFeature>().Addresses.First()).Port;
@@ -121,6 +126,19 @@ namespace Server
 		internal Account FindAccount(Func<Account, bool> match)
 		{
 			return Accounts.Values.FirstOrDefault(match);
+		}
+
+		/// <summary>
+		/// The match with this id; its turn timer is checked first.
+		/// </summary>
+		internal ServerMatch FindMatch(string matchId)
+		{
+			ServerMatch match;
+			if (matchId == null || !Matches.TryGetValue(matchId, out match)) {
+				return null;
+			}
+			match.CheckTimer();
+			return match;
 		}
 
 		internal string IssueToken(Account account)

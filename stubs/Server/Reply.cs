@@ -28,6 +28,15 @@ namespace Server
 		}
 
 		/// <summary>
+		/// A client error with a payload the client reads on failure (the match's actions after a
+		/// refused commit).
+		/// </summary>
+		public static Reply Refuse(int subcode, JsonNode payload)
+		{
+			return new Reply { code = 1, subcode = subcode, payload = payload };
+		}
+
+		/// <summary>
 		/// A server error (code -1): a handler failed.
 		/// </summary>
 		public static Reply ServerError()
