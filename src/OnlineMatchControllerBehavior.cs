@@ -650,10 +650,6 @@ public class OnlineMatchControllerBehavior : MatchControllerBehavior, ITimerDele
 	}
 
 	void HandleCommitSuccessWithRemoteActions(DTOList<MatchAction> remoteDTOActions, IOrtusAction action, Action successCallback, bool actionAlreadyRendered) {
-		// A confirmed commit clears the failure count, so MaxFailures limits consecutive failures
-		// only.
-		commitFailures = 0;
-
 		LogHelper.Log("commit online action success");
 
 		GameBehavior.Instance.CenterBraidBehavior.Stop();
@@ -662,8 +658,15 @@ public class OnlineMatchControllerBehavior : MatchControllerBehavior, ITimerDele
 		MatchAction remoteAction = remoteDTOActions.FirstOrDefault(x=>x.Action.GUID.Equals(action.GUID));
 		if(remoteAction == null) {
 			LogHelper.LogError("action to be committed was not in server's post-commit response");
+			// Unconfirmed: ask the server for its actions as after a failed commit, which resends
+			// the action or, after MaxFailures, gives up.
+			HandleCommitFailure(action, null, successCallback, null, actionAlreadyRendered);
+			return;
 		}
-		else if(remoteDTOActions.IndexOf(remoteAction) != 0) {
+		// A confirmed commit clears the failure count, so MaxFailures limits consecutive failures
+		// only.
+		commitFailures = 0;
+		if(remoteDTOActions.IndexOf(remoteAction) != 0) {
 			LogHelper.LogWarning("action to be committed was not listed first in the server's post-commit response");
 		}
 

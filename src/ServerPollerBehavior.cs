@@ -385,9 +385,9 @@ public class ServerPollerBehavior : MonoBehaviour {
         // Without both instances the messages are dropped and chat polling stops, since nothing
         // reschedules it.
         if (MatchControllerBehavior.Instance != null && InGameChatNotificationPanelBehavior.Instance != null) {
-            // The sender's own messages are left out of the notification panel but kept in the
-            // full list below.
-            InGameChatNotificationPanelBehavior.Instance.AddChatMessages(newChatMessages.Where(x => !x.sender.Equals(MatchControllerBehavior.Instance.GetPlayerWhoShouldHavePerspective())).ToList());
+            // The sender's own messages, and those of a sender who is not a player, are left out
+            // of the notification panel but kept in the full list below.
+            InGameChatNotificationPanelBehavior.Instance.AddChatMessages(newChatMessages.Where(x => x.sender != null && !x.sender.Equals(MatchControllerBehavior.Instance.GetPlayerWhoShouldHavePerspective())).ToList());
             chatMessageModelList.AddRange(newChatMessages); //add all messages associated with the match locally, because we want all messages
                                                             //to be scrollable, not just ones from an opponent.
             StartCoroutine(SchedulePollForNewChat());
