@@ -16,8 +16,8 @@ namespace UnityEngine
 	//    named after that script (e.g. prefab "SteamManager" for a script named "...SteamManager"), adding it there;
 	//    else, for a script with editor-assigned fields (one meant to be placed in a scene) that has never been live,
 	//    on the placeholder of the last unwritten scene loaded (the scene would hold it);
-	// 7. asking a placeholder made from a prefab for an abstract script adds the concrete script whose name begins
-	//    most like the prefab's (prefab "ChangePasswordMenuPanel" holds a ChangePasswordMenuBehavior).
+	// 7. asking a placeholder made from a prefab for an abstract script adds the concrete script whose name has
+	//    the prefab's words (prefab "ChangePasswordMenuPanel" holds a ChangePasswordMenuBehavior).
 	// As the engine's serializer does for any component, a null array or list field it serializes starts empty.
 	internal static class Placeholders
 	{
@@ -92,22 +92,39 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Rule 7: the concrete type to add for the type asked; null when none fits.
+		// Rule 7: the concrete type to add for the type asked; null when none fits or two fit alike. Names are
+		// compared by their words, leaving out the words every script or prefab name has.
 		internal static Type Concrete(Type type, string prefabName)
 		{
 			if (!type.IsAbstract) return type;
-			string name = prefabName.Replace("(Clone)", "");
+			HashSet<string> prefab = Words(prefabName.Replace("(Clone)", ""));
 			Type best = null;
-			int bestLength = 0;
+			int bestScore = 0;
 			foreach (Type t in type.Assembly.GetTypes())
 			{
 				if (!type.IsAssignableFrom(t) || !CanAdd(t)) continue;
-				int n = 0;
-				while (n < name.Length && n < t.Name.Length && name[n] == t.Name[n]) n++;
-				if (n > bestLength) { best = t; bestLength = n; }
-				else if (n == bestLength) best = null;
+				HashSet<string> script = Words(t.Name);
+				int shared = 0;
+				foreach (string w in script) if (prefab.Contains(w)) shared++;
+				if (shared == 0) continue;
+				int score = 3 * shared - (script.Count - shared) - (prefab.Count - shared);
+				if (best == null || score > bestScore) { best = t; bestScore = score; }
+				else if (score == bestScore) return null;
 			}
 			return best;
+		}
+
+		static readonly string[] CommonWords = { "menu", "panel", "controller", "behavior", "behaviour", "prefab", "widget" };
+
+		static HashSet<string> Words(string name)
+		{
+			HashSet<string> words = new HashSet<string>();
+			foreach (string w in System.Text.RegularExpressions.Regex.Split(name, "(?<=[a-z])(?=[A-Z])"))
+			{
+				string word = w.ToLowerInvariant().TrimEnd('s');
+				if (word.Length > 0 && Array.IndexOf(CommonWords, word) < 0) words.Add(word);
+			}
+			return words;
 		}
 
 		// Rule 3: editor-assigned fields (public, or [SerializeField]) of a GameObject or component type that are still null.
