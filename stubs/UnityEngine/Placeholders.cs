@@ -99,7 +99,8 @@ namespace UnityEngine
 			if (!type.IsAbstract) return type;
 			HashSet<string> prefab = Words(prefabName.Replace("(Clone)", ""));
 			Type best = null;
-			int bestScore = 0;
+			int bestScore = int.MinValue;
+			bool tie = false;
 			foreach (Type t in type.Assembly.GetTypes())
 			{
 				if (!type.IsAssignableFrom(t) || !CanAdd(t)) continue;
@@ -108,10 +109,10 @@ namespace UnityEngine
 				foreach (string w in script) if (prefab.Contains(w)) shared++;
 				if (shared == 0) continue;
 				int score = 3 * shared - (script.Count - shared) - (prefab.Count - shared);
-				if (best == null || score > bestScore) { best = t; bestScore = score; }
-				else if (score == bestScore) return null;
+				if (score > bestScore) { best = t; bestScore = score; tie = false; }
+				else if (score == bestScore) tie = true;
 			}
-			return best;
+			return tie ? null : best;
 		}
 
 		static readonly string[] CommonWords = { "menu", "panel", "controller", "behavior", "behaviour", "prefab", "widget" };
