@@ -278,9 +278,10 @@ public abstract class MatchControllerBehavior : MonoBehaviour, IMatchControllerB
 	public void UpdateGameState () {		
 		UpdateCenterBraid();
 		
-		// No turn-indicator or turn-ownership update while another player holds control, during
-		// game setup, or until mulligan renders finish.
-		if (GetAnotherPlayerCanActUserInteractionState() == UserInteractionBehaviour.Instance.CurrentState || AuthMatch.Match.CurrentTurn().CurrentStateObject is SetUpGameTurnState || !HasFinishedMulliganRenders())
+		// No turn-indicator or turn-ownership update while another player holds control (a state of
+		// the kind GetAnotherPlayerCanActUserInteractionState gives, matched by type: calling it
+		// online would use up the initial sync), during game setup, or until mulligan renders finish.
+		if (UserInteractionBehaviour.Instance.CurrentState is WaitingForNonHumanActionUserInteractionState or WaitingForServerUserInteractionState || AuthMatch.Match.CurrentTurn().CurrentStateObject is SetUpGameTurnState || !HasFinishedMulliganRenders())
 			return;
 		
 		// update whose turn it is

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using CymeMex.Models.DTO.v1;
+using CymeMex.Models.v1;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Slips in the screen code, each through the screen or controller that has it. With no server
+	/// running, every request fails with no mapping result.
+	/// </summary>
+	[Collection("Engine")]
+	public class ScreenSlipTests
+	{
+		// The controller given a match as MatchControllerBehavior.SetUpWithMatch gives it; the rest of
+		// that set-up needs the match scene, which is not written.
+		private sealed class OnlineController : OnlineMatchControllerBehavior
+		{
+			public void Hold(AuthoritativeMatch match) { AuthMatch = match; }
+		}
+
+		/// <summary>
+		/// Each new interaction state refreshes the game state first; that must leave the online
+		/// controller's one-time initial sync state to the first state that asks for it. (Mid-battle,
+		/// the centre braid of the unwritten match scene is left alone.)
+		/// </summary>
+		[Fact]
+		public void RefreshingTheGameStateLeavesTheOnlineInitialSyncUnused()
+		{
+			using (new WebSession(serverRunning: false)) {
+				var battle = (Match)MatchPlayer.PlayUntil<AttackAction>(a => a.Match.CurrentTurn().CurrentTurnState != TurnState.Idle).Match;
+				var controller = new GameObject("OnlineMatchController").AddComponent<OnlineController>();
+				controller.Hold(new AuthoritativeMatch { Match = battle });
+
+				controller.UpdateGameState();
+
+				Assert.IsType<WaitingForInitialSyncUserInteractionState>(controller.GetAnotherPlayerCanActUserInteractionState());
+				Assert.IsType<WaitingForServerUserInteractionState>(controller.GetAnotherPlayerCanActUserInteractionState());
+			}
+		}
+	}
+}
