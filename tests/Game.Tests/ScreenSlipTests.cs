@@ -16,11 +16,16 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class ScreenSlipTests
 	{
-		// The controller given a match as MatchControllerBehavior.SetUpWithMatch gives it; the rest of
-		// that set-up needs the match scene, which is not written.
+		// The controllers given a match as MatchControllerBehavior.SetUpWithMatch gives it (and, offline,
+		// configured); the rest of that set-up needs the match scene, which is not written.
 		private sealed class OnlineController : OnlineMatchControllerBehavior
 		{
 			public void Hold(AuthoritativeMatch match) { AuthMatch = match; }
+		}
+
+		private sealed class OfflineController : OfflineMatchControllerBehavior
+		{
+			public void Configure(AuthoritativeMatch match) { AuthMatch = match; ConfigureMatch(); }
 		}
 
 		/// <summary>
@@ -40,6 +45,21 @@ namespace Game.Tests
 
 				Assert.IsType<WaitingForInitialSyncUserInteractionState>(controller.GetAnotherPlayerCanActUserInteractionState());
 				Assert.IsType<WaitingForServerUserInteractionState>(controller.GetAnotherPlayerCanActUserInteractionState());
+			}
+		}
+
+		[Fact]
+		public void AnOfflineMatchPlaysAnUnselectedComputerDifficultyAtMedium()
+		{
+			using (new WebSession(serverRunning: false)) {
+				var match = new AuthoritativeMatch();
+				match.InitializeOfflineMatch();
+				match.AddCPUPlayerMatchEntry(AIDifficultyMode.Unselected);
+				match.Start();
+
+				new GameObject("OfflineMatchController").AddComponent<OfflineController>().Configure(match);
+
+				Assert.Equal(AIDifficultyMode.Medium, match.PlayerMatchEntries[1].AIDifficulty);
 			}
 		}
 	}
