@@ -28,6 +28,16 @@ namespace Game.Tests
 			public void Configure(AuthoritativeMatch match) { AuthMatch = match; ConfigureMatch(); }
 		}
 
+		private static bool AlertShown()
+		{
+			return EngineLoop.RunUntil(() => { Thread.Sleep(5); return AlertRootBehavior.Instance.IsShowingAlert; }, 400);
+		}
+
+		private static T Panel<T>(string prefab) where T : PanelControllerBehavior
+		{
+			return (T)NGUIToolsExtras.AddChild(new GameObject("MainMenuRoot"), prefab).GetComponent<PanelControllerBehavior>();
+		}
+
 		/// <summary>
 		/// Each new interaction state refreshes the game state first; that must leave the online
 		/// controller's one-time initial sync state to the first state that asks for it. (Mid-battle,
@@ -60,6 +70,35 @@ namespace Game.Tests
 				new GameObject("OfflineMatchController").AddComponent<OfflineController>().Configure(match);
 
 				Assert.Equal(AIDifficultyMode.Medium, match.PlayerMatchEntries[1].AIDifficulty);
+			}
+		}
+
+		[Fact]
+		public void ALogInThatReachesNoServerIsAlerted()
+		{
+			using (new WebSession(serverRunning: false)) {
+				var logIn = Panel<LogInMenuBehavior>("MainMenuPrefabs/LogInMenuPanel");
+				EngineLoop.RunFrames(1);
+				logIn.usernameInput.value = "ann";
+				logIn.passwordInput.value = "secret";
+				logIn.DidTapLogInButton();
+				Assert.True(AlertShown());
+			}
+		}
+
+		[Fact]
+		public void AMatchMessageThatReachesNoServerIsAlertedAndKept()
+		{
+			using (new WebSession(serverRunning: false)) {
+				CymeMexSettings.Instance.LogIn("token", new User { Username = "ann", ServiceIdentifier = Guid.NewGuid().ToString() });
+				var board = Panel<GameChatMenuBehavior>("MainMenuPrefabs/GameChatMenuPanel");
+				board.MatchServiceIdentifier = Guid.NewGuid().ToString();
+				board.PlayerMatchEntries = new List<PlayerMatchEntry>();
+				EngineLoop.RunFrames(1);
+				board.chatTable.chatInput.value = "well played";
+				board.chatTable.DidPressSendButton();
+				Assert.True(AlertShown());
+				Assert.Equal("well played", board.chatTable.chatInput.value);
 			}
 		}
 	}
