@@ -115,7 +115,7 @@ public class AgeCheckMenuBehavior : PanelControllerBehavior
 		childLabel.ApplyNewLabelStyle(NewLabelStyle.PrettyLargeTextLabelStyle());
 		childLabel.text = TermsStringValues.JalvelorPolicysHeader;
 		childLabel.name = "C1";
-		termsLabels.Add(termsLabels[0]);
+		termsLabels.Add(childLabel);
 
 		TextAsset policyAsset = Resources.Load("Policies/privacy") as TextAsset;
 		List<string> policyChunks = new List<string>(policyAsset.text.Split('\n'));

@@ -73,6 +73,28 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// Labels of the terms and privacy texts are shown only while scrolled into the panel's window.
+		/// </summary>
+		[Fact]
+		public void TheAgeCheckShowsThePrivacyHeaderOnlyWhileScrolledIntoView()
+		{
+			using (new WebSession(serverRunning: false)) {
+				var ageCheck = Panel<AgeCheckMenuBehavior>("MainMenuPrefabs/AgeCheckMenuPanel");
+				EngineLoop.RunFrames(1);
+				UILabel header = ageCheck.termsTable.gameObject.GetComponentsInChildren<UILabel>(true).Single(x => x.text == TermsStringValues.JalvelorPolicysHeader);
+				Transform scroll = ageCheck.termsPanel.transform;
+
+				scroll.localPosition = new Vector3(0f, -header.transform.localPosition.y, 0f);
+				EngineLoop.RunFrames(1);
+				Assert.True(header.gameObject.activeSelf);
+
+				scroll.localPosition = new Vector3(0f, 1000f - header.transform.localPosition.y, 0f);
+				EngineLoop.RunFrames(1);
+				Assert.False(header.gameObject.activeSelf);
+			}
+		}
+
 		[Fact]
 		public void ALogInThatReachesNoServerIsAlerted()
 		{
