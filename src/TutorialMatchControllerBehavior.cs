@@ -196,13 +196,13 @@ public class TutorialMatchControllerBehavior : OfflineMatchControllerBehavior
 	
 	public override void CommitAction(IOrtusAction action, Action successCallback, Action failureCallback, bool actionAlreadyRendered) {
 		LogHelper.Log("commit tutorial action " + action);
+		if (action == null) {
+			throw new Exception("should not commit null action");
+		}
 		// Counts only actions by the player whose perspective the camera shows; this count is
 		// reported when the player quits.
 		if (action.Actor == CameraBehavior.Instance.PlayerWithPerspective) {
 			userActionNumber++;
-		}
-		if (action == null) {
-			throw new Exception("should not commit null action");
 		}
 		// Tutorial-only step actions just advance the script; other actions are applied to the
 		// match and rendered before the script advances.

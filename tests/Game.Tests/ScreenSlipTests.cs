@@ -73,6 +73,16 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void ATutorialRefusesANullActionBeforeReadingIt()
+		{
+			using (new WebSession(serverRunning: false)) {
+				var tutorial = new GameObject("TutorialMatchController").AddComponent<TutorialMatchControllerBehavior>();
+				Exception refused = Assert.Throws<Exception>(() => tutorial.CommitAction(null, null, null, false));
+				Assert.Equal("should not commit null action", refused.Message);
+			}
+		}
+
 		/// <summary>
 		/// Labels of the terms and privacy texts are shown only while scrolled into the panel's window.
 		/// </summary>
