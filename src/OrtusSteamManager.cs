@@ -126,6 +126,8 @@ public class OrtusSteamManager : MonoBehaviour
         // Keeps the manager across scene loads, so the link state and achievement cache survive
         // scene changes.
         DontDestroyOnLoad(gameObject);
+        // The platform plug-in's SteamManager initialises in its Awake, which has run by now.
+        steamManagerIsLoaded = SteamManager.Initialized;
     }
     
 

@@ -84,6 +84,20 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The platform's client is not running: its manager reports no initialisation, and nothing
+		/// of the platform is switched on.
+		/// </summary>
+		[Fact]
+		public void ThePlatformStaysOffWhenItsManagerDidNotInitialise()
+		{
+			using (new WebSession(serverRunning: false)) {
+				EngineLoop.RunFrames(1);
+				Assert.False(OrtusSteamManager.Instance.IsSteamInitialized);
+				Assert.False(OrtusSteamManager.Instance.ShouldShowSteamLinkOnLogin);
+			}
+		}
+
+		/// <summary>
 		/// Labels of the terms and privacy texts are shown only while scrolled into the panel's window.
 		/// </summary>
 		[Fact]
