@@ -365,7 +365,7 @@ public abstract class MatchControllerBehavior : MonoBehaviour, IMatchControllerB
 				// Starts one past the perspective player's living index and adds a random step of
 				// up to LivingPlayers.Count - 1. With 4 living players, index 1 and a random value
 				// of 0.5, that is 2 + (int)(3 * 0.5) = 3.
-				IPlayer opponent = AuthMatch.Match.Players.Get(indexOfNextOpponent+ (int)((AuthMatch.Match.LivingPlayers.Count-1) * OrtusRandom.Value));
+				IPlayer opponent = AuthMatch.Match.LivingPlayers.Get(indexOfNextOpponent+ (int)((AuthMatch.Match.LivingPlayers.Count-1) * OrtusRandom.Value));
 				MasterAudio.PlaySound3DAtVector3("clearThroat", CameraBehavior.Instance.OrtusTransformForPlayer(opponent).Position);
 				
 				PlayerBehavior localPlayer = ModelBehaviorMapper.Instance.GetBehaviorForModel(AuthMatch.Match.CurrentPlayer()) as PlayerBehavior;
