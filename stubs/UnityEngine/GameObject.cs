@@ -127,29 +127,26 @@ namespace UnityEngine
 		}
 
 		// A tag that no object in the scene carries finds a new placeholder carrying it.
+		// An object the game made carrying the tag comes before a placeholder made for it earlier.
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			bool carried = false;
-			foreach (GameObject go in all)
-			{
-				if (go.tag != tag || !go.InScene) continue;
-				if (go.activeInHierarchy) return go;
-				carried = true;
-			}
-			return carried ? null : Placeholders.ForTag(tag);
+			GameObject[] found = FindGameObjectsWithTag(tag);
+			return found.Length > 0 ? found[0] : null;
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> found = new List<GameObject>();
+			List<GameObject> placeholders = new List<GameObject>();
 			bool carried = false;
 			foreach (GameObject go in all)
 			{
 				if (go.tag != tag || !go.InScene) continue;
-				if (go.activeInHierarchy) found.Add(go);
-				carried = true;
+				if (go.activeInHierarchy) (go.placeholder ? placeholders : found).Add(go);
+				carried |= !go.placeholder || go.activeInHierarchy;
 			}
+			if (found.Count == 0) found = placeholders;
 			if (!carried) found.Add(Placeholders.ForTag(tag));
 			return found.ToArray();
 		}
