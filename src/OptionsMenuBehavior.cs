@@ -83,6 +83,7 @@ public class OptionsMenuBehavior : PanelControllerBehavior
 
 		notificationsContainer.gameObject.SetActive(CymeMexSettings.Instance.IsLoggedIn);
 		resolutionContainer.gameObject.SetActive(false); // unsupported, so hide
+		currentResolution = CymeMexSettings.Instance.CurrentResolution; // the reset writes it back
 		fullscreenContainer.gameObject.SetActive(false);
 
 		if (!_isInGameMenu) {
