@@ -19,7 +19,7 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public abstract class DatabaseTestBase : IDisposable
 	{
-		private readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-db-tests-" + Guid.NewGuid().ToString("N"));
+		protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-db-tests-" + Guid.NewGuid().ToString("N"));
 
 		protected DatabaseTestBase()
 		{

@@ -16,15 +16,10 @@ namespace Game.Tests
 	/// The jobs behind the menus, on a fresh data folder, with the menu scene's root and alert root
 	/// (placeholders found by their tags) and panels driven by their buttons' methods.
 	/// </summary>
-	[Collection("Engine")]
-	public class ScreenJobTests : IDisposable
+	public class ScreenJobTests : DatabaseTestBase
 	{
-		private readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-jobs-" + Guid.NewGuid().ToString("N"));
-
 		public ScreenJobTests()
 		{
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-			EngineLoop.Reset();
 			// DeckIOHelpers reads the data folder once per process (the game has only one); point it
 			// at this test's folder.
 			typeof(DeckIOHelpers).GetField("FilePath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Application.persistentDataPath + "/");
@@ -32,15 +27,6 @@ namespace Game.Tests
 			GameObject.FindGameObjectWithTag("AlertRootBehavior").GetComponent<AlertRootBehavior>();
 			GameObject.FindGameObjectWithTag("MainMenuRootBehavior").GetComponent<MainMenuRootBehavior>();
 			EngineLoop.RunFrames(1);
-		}
-
-		public void Dispose()
-		{
-			EngineLoop.Reset();
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
-			if (Directory.Exists(dataDir)) {
-				Directory.Delete(dataDir, true);
-			}
 		}
 
 		private static MainMenuRootBehavior Root
