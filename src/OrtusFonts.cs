@@ -21,7 +21,7 @@ public class OrtusFonts : MonoBehaviour
 			return fonts[name];
 		}
 
-		Font font = Resources.Load<Font>(name);
+		Font font = (Font)Resources.Load(name);
 		// A failed load is not cached, so every later call for that name tries Resources.Load
 		// again and returns null.
 		if(null != font)

@@ -57,13 +57,23 @@ namespace UnityEngine
 			return null;
 		}
 
+		static Type ArtFolderType(string path)
+		{
+			string folder = path.Split('/')[0].TrimEnd('s');
+			foreach (Type art in new[] { typeof(Font), typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(Material), typeof(Shader) })
+				if (string.Equals(art.Name, folder, StringComparison.OrdinalIgnoreCase)) return art;
+			return null;
+		}
+
 		// A missing prefab is an inactive template placeholder (its components come by the placeholder rules); missing art is a blank asset.
 		static Object Blank(string path, Type type)
 		{
 			string name = Path.GetFileName(path);
 			if (type == typeof(Object) || type == typeof(GameObject))
 			{
-				if (type == typeof(Object)) return Load(path, typeof(GameObject));
+				// Asked for no type, a missing asset in a folder named after an art type (Fonts/, Sprites/...) is
+				// blank art of that type; anything else is taken for a prefab.
+				if (type == typeof(Object)) return Load(path, ArtFolderType(path) ?? typeof(GameObject));
 				return Placeholders.NewObject(name, true);
 			}
 			if (typeof(Component).IsAssignableFrom(type)) return ((GameObject)Load(path, typeof(GameObject))).GetComponent(type);
