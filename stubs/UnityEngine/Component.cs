@@ -85,7 +85,12 @@ namespace UnityEngine
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
+		public Transform GetChild(int index)
+		{
+			// A placeholder's prefab would hold the child asked for: blank children stand in for it.
+			while (owner.placeholder && index >= children.Count) Placeholders.NewObject("Child" + children.Count, false).transform.SetParent(this, false);
+			return children[index];
+		}
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 

@@ -63,8 +63,8 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.owner = this;
 			components.Add(c);
-			Placeholders.SerializedDefaults(c);
 			if (placeholder) Placeholders.FillFields(c);
+			Placeholders.SerializedDefaults(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 			{
@@ -123,7 +123,7 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in all) if (go.name == name && go.activeInHierarchy) return go;
-			return null;
+			return Placeholders.NewObject(name, false);
 		}
 
 		// A tag that no object in the scene carries finds a new placeholder carrying it.

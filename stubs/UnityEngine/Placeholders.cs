@@ -14,10 +14,15 @@ namespace UnityEngine
 	// 5. instantiating a prefab field that no scene assigned (null) gives a blank placeholder;
 	// 6. FindObjectOfType of a script that no live object carries finds it on the blank placeholder of a prefab
 	//    named after that script (e.g. prefab "SteamManager" for a script named "...SteamManager"), adding it there;
-	//    else, for a script with editor-assigned fields (one meant to be placed in a scene) that has never been live,
+	//    else, for a script with editor-assigned fields or engine messages of its own (one meant to be placed in a
+	//    scene) that has never been live,
 	//    on the placeholder of the last unwritten scene loaded (the scene would hold it);
 	// 7. asking a placeholder made from a prefab for an abstract script adds the concrete script whose name has
-	//    the prefab's words (prefab "ChangePasswordMenuPanel" holds a ChangePasswordMenuBehavior).
+	//    the prefab's words (prefab "ChangePasswordMenuPanel" holds a ChangePasswordMenuBehavior);
+	// 8. an editor-assigned array or list of objects on a placeholder holds blank objects, enough for the indexes
+	//    the game reads (its intro reads six sequences);
+	// 9. GameObject.Find of a name no object carries finds a new placeholder of that name;
+	// 10. a child asked for by index that a placeholder lacks is a blank child (Transform.GetChild).
 	// As the engine's serializer does for any component, a null array or list field it serializes starts empty.
 	internal static class Placeholders
 	{
@@ -75,10 +80,18 @@ namespace UnityEngine
 				string name = go.name.Replace("(Clone)", "");
 				if (name.Length > 0 && type.Name.EndsWith(name, StringComparison.Ordinal)) return go.AddComponent(type);
 			}
-			if (string.IsNullOrEmpty(lastScene) || everLive.Contains(type) || !HasEditorFields(type)) return null;
+			if (string.IsNullOrEmpty(lastScene) || everLive.Contains(type) || !HasEditorFields(type) && !HasMessages(type)) return null;
 			GameObject scene;
 			if (!scenes.TryGetValue(lastScene, out scene) || Object.IsGone(scene)) scenes[lastScene] = scene = NewObject(lastScene, false);
 			return scene.AddComponent(type);
+		}
+
+		static bool HasMessages(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (string message in Enum.GetNames(typeof(Message)))
+					if (t.GetMethod(message, DeclaredFields, null, Type.EmptyTypes, null) != null) return true;
+			return false;
 		}
 
 		static bool HasEditorFields(Type type)
@@ -93,13 +106,15 @@ namespace UnityEngine
 		}
 
 		// Rule 7: the concrete type to add for the type asked; null when none fits or two fit alike. Names are
-		// compared by their words, leaving out the words every script or prefab name has.
+		// compared by their words, leaving out the words every script or prefab name has; of two that share as
+		// many, the one whose name begins with more of the prefab's name.
 		internal static Type Concrete(Type type, string prefabName)
 		{
 			if (!type.IsAbstract) return type;
-			HashSet<string> prefab = Words(prefabName.Replace("(Clone)", ""));
+			prefabName = prefabName.Replace("(Clone)", "");
+			HashSet<string> prefab = Words(prefabName);
 			Type best = null;
-			int bestScore = int.MinValue;
+			int bestScore = int.MinValue, bestPrefix = 0;
 			bool tie = false;
 			foreach (Type t in type.Assembly.GetTypes())
 			{
@@ -109,10 +124,18 @@ namespace UnityEngine
 				foreach (string w in script) if (prefab.Contains(w)) shared++;
 				if (shared == 0) continue;
 				int score = 3 * shared - (script.Count - shared) - (prefab.Count - shared);
-				if (score > bestScore) { best = t; bestScore = score; tie = false; }
-				else if (score == bestScore) tie = true;
+				int prefix = Prefix(t.Name, prefabName);
+				if (score > bestScore || score == bestScore && prefix > bestPrefix) { best = t; bestScore = score; bestPrefix = prefix; tie = false; }
+				else if (score == bestScore && prefix == bestPrefix) tie = true;
 			}
 			return tie ? null : best;
+		}
+
+		static int Prefix(string a, string b)
+		{
+			int n = 0;
+			while (n < a.Length && n < b.Length && a[n] == b[n]) n++;
+			return n;
 		}
 
 		static readonly string[] CommonWords = { "menu", "panel", "controller", "behavior", "behaviour", "prefab", "widget" };
@@ -128,6 +151,43 @@ namespace UnityEngine
 			return words;
 		}
 
+		// Rule 8: an editor-assigned array or list of objects that the code leaves null holds ListLength blank objects
+		// (blank children for GameObjects and components, blank art otherwise).
+		const int ListLength = 6;
+
+		static void FillList(Component c, FieldInfo f)
+		{
+			Type ft = f.FieldType;
+			Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+			IList list = (IList)f.GetValue(c);
+			bool component = et == typeof(GameObject) || et == typeof(Transform) || CanAdd(et);
+			if (list != null || !typeof(Object).IsAssignableFrom(et) || et.IsAbstract && !component) return;
+			GameObject go = c.gameObject;
+			Type own = c.GetType();
+			if (component && (et.IsAssignableFrom(own) || Array.Exists(go.placeholderChain, x => et.IsAssignableFrom(x)))) return;
+			IList blanks = ft.IsArray ? Array.CreateInstance(et, ListLength) : (IList)Activator.CreateInstance(ft);
+			for (int i = 0; i < ListLength; i++)
+			{
+				object blank;
+				if (component)
+				{
+					GameObject child = NewObject(f.Name + i, false);
+					child.placeholderDepth = go.placeholderDepth + 1;
+					child.placeholderChain = new List<Type>(go.placeholderChain) { own }.ToArray();
+					child.transform.SetParent(go.transform, false);
+					blank = et == typeof(GameObject) ? child : et == typeof(Transform) ? child.transform : (object)child.AddComponent(et);
+				}
+				else
+				{
+					if (et.GetConstructor(Type.EmptyTypes) == null) return;
+					blank = Activator.CreateInstance(et);
+					((Object)blank).name = f.Name + i;
+				}
+				if (ft.IsArray) blanks[i] = blank; else blanks.Add(blank);
+			}
+			f.SetValue(c, blanks);
+		}
+
 		// Rule 3: editor-assigned fields (public, or [SerializeField]) of a GameObject or component type that are still null.
 		internal static void FillFields(Component c)
 		{
@@ -140,11 +200,9 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 					Type ft = f.FieldType;
-					if (ft.IsArray)
+					if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 					{
-						Type et = ft.GetElementType();
-						if (f.IsPublic && f.GetValue(c) == null && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)))
-							f.SetValue(c, Array.CreateInstance(et, 0));
+						FillList(c, f);
 						continue;
 					}
 					if (ft != typeof(GameObject) && ft != typeof(Transform) && !CanAdd(ft)) continue;
