@@ -18,6 +18,19 @@ namespace Player
 			GameBehavior game = GameBehavior.Instance;
 			IMatch match = game == null ? null : game.MatchModel;
 			if (match == null) {
+				// Outside a match (the introduction, the deck builder) a card is named by the behaviours
+				// that hold it, its type and its place among those alike ("AvailableCardsContainer DeckBuilderStack Knight 2").
+				var shown = UnityEngine.Object.FindObjectsOfType<CardBehavior>().Where(c => c.CardModel != null && c.gameObject.activeInHierarchy)
+					.GroupBy(c => (string.Join(" ", Holders(c)) + " " + c.CardModel.Type).Trim()).ToList();
+				// Holders that every card shares say nothing.
+				int shared = shown.Count == 0 ? 0 : Enumerable.Range(0, shown.Min(g => g.Key.Split(' ').Length - 1))
+					.TakeWhile(w => shown.All(g => g.Key.Split(' ')[w] == shown[0].Key.Split(' ')[w])).Count();
+				foreach (var alike in shown) {
+					int i = 0;
+					foreach (CardBehavior card in alike) {
+						Add(places, string.Join(" ", alike.Key.Split(' ').Skip(shared)) + " " + ++i, card);
+					}
+				}
 				return places;
 			}
 			foreach (IPlayer p in Owners(match)) {
@@ -109,6 +122,16 @@ namespace Player
 			return null;
 		}
 
+		static IEnumerable<string> Holders(Component c)
+		{
+			List<string> names = new List<string>();
+			for (Transform t = c.transform.parent; t != null; t = t.parent) {
+				names.InsertRange(0, t.GetComponentsInChildren<MonoBehaviour>().Where(b => b.transform == t && b.GetType().Assembly == typeof(GameBehavior).Assembly)
+					.Select(b => b.GetType().Name.Replace("Behavior", "")));
+			}
+			return names.Distinct();
+		}
+
 		static void Add(List<KeyValuePair<string, MonoBehaviour>> places, string name, MonoBehaviour behaviour)
 		{
 			if (behaviour != null && behaviour.gameObject.activeInHierarchy && !(behaviour is TargetAreaBehavior && ((TargetAreaBehavior)behaviour).Context == null)) {
@@ -149,7 +172,7 @@ namespace Player
 				Console.WriteLine("  nothing on the board is called that");
 				return null;
 			}
-			string mine = Name(CameraBehavior.Instance.PlayerWithPerspective) + " ";
+			string mine = GameBehavior.Instance != null && GameBehavior.Instance.MatchModel != null ? Name(CameraBehavior.Instance.PlayerWithPerspective) + " " : "\n";
 			if (fits.Any(p => p.Key.StartsWith(mine, StringComparison.Ordinal))) {
 				fits = fits.Where(p => p.Key.StartsWith(mine, StringComparison.Ordinal)).ToList();
 			}
@@ -180,6 +203,10 @@ namespace Player
 			GameBehavior game = GameBehavior.Instance;
 			IMatch match = game == null ? null : game.MatchModel;
 			if (match == null) {
+				var cards = Places().GroupBy(p => p.Key.Substring(0, p.Key.LastIndexOf(' '))).Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : "")).ToArray();
+				if (cards.Length > 0) {
+					Console.WriteLine("  cards: " + string.Join(", ", cards));
+				}
 				return;
 			}
 			UserInteractionBehaviour interaction = UnityEngine.Object.FindObjectOfType<UserInteractionBehaviour>();

@@ -15,7 +15,7 @@ namespace UnityEngine
 	// 6. FindObjectOfType of a script that no live object carries finds it on the blank placeholder of a prefab
 	//    named after that script (e.g. prefab "SteamManager" for a script named "...SteamManager"), adding it there;
 	//    else, for a script with editor-assigned fields or engine messages of its own (one meant to be placed in a
-	//    scene) that has never been live,
+	//    scene) that has not been live since the last unwritten scene loaded,
 	//    on the placeholder of the last unwritten scene loaded (the scene would hold it);
 	// 7. asking a placeholder made from a prefab for an abstract script adds the concrete script whose name has
 	//    the prefab's words (prefab "ChangePasswordMenuPanel" holds a ChangePasswordMenuBehavior);
@@ -68,7 +68,7 @@ namespace UnityEngine
 
 		internal static void WasLive(MonoBehaviour mb) { everLive.Add(mb.GetType()); }
 
-		internal static void SceneLoaded(string name) { lastScene = name; }
+		internal static void SceneLoaded(string name) { lastScene = name; everLive.Clear(); }
 
 		// Rule 6.
 		internal static Component ForScript(Type type)
