@@ -64,6 +64,7 @@ namespace UnityEngine
 			c.owner = this;
 			components.Add(c);
 			if (placeholder) Placeholders.FillFields(c);
+			if (placeholder) Placeholders.BlankArt(c);
 			Placeholders.SerializedDefaults(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)

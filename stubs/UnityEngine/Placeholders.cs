@@ -20,9 +20,10 @@ namespace UnityEngine
 	// 7. asking a placeholder made from a prefab for an abstract script adds the concrete script whose name has
 	//    the prefab's words (prefab "ChangePasswordMenuPanel" holds a ChangePasswordMenuBehavior);
 	// 8. an editor-assigned array or list of objects on a placeholder holds blank objects, enough for the indexes
-	//    the game reads (its intro reads six sequences);
+	//    the game reads (its intro reads six sequences, its quick chat nine categories);
 	// 9. GameObject.Find of a name no object carries finds a new placeholder of that name;
-	// 10. a child asked for by index that a placeholder lacks is a blank child (Transform.GetChild).
+	// 10. a child asked for by index that a placeholder lacks is a blank child (Transform.GetChild);
+	// 11. a sprite on a placeholder is blank art: it starts transparent, until the game fades it in.
 	// As the engine's serializer does for any component, a null array or list field it serializes starts empty.
 	internal static class Placeholders
 	{
@@ -153,7 +154,7 @@ namespace UnityEngine
 
 		// Rule 8: an editor-assigned array or list of objects that the code leaves null holds ListLength blank objects
 		// (blank children for GameObjects and components, blank art otherwise).
-		const int ListLength = 6;
+		const int ListLength = 9;
 
 		static void FillList(Component c, FieldInfo f)
 		{
@@ -186,6 +187,12 @@ namespace UnityEngine
 				if (ft.IsArray) blanks[i] = blank; else blanks.Add(blank);
 			}
 			f.SetValue(c, blanks);
+		}
+
+		// Rule 11.
+		internal static void BlankArt(Component c)
+		{
+			if (c is UIBasicSprite sprite) sprite.alpha = 0f;
 		}
 
 		// Rule 3: editor-assigned fields (public, or [SerializeField]) of a GameObject or component type that are still null.
