@@ -19,16 +19,13 @@ namespace Player
 			IMatch match = game == null ? null : game.MatchModel;
 			if (match == null) {
 				// Outside a match (the introduction, the deck builder) a card is named by the behaviours
-				// that hold it, its type and its place among those alike ("AvailableCardsContainer DeckBuilderStack Knight 2").
-				var shown = UnityEngine.Object.FindObjectsOfType<CardBehavior>().Where(c => c.CardModel != null && c.gameObject.activeInHierarchy)
-					.GroupBy(c => (string.Join(" ", Holders(c)) + " " + c.CardModel.Type).Trim()).ToList();
-				// Holders that every card shares say nothing.
-				int shared = shown.Count == 0 ? 0 : Enumerable.Range(0, shown.Min(g => g.Key.Split(' ').Length - 1))
-					.TakeWhile(w => shown.All(g => g.Key.Split(' ')[w] == shown[0].Key.Split(' ')[w])).Count();
-				foreach (var alike in shown) {
+				// that hold it, its type and its place among those alike, from the top ("AvailableCardsContainer DeckBuilderStack Knight 2").
+				foreach (var alike in UnityEngine.Object.FindObjectsOfType<CardBehavior>().Where(c => c.CardModel != null && c.gameObject.activeInHierarchy)
+					.GroupBy(c => (string.Join(" ", Holders(c)) + " " + c.CardModel.Type).Trim())) {
 					int i = 0;
-					foreach (CardBehavior card in alike) {
-						Add(places, string.Join(" ", alike.Key.Split(' ').Skip(shared)) + " " + ++i, card);
+					// The card laid last on a stack lies on top: it is the first.
+					foreach (CardBehavior card in alike.OrderByDescending(c => Sibling(c.transform))) {
+						Add(places, alike.Key + " " + ++i, card);
 					}
 				}
 				return places;
@@ -122,6 +119,16 @@ namespace Player
 			return null;
 		}
 
+		static int Sibling(Transform t)
+		{
+			for (int i = 0; t.parent != null && i < t.parent.childCount; i++) {
+				if (t.parent.GetChild(i) == t) {
+					return i;
+				}
+			}
+			return 0;
+		}
+
 		static IEnumerable<string> Holders(Component c)
 		{
 			List<string> names = new List<string>();
@@ -161,7 +168,8 @@ namespace Player
 			return list.Length == 0 ? "" : " " + pile + " " + (shown ? string.Join(", ", list.Select(c => c.Type)) : list.Length.ToString()) + ";";
 		}
 
-		// The place the words name: every word in the place's name, in order; the player with perspective's
+		// The place the words name: every word in the place's name, in order (a word may be shortened, a number
+		// may not); the player with perspective's
 		// places first, then the shortest name. Null, with the reason printed, when none or several fit.
 		internal static MonoBehaviour Find(IEnumerable<string> words)
 		{
@@ -190,7 +198,7 @@ namespace Player
 		{
 			int at = 0;
 			foreach (string word in name) {
-				if (at < asked.Length && word == asked[at]) {
+				if (at < asked.Length && (word == asked[at] || !char.IsDigit(asked[at][0]) && word.StartsWith(asked[at], StringComparison.Ordinal))) {
 					at++;
 				}
 			}
@@ -203,7 +211,11 @@ namespace Player
 			GameBehavior game = GameBehavior.Instance;
 			IMatch match = game == null ? null : game.MatchModel;
 			if (match == null) {
-				var cards = Places().GroupBy(p => p.Key.Substring(0, p.Key.LastIndexOf(' '))).Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : "")).ToArray();
+				// Holders that every card shares say nothing here.
+				var groups = Places().GroupBy(p => p.Key.Substring(0, p.Key.LastIndexOf(' '))).ToList();
+				int shared = groups.Count == 0 ? 0 : Enumerable.Range(0, groups.Min(g => g.Key.Split(' ').Length - 1))
+					.TakeWhile(w => groups.All(g => g.Key.Split(' ')[w] == groups[0].Key.Split(' ')[w])).Count();
+				var cards = groups.Select(g => string.Join(" ", g.Key.Split(' ').Skip(shared)) + (g.Count() > 1 ? " x" + g.Count() : "")).ToArray();
 				if (cards.Length > 0) {
 					Console.WriteLine("  cards: " + string.Join(", ", cards));
 				}

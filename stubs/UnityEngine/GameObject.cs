@@ -81,7 +81,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		// On a placeholder, asking for a missing concrete component adds it (the unwritten prefab would hold it).
+		// On a placeholder, asking for a missing concrete component adds it (the unwritten prefab would hold it);
+		// so does asking for all of a type that none of its objects carries.
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type)
 		{
@@ -111,6 +112,7 @@ namespace UnityEngine
 		{
 			List<T> found = new List<T>();
 			CollectInChildren(this, includeInactive, found);
+			if (found.Count == 0 && placeholder && active && Placeholders.CanAdd(typeof(T))) found.Add((T)(object)AddComponent(typeof(T)));
 			return found.ToArray();
 		}
 

@@ -8,12 +8,14 @@ namespace UnityEngine
 {
 	// Generic rules, no scene- or class-specific code:
 	// 1. an object made from a missing prefab is a placeholder, and so are its clones and the objects made by rule 3;
-	// 2. asking a placeholder for a concrete component it lacks adds it (GameObject.GetComponent / GetComponentInChildren);
+	// 2. asking a placeholder for a concrete component it lacks adds it (GameObject.GetComponent / GetComponentInChildren,
+	//    and GetComponentsInChildren when none of its objects carries one);
 	// 3. a component added to a placeholder gets blank children for its editor-assigned object fields that are still null;
 	// 4. a tag that no object carries finds a new placeholder carrying it (GameObject.FindGameObjectWithTag(s));
 	// 5. instantiating a prefab field that no scene assigned (null) gives a blank placeholder;
 	// 6. FindObjectOfType of a script that no live object carries finds it on the blank placeholder of a prefab
-	//    named after that script (e.g. prefab "SteamManager" for a script named "...SteamManager"), adding it there;
+	//    named after that script (e.g. prefab "SteamManager" for a script named "...SteamManager", prefab "DeckBuilder"
+	//    for "DeckBuilderContainer"), adding it there;
 	//    else, for a script with editor-assigned fields or engine messages of its own (one meant to be placed in a
 	//    scene) that has not been live since the last unwritten scene loaded,
 	//    on the placeholder of the last unwritten scene loaded (the scene would hold it);
@@ -79,7 +81,7 @@ namespace UnityEngine
 			{
 				if (!go.placeholder || go.template || !go.activeInHierarchy) continue;
 				string name = go.name.Replace("(Clone)", "");
-				if (name.Length > 0 && type.Name.EndsWith(name, StringComparison.Ordinal)) return go.AddComponent(type);
+				if (name.Length > 0 && (type.Name.EndsWith(name, StringComparison.Ordinal) || type.Name.StartsWith(name, StringComparison.Ordinal))) return go.AddComponent(type);
 			}
 			if (string.IsNullOrEmpty(lastScene) || everLive.Contains(type) || !HasEditorFields(type) && !HasMessages(type)) return null;
 			GameObject scene;
