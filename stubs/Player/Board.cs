@@ -39,7 +39,7 @@ namespace Player
 					Cards(places, owner + " fief " + (i + 1), Fief(p.Fiefs[i]));
 				}
 				for (int i = 0; i < p.ArmyLeaders.Count; i++) {
-					Cards(places, owner + " army " + (i + 1), new[] { p.ArmyLeaders[i].Anchor }.Concat(p.ArmyLeaders[i].SlottedArmies));
+					Cards(places, owner + " army " + (i + 1), Army(p.ArmyLeaders[i]));
 				}
 				Cards(places, owner + " tower", p.Towers);
 				Cards(places, owner + " banner", p.BannersContainer.BannerCards);
@@ -95,6 +95,11 @@ namespace Player
 			return cards.Concat(fief.Properties);
 		}
 
+		static IEnumerable<ICard> Army(IArmyLeader leader)
+		{
+			return new[] { leader.Anchor }.Concat(leader.SlottedArmies);
+		}
+
 		// A card shows its type, but for the cards in another player's hands.
 		static void Cards(List<KeyValuePair<string, MonoBehaviour>> places, string pile, IEnumerable<ICard> cards, bool shown = true)
 		{
@@ -108,10 +113,16 @@ namespace Player
 			}
 		}
 
+		// The components on the object itself (the engine stand-in answers only for its children too).
+		internal static IEnumerable<T> On<T>(Transform t)
+		{
+			return t.GetComponentsInChildren<T>().Where(c => ((Component)(object)c).transform == t);
+		}
+
 		static T Holder<T>(Component c) where T : class
 		{
 			for (Transform t = c.transform.parent; t != null; t = t.parent) {
-				T found = t.GetComponentsInChildren<MonoBehaviour>().Where(b => b.transform == t).OfType<T>().FirstOrDefault();
+				T found = On<MonoBehaviour>(t).OfType<T>().FirstOrDefault();
 				if (found != null) {
 					return found;
 				}
@@ -133,7 +144,7 @@ namespace Player
 		{
 			List<string> names = new List<string>();
 			for (Transform t = c.transform.parent; t != null; t = t.parent) {
-				names.InsertRange(0, t.GetComponentsInChildren<MonoBehaviour>().Where(b => b.transform == t && b.GetType().Assembly == typeof(GameBehavior).Assembly)
+				names.InsertRange(0, On<MonoBehaviour>(t).Where(b => b.GetType().Assembly == typeof(GameBehavior).Assembly)
 					.Select(b => b.GetType().Name.Replace("Behavior", "")));
 			}
 			return names.Distinct();
@@ -241,7 +252,8 @@ namespace Player
 			IPlayer me = CameraBehavior.Instance.PlayerWithPerspective;
 			IPlayer current = match.CurrentPlayer();
 			List<KeyValuePair<string, MonoBehaviour>> places = Places();
-			foreach (IPlayer p in Owners(match)) {
+			IPlayer[] owners = Owners(match).ToArray();
+			foreach (IPlayer p in owners) {
 				string text = Name(p) + (p == me ? " (you)" : p.IsAIPlayer ? " (computer)" : "") + (p == current ? ", to play" : "")
 					+ (match.DeadPlayers.Contains(p) ? ", out" : "") + ":";
 				text += Pile("hand", p.Hand, p == me) + Pile("armies", p.ArmyHand, p == me);
@@ -249,13 +261,13 @@ namespace Player
 					text += Pile("fief " + (i + 1), Fief(p.Fiefs[i]), true);
 				}
 				for (int i = 0; i < p.ArmyLeaders.Count; i++) {
-					text += Pile("army " + (i + 1), new[] { p.ArmyLeaders[i].Anchor }.Concat(p.ArmyLeaders[i].SlottedArmies), true);
+					text += Pile("army " + (i + 1), Army(p.ArmyLeaders[i]), true);
 				}
 				text += Pile("towers", p.Towers, true) + Pile("banners", p.BannersContainer.BannerCards, true) + Pile("joust", p.JoustCards, true);
 				text += (p.DiscardPile.Count > 0 ? " discard " + p.DiscardPile.Count + ";" : "") + (p.Deck != null ? " deck " + p.Deck.Cards.Count : "");
 				Console.WriteLine("  " + text.TrimEnd(';'));
 			}
-			string[] rest = places.Where(x => !Owners(match).Any(p => x.Key.StartsWith(Name(p) + " ", StringComparison.Ordinal))
+			string[] rest = places.Where(x => !owners.Any(p => x.Key.StartsWith(Name(p) + " ", StringComparison.Ordinal))
 				|| x.Key.EndsWith(" area", StringComparison.Ordinal) || x.Key.EndsWith(" target", StringComparison.Ordinal))
 				.Select(x => x.Key).ToArray();
 			if (rest.Length > 0) {

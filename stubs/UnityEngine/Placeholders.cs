@@ -167,18 +167,14 @@ namespace UnityEngine
 			if (list != null || !typeof(Object).IsAssignableFrom(et) || et.IsAbstract && !component) return;
 			GameObject go = c.gameObject;
 			Type own = c.GetType();
-			if (component && (et.IsAssignableFrom(own) || Array.Exists(go.placeholderChain, x => et.IsAssignableFrom(x)))) return;
+			if (component && IsOwnOrChain(go, own, et)) return;
 			IList blanks = ft.IsArray ? Array.CreateInstance(et, ListLength) : (IList)Activator.CreateInstance(ft);
 			for (int i = 0; i < ListLength; i++)
 			{
 				object blank;
 				if (component)
 				{
-					GameObject child = NewObject(f.Name + i, false);
-					child.placeholderDepth = go.placeholderDepth + 1;
-					child.placeholderChain = new List<Type>(go.placeholderChain) { own }.ToArray();
-					child.transform.SetParent(go.transform, false);
-					blank = et == typeof(GameObject) ? child : et == typeof(Transform) ? child.transform : (object)child.AddComponent(et);
+					blank = BlankChild(go, own, et, f.Name + i);
 				}
 				else
 				{
@@ -216,14 +212,26 @@ namespace UnityEngine
 					}
 					if (ft != typeof(GameObject) && ft != typeof(Transform) && !CanAdd(ft)) continue;
 					if (!Object.IsGone(f.GetValue(c) as Object)) continue;
-					if (ft.IsAssignableFrom(own) || Array.Exists(go.placeholderChain, x => ft.IsAssignableFrom(x))) continue;
-					GameObject child = NewObject(f.Name, false);
-					child.placeholderDepth = go.placeholderDepth + 1;
-					child.placeholderChain = new List<Type>(go.placeholderChain) { own }.ToArray();
-					child.transform.SetParent(go.transform, false);
-					f.SetValue(c, ft == typeof(GameObject) ? child : ft == typeof(Transform) ? child.transform : (object)child.AddComponent(ft));
+					if (IsOwnOrChain(go, own, ft)) continue;
+					f.SetValue(c, BlankChild(go, own, ft, f.Name));
 				}
 			}
+		}
+
+		// A field of the script's own type, or of a type above it in the chain of blanks, is left alone.
+		static bool IsOwnOrChain(GameObject go, Type own, Type ft)
+		{
+			return ft.IsAssignableFrom(own) || Array.Exists(go.placeholderChain, x => ft.IsAssignableFrom(x));
+		}
+
+		// A blank child of the placeholder for a field's object: the child itself, its transform or a component on it.
+		static object BlankChild(GameObject go, Type own, Type ft, string name)
+		{
+			GameObject child = NewObject(name, false);
+			child.placeholderDepth = go.placeholderDepth + 1;
+			child.placeholderChain = new List<Type>(go.placeholderChain) { own }.ToArray();
+			child.transform.SetParent(go.transform, false);
+			return ft == typeof(GameObject) ? child : ft == typeof(Transform) ? child.transform : (object)child.AddComponent(ft);
 		}
 	}
 
