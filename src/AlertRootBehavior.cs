@@ -138,10 +138,8 @@ public class AlertRootBehavior : MonoBehaviour
 
     private void FinishPanelDismissal()
     {
-        if (currentDelegate != null)
-        {
-            currentDelegate.DidDismissAlertWithButtonIndex(currentAlertPanel, selectedButtonIndex);
-        }
+        IAlertMenuBehaviorDelegate dismissedDelegate = currentDelegate;
+        int dismissedIndex = selectedButtonIndex;
 
         // IsShowingAlert clears only here, so a new alert can't start until the fade-out
         // completes.
@@ -150,6 +148,11 @@ public class AlertRootBehavior : MonoBehaviour
         IsShowingAlert = false;
         selectedButtonIndex = -1;
         currentDelegate = null;
+
+        if (dismissedDelegate != null)
+        {
+            dismissedDelegate.DidDismissAlertWithButtonIndex(currentAlertPanel, dismissedIndex);
+        }
     }
 
     #endregion
