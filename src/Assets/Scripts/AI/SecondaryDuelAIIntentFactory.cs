@@ -211,7 +211,7 @@ namespace Assets.Scripts.AI
                 var numberOfMercs = attackAction.AttackForce.CardOriginPairs.Count(x => x.Card.Type == CardType.Mercenary);
                 // Every mercenary beyond the first lowers the card count the defence has to cover.
                 // Example: 4 attacking cards with 2 mercenaries gives 3.
-                var amountSparedForMercs = enemyGrabAmount - (numberOfMercs - 1);
+                var amountSparedForMercs = enemyGrabAmount - Math.Max(0, numberOfMercs - 1);
                 var defendingDamage = possibleCards.Sum(x => x.Card.Type.TypeDamage());
                 bool areMilitarySwaps = defendingDamage >= amountSparedForMercs;
 
