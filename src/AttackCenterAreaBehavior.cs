@@ -243,8 +243,9 @@ public partial class AttackCenterAreaBehavior : CenterAreaBehavior
         } 
         else
         {
-            // After this log, row stays null and the next lines throw on row.Count.
+            // After this log, the card is placed at the center with no rotation.
             CymeMex.Utilities.Shared.LogHelper.LogError("expected " + (isAttackForce ? "Attack" : "Defense") + " Force card " + card.Type + " to be in first or second row");
+            return new OrtusTransform(Vector3.zero, Quaternion.identity);
         }
         
         // The attacker's rows are mirrored to the opposite side of the center.
@@ -353,8 +354,8 @@ public partial class AttackCenterAreaBehavior : CenterAreaBehavior
 
     public override GameConstants.DrawOrder CardDepthForCard(ICard card)
     {
-        // Unlike OrtusTransformForCard, AttackForce is not null-checked here.
-        if (AttackForce.CardOriginPairs.Any(x => x.Card.Equals(card)))
+        // As in OrtusTransformForCard, AttackForce is null-checked here.
+        if (AttackForce != null && AttackForce.CardOriginPairs.Any(x => x.Card.Equals(card)))
             return CardDepthForCardInForce(card, true);
         if (DefenseForce != null && DefenseForce.CardOriginPairs.Any(x => x.Card.Equals(card)))
             return CardDepthForCardInForce(card, false);
