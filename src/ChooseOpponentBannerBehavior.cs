@@ -39,8 +39,7 @@ public class ChooseOpponentBannerBehavior : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves straight to the end pose with no animation. The label alpha is not set here, so it
-    /// keeps its current value.
+    /// Moves straight to the end pose with no animation, with the label fully visible.
     /// </summary>
     public void SetShown()
     {
@@ -48,6 +47,7 @@ public class ChooseOpponentBannerBehavior : MonoBehaviour
         bannerWidget.transform.localPosition = bannerOrigin + Vector3.down *
             tweenDistance;
         bannerOutline.fillAmount = 1f;
+        bannerLabel.alpha = 1f;
     }
 
     #endregion
