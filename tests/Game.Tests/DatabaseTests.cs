@@ -120,6 +120,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AMatchDeletedWhileItsSaveIsStillQueuedStaysDeleted()
+		{
+			Database.UpdateDatabaseIfNecessary();
+			var authMatch = OfflineMatchInProgress(new Random());
+
+			Database.UpdateDBWithAuthoritativeMatch(authMatch);
+			Database.DelayedDeleteSavedAuthMatch(authMatch);
+			Assert.True(EngineLoop.RunUntil(() => {
+				Thread.Sleep(1);
+				return !Database.WaitingOnDatabaseIO() && !Database.WaitingOnDatabaseSaveIO();
+			}, 5000));
+			EngineLoop.RunFrames(10);
+
+			Assert.False(Database.MatchExistsWithPSK(authMatch.ServiceIdentifier));
+		}
+
+		[Fact]
 		public void SavingAMatchAgainUpdatesItsRows()
 		{
 			var random = new Random();

@@ -186,6 +186,7 @@ namespace CymeMex.Client.Database.Managers
 					// As with serializing, a failed save is dequeued before its exception is
 					// rethrown, so the queue keeps moving.
 					this.savingJobList.Remove (job);
+					this.CacheIsOutOfDate = true;
 
 					if(job.thrownException != null)
 					{
@@ -407,7 +408,7 @@ namespace CymeMex.Client.Database.Managers
 		/// </summary>
 		IEnumerator DeleteMatchAfterDatabaseSaves(AuthoritativeMatch authMatch)
 		{
-			while(WaitingOnDatabaseSaveIO() == true)
+			while(WaitingOnDatabaseIO() == true || WaitingOnDatabaseSaveIO() == true)
 			{
 				yield return null;
 			}
