@@ -64,7 +64,11 @@ namespace CymeMex.Client.Database.Managers
 				);
 			}else{
 				// The existing row for the pair takes the incoming psk, so a notice saved with a
-				// fresh psk replaces the old key.
+				// fresh psk replaces the old key; a notice without a psk keeps the old key.
+				if(dbMatchMessage.psk == null)
+				{
+					dbMatchMessage.psk = GetByUserAndMatch(dbMatchMessage.topsk, dbMatchMessage.matchpsk).psk;
+				}
 				SQLDelegate.Execute("UPDATE DBMatchMessage SET psk=?,created=?,frompsk=? WHERE topsk= ? AND matchpsk= ?", dbMatchMessage.psk, dbMatchMessage.created, dbMatchMessage.frompsk, dbMatchMessage.topsk, dbMatchMessage.matchpsk);
 			}
         }
