@@ -111,6 +111,7 @@ namespace CymeMex.Client.Database.Managers
                 SQLDelegate.Execute(alterDatabaseQuery);
 
                 version = 3;
+                SQLDelegate.Execute("UPDATE DBMetadata SET version = ?", version);
 
                 UnityEngine.Debug.Log("Upgraded database to version 3");
             }
@@ -121,6 +122,7 @@ namespace CymeMex.Client.Database.Managers
                 SQLDelegate.Execute(alterDatabaseQuery);
 
                 version = 4;
+                SQLDelegate.Execute("UPDATE DBMetadata SET version = ?", version);
 
                 UnityEngine.Debug.Log("Upgraded database to version 4");
             }
@@ -131,6 +133,7 @@ namespace CymeMex.Client.Database.Managers
                 SQLDelegate.Execute(alterDatabaseQuery);
 
                 version = 5;
+                SQLDelegate.Execute("UPDATE DBMetadata SET version = ?", version);
 
                 UnityEngine.Debug.Log("Upgraded database to version 5");
             }
@@ -141,6 +144,7 @@ namespace CymeMex.Client.Database.Managers
                 SQLDelegate.Execute(alterDatabaseQuery);
 
                 version = 6;
+                SQLDelegate.Execute("UPDATE DBMetadata SET version = ?", version);
 
                 UnityEngine.Debug.Log("Upgraded database to version 6");
             }
@@ -151,6 +155,7 @@ namespace CymeMex.Client.Database.Managers
                 SQLDelegate.Execute(alterDatabaseQuery);
 
                 version = 7;
+                SQLDelegate.Execute("UPDATE DBMetadata SET version = ?", version);
 
                 UnityEngine.Debug.Log("Upgraded database to version " + version);
             }
@@ -162,8 +167,8 @@ namespace CymeMex.Client.Database.Managers
                 throw new Exception("database was not upgraded to latest version");
             }
 
-            // The version is written only after every step has succeeded, so a failure part way
-            // through leaves the old number stored.
+            // The version is also written after each non-probing step, so a failure part way
+            // through leaves the number of the last completed step stored.
             var updateVersionQuery = "UPDATE DBMetadata SET version = ?";
             SQLDelegate.Execute(updateVersionQuery, version);
         }
