@@ -32,7 +32,7 @@ namespace CymeMex.Models.v1 {
 		protected static string FORMAT_PROPERTY_NAME = "f";
 
 		public override bool CanConvert(Type objectType) {
-			return objectType.IsSubclassOf(typeof(IModelArchivable));
+			return typeof(IModelArchivable).IsAssignableFrom(objectType);
 		}
 
 		override public TValue ConvertFromJsonToObject<TValue>(JsonReader reader) {
@@ -82,7 +82,7 @@ namespace CymeMex.Models.v1 {
 			writer.Write((int) Format.Preferred);
 			
 			writer.WritePropertyName(DATA_PROPERTY_NAME);
-			writer.Write((string) ObjectToString(Version.First, Format.Preferred, archive));
+			writer.Write((string) ObjectToString(Version.Current, Format.Preferred, archive));
 			
 			writer.WriteObjectEnd();
 		}
