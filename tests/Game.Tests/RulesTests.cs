@@ -89,5 +89,20 @@ namespace Game.Tests
 				Assert.Equal(pair.Card, ((IFief)pair.Origin.WrappedLocation).Lord);
 			}
 		}
+
+		[Fact]
+		public void ACastleBehindADefenceLargerThanTheAttackCanBeLeftUnharmed()
+		{
+			Func<IOrtusAction, AttackAction> overBlockedSiege = a => {
+				AttackAction attack = a.Match.CurrentTurn().MainAction as AttackAction;
+				bool overBlocked = attack != null && attack.Type == ActionType.AttackSiege && a.Match.CurrentTurn().CurrentTurnState == TurnState.BattleAttackDamageResolution
+					&& attack.DefenseForce != null && attack.DefenseForce.CardOriginPairs.Count + attack.TargetPlayer.Towers.Count > attack.AttackDamage();
+				return overBlocked ? attack : null;
+			};
+
+			AttackAction siege = overBlockedSiege(MatchPlayer.PlayUntil<IOrtusAction>(a => overBlockedSiege(a) != null));
+
+			Assert.True(new DamageAssignment(siege.TargetPlayer, siege, false).CanAssignDamage(siege.TargetFief.Anchor, 0));
+		}
 	}
 }

@@ -413,7 +413,7 @@ namespace CymeMex.Models.v1
 				}
 				
 				if ((damage == 0) &&
-				    (damageAfterForcesAndTower == 0))
+				    (damageAfterForcesAndTower <= 0))
 				{
 					return true;
 				}
