@@ -135,6 +135,7 @@ namespace CymeMex.Models.v1 {
             playerPokerHandDictionary = newPlayerPokerHandDictionary;
             
             this.Match = linker.Match;
+            this.JoustDeclarer = linker.FindPlayer(this.JoustDeclarer);
             this.WinningPlayer = linker.FindPlayer(this.WinningPlayer);
         }
         
