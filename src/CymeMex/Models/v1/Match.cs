@@ -169,8 +169,7 @@ namespace CymeMex.Models.v1
 		{
 			foreach (IPlayer player in _players)
 			{
-				// The indexer throws KeyNotFoundException for a player with no death-state entry,
-				// which is the case for players added through AddPlayer.
+				// The indexer throws KeyNotFoundException for a player with no death-state entry.
 				DeathType playerDeathType = (DeathType)this._playerDeathStateDictionary[player];
 				if (playerDeathType == deathType)
 				{
@@ -264,9 +263,9 @@ namespace CymeMex.Models.v1
 			{
 				throw new ArgumentException("Cannot add a null player");
 			}
-			// Only _players grows here; no death-state entry is added, so LivingPlayers and the
-			// other death lists throw once this player is reached.
+			// The player joins alive, so the death-state lists can look it up.
 			this._players.Add(player);
+			this._playerDeathStateDictionary[player] = 0;
 		}
 
 		public void KillPlayer(IPlayer player, DeathType deathType)
@@ -275,8 +274,7 @@ namespace CymeMex.Models.v1
 			{
 				throw new ArgumentException("You're not really killing this player are you?");
 			}
-			// The indexer also inserts an entry, so killing a player that was added through
-			// AddPlayer gives it a death state.
+			// The indexer also inserts an entry for a player not yet in the dictionary.
 			this._playerDeathStateDictionary[player] = (int)deathType;
 		}
 
