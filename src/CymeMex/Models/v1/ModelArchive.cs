@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using System.Runtime.CompilerServices;
 
 using CymeMex.Models.JsonCompat;
 using CymeMex.Utilities.Shared;
@@ -54,6 +55,12 @@ namespace CymeMex.Models.v1
         private Stack<string> decodingStack;
 
         /// <summary>
+        /// Instance to reference id map used while encoding; keyed by object identity.
+        /// </summary>
+        [NonSerialized]
+        private Dictionary<object, string> referenceIds;
+
+        /// <summary>
         /// A child archive collects one object's members, but archiving of referenced objects is
         /// forwarded to the root so all ids live in one table.
         /// </summary>
@@ -72,6 +79,7 @@ namespace CymeMex.Models.v1
             parent = null;
             decodedObjectMapping = new Dictionary<string, object>();
             decodingStack = new Stack<string>();
+            referenceIds = new Dictionary<object, string>(new ReferenceComparer());
         }
 
         public ModelArchive() : this(null)
@@ -93,6 +101,29 @@ namespace CymeMex.Models.v1
             encodedData = new Dictionary<string, object>();
             decodedObjectMapping = new Dictionary<string, object>();
             decodingStack = new Stack<string>();
+            referenceIds = new Dictionary<object, string>(new ReferenceComparer());
+        }
+
+        private sealed class ReferenceComparer : IEqualityComparer<object>
+        {
+            public new bool Equals(object x, object y) { return ReferenceEquals(x, y); }
+            public int GetHashCode(object obj) { return RuntimeHelpers.GetHashCode(obj); }
+        }
+
+        private string ReferenceIdForObject(IModelArchivable archivable)
+        {
+            if (parent != null)
+            {
+                return parent.ReferenceIdForObject(archivable);
+            }
+
+            string id;
+            if (!referenceIds.TryGetValue(archivable, out id))
+            {
+                id = Convert.ToString(referenceIds.Count);
+                referenceIds[archivable] = id;
+            }
+            return id;
         }
 
         public static ModelArchive ArchiveModelObject(IModelArchivable rootObject)
@@ -157,9 +188,8 @@ namespace CymeMex.Models.v1
         }
 
         /// <summary>
-        /// The reference id is the decimal text of GetHashCode(), so two distinct objects that
-        /// share a hash code map to one entry and the second is never written. Hash codes must stay
-        /// stable while encoding.
+        /// The reference id is assigned per object instance by ReferenceIdForObject, so distinct
+        /// objects always get distinct entries.
         /// </summary>
         private void ArchiveObjectIfNecessary(IModelArchivable archivable)
         {
@@ -169,7 +199,7 @@ namespace CymeMex.Models.v1
                 return;
             }
 
-            string referenceKey = Convert.ToString(archivable.GetHashCode());
+            string referenceKey = ReferenceIdForObject(archivable);
 
             // On a repeat reference nothing is written again; the caller already stored a
             // reference dictionary.
@@ -200,7 +230,7 @@ namespace CymeMex.Models.v1
 
                     // The root object itself is always fully encoded. Only objects reached from it
                     // may be minimized.
-                    if (archivable.GetHashCode().ToString() == (string)rootData[ModelArchive.RefKey])
+                    if (referenceKey == (string)rootData[ModelArchive.RefKey])
                     {
                         newArchive.encodedData[TypeKey] = ClassName(archivable);
 
@@ -226,7 +256,7 @@ namespace CymeMex.Models.v1
         private Dictionary<string, object> ReferenceDictionaryForObject(IModelArchivable archivable)
         {
             Dictionary<string, object> reference = new Dictionary<string, object>();
-            reference.Add(RefKey, Convert.ToString(archivable.GetHashCode()));
+            reference.Add(RefKey, ReferenceIdForObject(archivable));
             return reference;
         }
 
