@@ -114,7 +114,7 @@ namespace CymeMex.Models.v1
         }
 
         /// <summary>
-        /// Floats are written as doubles. Values of other types, such as long, write nothing at
+        /// Floats are written as doubles. Values of other types write nothing at
         /// all, which can leave a property without a value.
         /// </summary>
         private void WriteObject(object obj, JsonWriter writer)
@@ -123,6 +123,8 @@ namespace CymeMex.Models.v1
                 writer.Write((bool)obj);
             } else if (obj is int) {
                 writer.Write((int)obj);
+            } else if (obj is long) {
+                writer.Write((long)obj);
             } else if (obj is float) {
                 writer.Write((double)(float)obj);
             } else if (obj is double) {
