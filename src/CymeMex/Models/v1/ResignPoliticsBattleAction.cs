@@ -226,7 +226,8 @@ namespace CymeMex.Models.v1
             }
 
             ICard targetTreacheryLord = TargetTreacheryLord();
-            if (targetTreacheryLord != null && targetLordFief.Lord == targetTreacheryLord)
+            bool lordStillRules = targetTreacheryLord != null && targetLordFief.Lord == targetTreacheryLord;
+            if (lordStillRules)
             {
                 // Cards return to the discard of the player whose deck they came from, not to the
                 // fief holder's.
@@ -237,9 +238,8 @@ namespace CymeMex.Models.v1
                 targetLordFief.SetLord(null);
             }
 
-            // targetTreacheryLord is read here without the null check used above, so a null lord
-            // throws.
-            if (targetTreacheryLord.Type != CardType.Prince)
+            // The fief is dissolved only if the target lord still ruled it.
+            if (lordStillRules && targetTreacheryLord.Type != CardType.Prince)
             {
                 if (targetLordFief.Anchor != null)
                 {
@@ -404,9 +404,8 @@ namespace CymeMex.Models.v1
 
         void KillPlayerIfNecessary ()
         {
-            // Tests the resigning actor's fief count, but the player it eliminates is the politics
-            // target.
-            if (Actor.Fiefs.Count == 0)
+            // Tests the politics target's fief count, and eliminates the politics target.
+            if (ParentPolitics.TargetPlayer.Fiefs.Count == 0)
             {
                 SideEffectAction = new KillPlayersAction(Match, ParentPolitics.TargetPlayer, DeathType.LostFiefs);
                 ((OrtusAction)SideEffectAction).GUID = GUID + "_k";
