@@ -40,8 +40,8 @@ namespace CymeMex.Models.v1
         public SendEmissaryAction(IMatch match, SendEmissaryAction other) : base(match, other)
         {
             TriggerCard = SafeLinq.FirstOrDefault( Actor.Hand, x => x.GUID.Equals(other.TriggerCard.GUID));
-            // Recomputed from the card rather than copied, so it stays tied to the card type.
-            numberOfTokensToAdd = TriggerCard.Type == CardType.Vassal ? 1 : 2;
+            // Copied from the source action, since the card may no longer be in the hand.
+            numberOfTokensToAdd = other.numberOfTokensToAdd;
         }
 
         public SendEmissaryAction(ModelArchive archive) : base(archive) { }
