@@ -1,6 +1,7 @@
 namespace CymeMex.Models.v1 {
     using System;
     using System.Collections.Generic;
+    using CymeMex.Utilities.Shared;
     
     [Serializable]
     public class VikingDrawPlayerTokenAction : OrtusAction {
@@ -16,7 +17,9 @@ namespace CymeMex.Models.v1 {
         
         public VikingDrawPlayerTokenAction(IMatch match, VikingDrawPlayerTokenAction other) 
             : base(match, other) {
-            
+            if (other.vikingsController != null) {
+                vikingsController = match.Players.FirstOrDefault(x => x.GUID.Equals(other.vikingsController.GUID));
+            }
         }
 
         public VikingDrawPlayerTokenAction(ModelArchive archive)
