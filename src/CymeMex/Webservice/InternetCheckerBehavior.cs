@@ -83,6 +83,7 @@ namespace CymeMex.Webservice
             gameObject.transform.localPosition = Vector3.zero;
             gameObject.transform.localRotation = Quaternion.identity;
             gameObject.name = "InternetCheckerBehavior";
+            DontDestroyOnLoad(gameObject);
             instance = gameObject.AddComponent<InternetCheckerBehavior>();
         }
 
@@ -128,16 +129,24 @@ namespace CymeMex.Webservice
                 currentRequest = requestQueue.Pop(0);
 
                 // perform the request
-                if (internetConfirmed)
+                try
                 {
-                    // Queued objects are dispatched by reflection. Each must expose public
-                    // parameterless Send and FailOnNoInternetConnection methods, or GetMethod
-                    // returns null and Invoke throws.
-                    AllowRequest();
+                    if (internetConfirmed)
+                    {
+                        // Queued objects are dispatched by reflection. Each must expose public
+                        // parameterless Send and FailOnNoInternetConnection methods, or GetMethod
+                        // returns null and Invoke throws.
+                        AllowRequest();
+                    }
+                    else
+                    {
+                        RejectRequest();
+                    }
                 }
-                else
+                catch (Exception e)
                 {
-                    RejectRequest();
+                    // A failing request is dropped so the rest of the queue is still processed.
+                    LogHelper.LogError("queued request failed: " + e);
                 }
 
                 // Only one request is handled per frame.
