@@ -181,8 +181,11 @@ public static class DeckExtension
 	/// <returns>Cards sorted by card type, the type of the last card always displayed last</returns>
 	public static IList<ICard> DeckBuilderLazySort(this List<ICard> cards)
 	{
-		// Throws on an empty list, because GetLast returns null there and Type is then read from
-		// it.
+		// An empty list has no last card, so there is nothing to sort.
+		if (cards.Count == 0)
+		{
+			return new List<ICard>();
+		}
 		var lastCardType = cards.GetLast().Type;
 		var cardTypes = new List<CardType>();
 		var cardsByType = new List<List<ICard>>();
