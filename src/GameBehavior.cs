@@ -215,7 +215,7 @@ public class GameBehavior : MovableBehavior, IGameBehavior
     public void AddCardToCenter(ICard card, float duration)
     {
         // A missing or empty area is rebuilt from the current main action before the card goes in.
-        // If CreateCenterArea makes no area, the AddCard call below has nothing to act on.
+        // If CreateCenterArea makes no area, the card is not added and an error is logged.
         if (CenterCardAreaBehavior == null)
         {
             CreateCenterArea();
@@ -226,9 +226,15 @@ public class GameBehavior : MovableBehavior, IGameBehavior
             // the new one is created. Without this, the Setup methods throw because their field is
             // still set.
             CleanUpCenter();
+            CenterCardAreaBehavior = null;
             CreateCenterArea();
         }
 
+        if (CenterCardAreaBehavior == null)
+        {
+            LogHelper.LogError("No center area for the current action");
+            return;
+        }
         CenterCardAreaBehavior.AddCard(card, duration);
     }
 
@@ -246,7 +252,7 @@ public class GameBehavior : MovableBehavior, IGameBehavior
         }
         // Once the last card leaves, the center areas are destroyed. The next AddCardToCenter then
         // rebuilds them from scratch.
-        if (CenterCardAreaBehavior.AllCards.Count == 0)
+        if (CenterCardAreaBehavior != null && CenterCardAreaBehavior.AllCards.Count == 0)
         {
             CleanUpCenter();
         }
