@@ -75,7 +75,7 @@ public class GameChatWebserviceBehavior : MonoBehaviour
 				{
 					// Keeps only messages from players known to the delegate and drops ones
 					// already held, since the Since boundary can return the last message again.
-					if (GameChatDelegate.ContainsPlayerInfo(messageToAdd.FromUserServiceIdentifier) && !GameChatDelegate.GameChatMessages.Any(x => x.ServiceIdentifier.Equals(messageToAdd.ServiceIdentifier)))
+					if (GameChatDelegate.ContainsPlayerInfo(messageToAdd.FromUserServiceIdentifier) && (GameChatDelegate.GameChatMessages == null || !GameChatDelegate.GameChatMessages.Any(x => x.ServiceIdentifier.Equals(messageToAdd.ServiceIdentifier))))
 					{
 						messagesToAdd.Add(messageToAdd);
 					}
