@@ -169,8 +169,8 @@ public abstract partial class IntentFactory
                 return false;
 
             // A player counts as a joust target with more than one fief, or with properties on
-            // their only fief; a player with no fiefs would throw here.
-            var players = SafeLinq.Count(match.LivingPlayers, x => x.Fiefs.Count > 1 || x.Fiefs[0].Properties.Count > 0);
+            // their only fief; a player with no fiefs does not count.
+            var players = SafeLinq.Count(match.LivingPlayers, x => x.Fiefs.Count > 1 || (x.Fiefs.Count == 1 && x.Fiefs[0].Properties.Count > 0));
             if (players == 0)
                 return false;
 
