@@ -39,11 +39,11 @@ public class JoustingChooseTilterUserInteractionState : JoustingUserInteractionS
 		if (!isCommittingAction) {
 			UndoSelection();
 		}
-		// Emptying the list makes the following UpdateButtonText reload the opt-out actions from
+		// Emptying the list makes the next UpdateButtonText reload the opt-out actions from
 		// the engine.
 		this.activeActions = new List<IOrtusAction>();
 		this.ClearStateLabelText();
-		this.UpdateButtonText();
+		this.HideAllButtons();
 	}
 
 	private void UndoSelection() {
