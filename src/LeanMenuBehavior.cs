@@ -26,6 +26,14 @@ public class LeanMenuBehavior : MonoBehaviour
 
 	protected void Start()
 	{
+		// A state change raised before Start may have started a slide toward unset positions.
+		bool hadEarlyTween = twnShowMenu != null;
+		if (hadEarlyTween)
+		{
+			twnShowMenu.destroy();
+			twnShowMenu = null;
+		}
+
 		Vector3 temp = transform.localPosition;
 		// Only x changes between positions: 324 is off-screen, 158 shows one button's width, 0
 		// shows both.
@@ -41,6 +49,11 @@ public class LeanMenuBehavior : MonoBehaviour
 		btnCancel.ApplyNewButtonStyle(NewButtonStyle.BigButtonStyle());
 		btnConfirm.ApplyNewButtonStyle(NewButtonStyle.BigButtonStyle());
 		btnMisc.ApplyNewButtonStyle(NewButtonStyle.BigButtonStyle());
+
+		if (hadEarlyTween)
+		{
+			Show();
+		}
 	}
 
 	protected void OnDestroy()
