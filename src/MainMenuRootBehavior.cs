@@ -217,6 +217,9 @@ public class MainMenuRootBehavior : MonoBehaviour, IRootBehavior {
 	public void ReplaceTopPanelController(PanelControllerBehavior panelController, PanelControllerTransitionType transitionType) 
 	{
 		
+		if (currentStackTransition != null) {
+			return;
+		}
 		PanelControllerBehavior oldTopPanelController = TopPanelController;
 		PanelControllerBehavior newTopPanelController = panelController;
 		
@@ -467,6 +470,10 @@ public class MainMenuRootBehavior : MonoBehaviour, IRootBehavior {
 		
 		if (!foundPanel) {
 			throw new System.Exception("tried to pop to a panel type that doesn't exist in stack!");
+		}
+		
+		if (destinationBehavior == TopPanelController) {
+			return;
 		}
 		
 		// The top is excluded because the final PopPanelController animates it out; every panel
