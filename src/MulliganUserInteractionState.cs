@@ -41,8 +41,10 @@ public class MulliganUserInteractionState : PollingUserInteractionState {
 		} else {
 			// The flag follows whoever owns the held mulligan, so a later held choice waits for it
 			// too.
-			isCommittingOurOwnAction = mulliganToCommit.Actor.Equals(Context.PlayerWithPerspective);
-			MatchControllerBehavior.Instance.CommitAction(mulliganToCommit);
+			MulliganAction heldMulligan = mulliganToCommit;
+			mulliganToCommit = null;
+			isCommittingOurOwnAction = heldMulligan.Actor.Equals(Context.PlayerWithPerspective);
+			MatchControllerBehavior.Instance.CommitAction(heldMulligan);
 		}
 	}
 
