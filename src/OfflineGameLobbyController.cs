@@ -65,8 +65,7 @@ public class OfflineGameLobbyController : MonoBehaviour, IDeckSelectionDelegate,
 
 	public void DidTapEditDeckForPlayerRow(int row)
 	{
-		// Remembered for the deck picker. DidSelectDeck still writes to entry 0 rather than this
-		// entry.
+		// Remembered for the deck picker. DidSelectDeck writes the chosen deck to this entry.
 		matchEntryForDeckEdit = AuthMatch.PlayerMatchEntries[row];
 		
 		GameObject chooseDeckObject = (NGUIToolsExtras.AddChild(ControlledGameLobbyMenuBehavior.RootBehavior.AttachedObject, "MainMenuPrefabs/CustomDeckSelectionPanel"));
@@ -224,7 +223,7 @@ public class OfflineGameLobbyController : MonoBehaviour, IDeckSelectionDelegate,
 
 	public void DidSelectDeck(CustomDeckSelectionMenuBehavior menuBehavior, IFiniteDeck selectedDeck)
 	{
-		AuthMatch.PlayerMatchEntries[0].Deck = selectedDeck;
+		matchEntryForDeckEdit.Deck = selectedDeck;
 		CymeMexSettings.Instance.LastSelectedDeck = selectedDeck;
 
 		ControlledGameLobbyMenuBehavior.RootBehavior.PopToPanel(ControlledGameLobbyMenuBehavior, PanelControllerTransitionType.Right);
