@@ -368,7 +368,8 @@ public class OfflineMatchControllerBehavior : MatchControllerBehavior
 			return false;
 		}
 		// We only want to change players when a different one is acting.
-		return !AuthMatch.Match.CurrentPlayer().Equals(UserInteractionBehaviour.Instance.PlayerWithPerspective);
+		IPlayer currentPlayer = AuthMatch.Match.CurrentPlayer();
+		return currentPlayer != null && !currentPlayer.Equals(UserInteractionBehaviour.Instance.PlayerWithPerspective);
 	}
 	#endregion
 	#endregion
