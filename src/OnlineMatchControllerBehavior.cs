@@ -548,7 +548,11 @@ public class OnlineMatchControllerBehavior : MatchControllerBehavior, ITimerDele
 
 		// SquelchedPlayers is filled by GetSquelchedPlayersSuccess, with one entry per match
 		// player.
-		profileMenu.SetUp(pme, true, state, this.SquelchedPlayers[pme.User.ServiceIdentifier]);
+		bool isSquelched = false;
+		if (this.SquelchedPlayers != null) {
+			this.SquelchedPlayers.TryGetValue(pme.User.ServiceIdentifier, out isSquelched);
+		}
+		profileMenu.SetUp(pme, true, state, isSquelched);
 		mmRoot.PushPanelController(profileMenu, PanelControllerTransitionType.Left);
 
 		ShowPopupMenu();
@@ -628,7 +632,7 @@ public class OnlineMatchControllerBehavior : MatchControllerBehavior, ITimerDele
 		foreach(IPlayer player in this.AuthMatch.Match.Players) {
 			// Each player is marked true when their user appears in the server's squelch list.
 			bool squelched = request.MappingResult.Payload.Any(x => x.ServiceIdentifier.Equals(player.UserServiceIdentifier));
-			this.SquelchedPlayers.Add(player.UserServiceIdentifier, squelched);
+			this.SquelchedPlayers[player.UserServiceIdentifier] = squelched;
 		}
 		LogHelper.Log(request.MappingResult.Code);
 	}
