@@ -20,6 +20,7 @@ public class OrtusTwoFingerLongPressRecognizer : TKAbstractGestureRecognizer
 	
 	public OrtusTwoFingerLongPressRecognizer()
 	{
+		_beginLocations = new Vector2[2];
 	}
 
 	public OrtusTwoFingerLongPressRecognizer(float minimumPressDuration, float allowableMovement)
