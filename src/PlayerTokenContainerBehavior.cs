@@ -201,6 +201,7 @@ public class PlayerTokenContainerBehavior : MovableBehavior {
         float distance = (MaxColumns() + 1) * xTokenSpacing;
         this.SetLocalPositionAndRotation(transform.localPosition + Vector3.right * distance, transform.localRotation, duration, delegate() {
             RemoveTokens();
+            transform.localPosition -= Vector3.right * (distance - xTokenSpacing) + Vector3.down * tokenScale;
         });
     }
 
