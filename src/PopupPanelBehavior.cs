@@ -233,7 +233,12 @@ public class PopupPanelBehavior : UnityEngine.MonoBehaviour
     public void DidClickBackgroundPanel()
     {
         // When a Backdrop area is clicked
-        HidePopup();
+        didClickBackgroundPanel = true;
+        // The congratulations popup is faded out by PanelAnimation itself.
+        if (currentPopup != upgradePopup)
+        {
+            HidePopup();
+        }
     }
 
 
