@@ -105,10 +105,12 @@ public class SpoilsPlacementUserInteractionState : BaseUserInteractionState {
     }
     
     /// <summary>
-    /// PossibleActions is used without a null check, so a tap on a playable area is expected only
-    /// after a card has been selected.
+    /// A tap on a playable area before a card has been selected is ignored.
     /// </summary>
     public override void DidTapPlayableAreaBehavior (PlayableAreaBehavior behavior) {
+        if (this.PossibleActions == null) {
+            return;
+        }
         var action = this.ActionToPerformWithTarget(this.PossibleActions, behavior.Behavior);
         if (action != null) {
             // Only simple card actions are committed. Any other matched action is silently
