@@ -185,6 +185,10 @@ public class TargetSelectionUserInteractionState : BaseUserInteractionState
         {
             Context.CurrentState = new JoustingChooseAnteUserInteractionState(Context);
         }
+        else
+        {
+            Enabled = true;
+        }
     }
 
     public override void DidTapCardBehavior(ICardBehavior cardBehavior)
@@ -498,13 +502,13 @@ public class TargetSelectionUserInteractionState : BaseUserInteractionState
             }
             else if (action is AbbotRevealAction)
             {
-                // This cast assumes the target is a card behaviour; a playable area passed here
-                // for a reveal action fails the cast.
+                // Only a card behaviour target can match a reveal action; other targets are
+                // passed over.
                 AbbotRevealAction revealAction = (AbbotRevealAction)action;
-                ICardBehavior cardBehavior = (ICardBehavior)target;
-                ICard card = cardBehavior.CardModel;
+                ICardBehavior cardBehavior = target as ICardBehavior;
+                ICard card = cardBehavior != null ? cardBehavior.CardModel : null;
 
-                if (revealAction.TargetPlayer.Hand.Contains(card))
+                if (card != null && revealAction.TargetPlayer.Hand.Contains(card))
                 {
                     return action;
                 }
