@@ -71,7 +71,7 @@ public class TutorialJoustingChooseAnteUserInteractionState : JoustingChooseAnte
             {
                 SelectCardWithActions(cardBehavior, new List<IOrtusAction> { action });
             }
-            else if (action is JoustOptOutAction && (action as JoustOptOutAction).TriggerCard.Equals(cardBehavior.CardModel) && selectedCardBehavior == null)
+            else if (action is JoustOptOutAction && (action as JoustOptOutAction).TriggerCard != null && (action as JoustOptOutAction).TriggerCard.Equals(cardBehavior.CardModel) && selectedCardBehavior == null)
             {
                 SelectCardWithActions(cardBehavior, new List<IOrtusAction> { action });
             }
