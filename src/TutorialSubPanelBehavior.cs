@@ -48,6 +48,10 @@ public class TutorialSubPanelBehavior : WidgetFadeBehavior
 				textFadeDirection = -1f;
 				StartCoroutine("TextFadeAnimation");
 			}
+		} else {
+			textNewString = message;
+			textFadeDirection = 1f;
+			StartCoroutine("TextFadeAnimation");
 		}
 	}
 	
