@@ -266,11 +266,11 @@ namespace CymeMex.Models.v1
         /// Holds the two players for the first tutorial lesson; both fields must be set before any
         /// step method runs, since each reads them when called.
         /// </summary>
-        private sealed class kz
+        private sealed class LandAndRaidSteps
         {
             internal IPlayer humanPlayer;
             internal IPlayer aiPlayer;
-            public kz()
+            public LandAndRaidSteps()
             {
             }
 
@@ -742,11 +742,11 @@ namespace CymeMex.Models.v1
             }
         }
 
-        private sealed partial class la
+        private sealed partial class PoliticsAndMarketTownSteps
         {
             internal IPlayer humanPlayer;
             internal IPlayer aiPlayer;
-            public la()
+            public PoliticsAndMarketTownSteps()
             {
             }
 

@@ -5,7 +5,7 @@ namespace CymeMex.Models.v1
 {
     public partial class TutorialScriptFactory
     {
-        private sealed partial class la
+        private sealed partial class PoliticsAndMarketTownSteps
         {
             internal IOrtusAction aiResignsPoliticsBattle(IMatch match)
             {
@@ -778,7 +778,7 @@ namespace CymeMex.Models.v1
             }
         }
 
-        private sealed partial class ld
+        private sealed partial class VikingRaidAndCaptureSteps
         {
             internal IPlayer humanPlayer;
             internal IPlayer aiPlayer;
