@@ -130,67 +130,67 @@ namespace CymeMex.Models.v1
             return entry;
         }
 
-        private static IOrtusAction asl(IMatch match)
+        private static IOrtusAction FirstTutorialRemoveVikingBead1(IMatch match)
         {
             return new VikingRemoveBeadAction(match);
         }
-        private static IOrtusAction asm(IMatch match)
+        private static IOrtusAction FirstTutorialEndVikingTurn1(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction asn(IMatch match)
+        private static IOrtusAction FirstTutorialRemoveVikingBead2(IMatch match)
         {
             return new VikingRemoveBeadAction(match);
         }
-        private static IOrtusAction aso(IMatch match)
+        private static IOrtusAction FirstTutorialEndVikingTurn2(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction asp(IMatch match)
+        private static IOrtusAction FirstTutorialRemoveVikingBead3(IMatch match)
         {
             return new VikingRemoveBeadAction(match);
         }
-        private static IOrtusAction asq(IMatch match)
+        private static IOrtusAction FirstTutorialEndVikingTurn3(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction asr(IMatch match)
+        private static IOrtusAction SecondTutorialRemoveVikingBead1(IMatch match)
         {
             return new VikingRemoveBeadAction(match);
         }
-        private static IOrtusAction ass(IMatch match)
+        private static IOrtusAction SecondTutorialEndVikingTurn1(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction ast(IMatch match)
+        private static IOrtusAction SecondTutorialRemoveVikingBead2(IMatch match)
         {
             return new VikingRemoveBeadAction(match);
         }
-        private static IOrtusAction asu(IMatch match)
+        private static IOrtusAction SecondTutorialEndVikingTurn2(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction asv(IMatch match)
+        private static IOrtusAction SecondTutorialRemoveVikingBead3(IMatch match)
         {
             return new VikingRemoveBeadAction(match);
         }
-        private static IOrtusAction asw(IMatch match)
+        private static IOrtusAction SecondTutorialEndVikingTurn3(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction asx(IMatch match)
+        private static IOrtusAction ThirdTutorialRemoveVikingBead1(IMatch match)
         {
             return new VikingRemoveBeadAction(match);
         }
-        private static IOrtusAction asy(IMatch match)
+        private static IOrtusAction ThirdTutorialEndVikingTurn1(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction asz(IMatch match)
+        private static IOrtusAction ThirdTutorialRemoveVikingBead2(IMatch match)
         {
             return new VikingRemoveBeadAction(match);
         }
-        private static IOrtusAction ata(IMatch match)
+        private static IOrtusAction ThirdTutorialDrawChieftainAndTwoVikings(IMatch match)
         {
             // Draws a fixed army of one Chieftain and two Vikings so the Viking strength is the
             // same every run.
@@ -201,61 +201,61 @@ namespace CymeMex.Models.v1
             strongerArmy.Add(new Card(CardType.VikingArmyViking));
             return new TutorialVikingDrawCardsAction(match9187, strongerArmy);
         }
-        private static IOrtusAction atb(IMatch match)
+        private static IOrtusAction ThirdTutorialDrawOneViking(IMatch match)
         {
             var match9187 = match;
             var weakerArmy = new List<ICard>();
             weakerArmy.Add(new Card(CardType.VikingArmyViking));
             return new TutorialVikingDrawCardsAction(match9187, weakerArmy);
         }
-        private static IOrtusAction atc(IMatch match)
+        private static IOrtusAction ThirdTutorialEndVikingTurn2(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction atd(IMatch match)
+        private static IOrtusAction FourthTutorialDrawOneViking(IMatch match)
         {
             var match9187 = match;
             var weakerArmy = new List<ICard>();
             weakerArmy.Add(new Card(CardType.VikingArmyViking));
             return new TutorialVikingDrawCardsAction(match9187, weakerArmy);
         }
-        private static IOrtusAction ate(IMatch match)
+        private static IOrtusAction FourthTutorialDrawChieftain1(IMatch match)
         {
             var match9187 = match;
             var stronkerArmy = new List<ICard>();
             stronkerArmy.Add(new Card(CardType.VikingArmyChieftain));
             return new TutorialVikingDrawCardsAction(match9187, stronkerArmy);
         }
-        private static IOrtusAction atf(IMatch match)
+        private static IOrtusAction FourthTutorialEndVikingTurn1(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction atg(IMatch match)
+        private static IOrtusAction FourthTutorialDrawChieftain2(IMatch match)
         {
             var match9187 = match;
             var stronkerArmy = new List<ICard>();
             stronkerArmy.Add(new Card(CardType.VikingArmyChieftain));
             return new TutorialVikingDrawCardsAction(match9187, stronkerArmy);
         }
-        private static IOrtusAction ath(IMatch match)
+        private static IOrtusAction FourthTutorialEndVikingTurn2(IMatch match)
         {
             return new EndVikingTurnAction(match, match.VikingsPlayer);
         }
-        private static IOrtusAction ati(IMatch match)
+        private static IOrtusAction FifthTutorialDrawOneViking1(IMatch match)
         {
             var match9187 = match;
             var weakerArmy = new List<ICard>();
             weakerArmy.Add(new Card(CardType.VikingArmyViking));
             return new TutorialVikingDrawCardsAction(match9187, weakerArmy);
         }
-        private static IOrtusAction atj(IMatch match)
+        private static IOrtusAction FifthTutorialDrawOneViking2(IMatch match)
         {
             var match9187 = match;
             var weakerArmy = new List<ICard>();
             weakerArmy.Add(new Card(CardType.VikingArmyViking));
             return new TutorialVikingDrawCardsAction(match9187, weakerArmy);
         }
-        private static IOrtusAction atk(IMatch match)
+        private static IOrtusAction FifthTutorialDrawOneViking3(IMatch match)
         {
             var match9187 = match;
             var weakerArmy = new List<ICard>();
