@@ -274,7 +274,7 @@ namespace CymeMex.Models.v1
             {
             }
 
-            internal IOrtusAction dmw(IMatch match)
+            internal IOrtusAction announceFirstToAct(IMatch match)
             {
                 return new TutorialInterstitialAction(match, humanPlayer,
                     "We are first to act!",
@@ -282,7 +282,7 @@ namespace CymeMex.Models.v1
                     true);
             }
 
-            internal IOrtusAction dmx(IMatch match)
+            internal IOrtusAction humanAddsLand(IMatch match)
             {
                 var match9087 = match;
                 var humanPlayer9087 = humanPlayer;
@@ -295,7 +295,7 @@ namespace CymeMex.Models.v1
                 return new TutorialAddLandAction(match9087, humanPlayer9087, landCard9087, landFief9087, armyCards);
             }
 
-            internal IOrtusAction dmy(IMatch match)
+            internal IOrtusAction suggestLandTower(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -305,7 +305,7 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dmz(IMatch match)
+            internal IOrtusAction humanBuildsLandTower(IMatch match)
             {
                 var action = new CreateTowersAction(match, humanPlayer);
                 // Takes the first Land left in hand; the first Land step must already have used
@@ -314,7 +314,7 @@ namespace CymeMex.Models.v1
                 return action;
             }
 
-            internal IOrtusAction dna(IMatch match)
+            internal IOrtusAction suggestEndingTurn(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -324,14 +324,14 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dnb(IMatch match)
+            internal IOrtusAction humanEndTurnDrawingCastle(IMatch match)
             {
                 // Picks the card drawn to end the turn from the deck by type, fixing the next
                 // hand; the Castle drawn here is the one later built into a second Fief.
                 return new TutorialEndTurnAction(match, humanPlayer, humanPlayer.Deck, humanPlayer.Deck.Cards.FirstCardOfType(CardType.Castle));
             }
 
-            internal IOrtusAction dnc(IMatch match)
+            internal IOrtusAction aiAddsFirstLand(IMatch match)
             {
                 var match9187 = match;
                 var aiPlayer9187 = aiPlayer;
@@ -344,12 +344,12 @@ namespace CymeMex.Models.v1
                 return new TutorialAddLandAction(match9187, aiPlayer9187, landCard9187, landFief9187, armyCards);
             }
 
-            internal IOrtusAction dnd(IMatch match)
+            internal IOrtusAction aiEndTurnAfterFirstLand(IMatch match)
             {
                 return new EndTurnAction(match, aiPlayer, aiPlayer.Deck);
             }
 
-            internal IOrtusAction dne(IMatch match)
+            internal IOrtusAction suggestInstallingVassal(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -359,12 +359,12 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dnf(IMatch match)
+            internal IOrtusAction humanInstallsVassal(IMatch match)
             {
                 return new InstallLordAction(match, humanPlayer, humanPlayer.Hand.FirstCardOfType(CardType.Vassal), humanPlayer.Fiefs[0]);
             }
 
-            internal IOrtusAction dng(IMatch match)
+            internal IOrtusAction explainVassalLord(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -374,13 +374,13 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dnh(IMatch match)
+            internal IOrtusAction humanEndTurnDrawingMarketplace(IMatch match)
             {
                 // Draws the Marketplace by type so the tutorial hand stays the same every run.
                 return new TutorialEndTurnAction(match, humanPlayer, humanPlayer.Deck, humanPlayer.Deck.Cards.FirstCardOfType(CardType.Marketplace));
             }
 
-            internal IOrtusAction dni(IMatch match)
+            internal IOrtusAction aiAddsSecondLand(IMatch match)
             {
                 var match9087 = match;
                 var aiPlayer9087 = aiPlayer;
@@ -391,7 +391,7 @@ namespace CymeMex.Models.v1
                 return new TutorialAddLandAction(match9087, aiPlayer9087, landCard9087, landFief9087, armyCards);
             }
 
-            internal IOrtusAction dnj(IMatch match)
+            internal IOrtusAction aiBuildsFirstPalaceTower(IMatch match)
             {
                 var action = new CreateTowersAction(match, aiPlayer);
                 // Two tower steps each take the first Palace in hand, so the defender's hand must
@@ -400,19 +400,19 @@ namespace CymeMex.Models.v1
                 return action;
             }
 
-            internal IOrtusAction dnk(IMatch match)
+            internal IOrtusAction aiBuildsSecondPalaceTower(IMatch match)
             {
                 var action = new CreateTowersAction(match, aiPlayer);
                 action.AddTower(aiPlayer.Hand.FirstCardOfType(CardType.Palace));
                 return action;
             }
 
-            internal IOrtusAction dnl(IMatch match)
+            internal IOrtusAction aiEndTurnAfterTowers(IMatch match)
             {
                 return new EndTurnAction(match, aiPlayer, aiPlayer.Deck);
             }
 
-            internal IOrtusAction dnm(IMatch match)
+            internal IOrtusAction suggestRaid(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -422,14 +422,14 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dnn(IMatch match)
+            internal IOrtusAction humanRaidsAiFief(IMatch match)
             {
                 // Raids the defender's first Fief, the only one it has in this script.
                 var action = new AttackAction(match, humanPlayer, aiPlayer, aiPlayer.Fiefs[0], ActionType.AttackRaid, false);                
                 return action;
             }
 
-            internal IOrtusAction dno(IMatch match)
+            internal IOrtusAction humanSelectsAttackForce(IMatch match)
             {
                 var military = new DukedomMilitaryForce(match, humanPlayer);
                 // Reads the Lord of the first Fief, which is only set once the Vassal was
@@ -448,7 +448,7 @@ namespace CymeMex.Models.v1
                     };
             }
 
-            internal IOrtusAction dnp(IMatch match)
+            internal IOrtusAction announceAttackSent(IMatch match)
             {
                 return new TutorialSequentialAction(
                         match,
@@ -459,7 +459,7 @@ namespace CymeMex.Models.v1
                         3.0f);
             }
 
-            internal IOrtusAction dnq(IMatch match)
+            internal IOrtusAction pointOutAttackDamage(IMatch match)
             {
                 var cardsToHighlight = new List<object>();
                 foreach (var cop in (match.CurrentTurn().MainAction as IAttackAction).AttackForce.CardOriginPairs)
@@ -478,7 +478,7 @@ namespace CymeMex.Models.v1
                     3.0f);
             }
 
-            internal IOrtusAction dnr(IMatch match)
+            internal IOrtusAction pointOutAiTowers(IMatch match)
             {
                 // The message says two towers; the defender gets them from the two Palace towers
                 // built on its second turn, so removing either tower step breaks the count.
@@ -491,7 +491,7 @@ namespace CymeMex.Models.v1
                         3.0f);
             }
 
-            internal IOrtusAction dns(IMatch match)
+            internal IOrtusAction pointOutAiArmyCards(IMatch match)
             {
                 return new TutorialSequentialAction(
                         match,
@@ -502,7 +502,7 @@ namespace CymeMex.Models.v1
                         3.0f);
             }
 
-            internal IOrtusAction dnt(IMatch match)
+            internal IOrtusAction pointOutAiLands(IMatch match)
             {
                 return new TutorialSequentialAction(
                         match,
@@ -513,7 +513,7 @@ namespace CymeMex.Models.v1
                         3.0f);
             }
 
-            internal IOrtusAction dnu(IMatch match)
+            internal IOrtusAction announceBattleBegins(IMatch match)
             {
                 return new TutorialSequentialAction(
                         match,
@@ -524,7 +524,7 @@ namespace CymeMex.Models.v1
                         3.0f);
             }
 
-            internal IOrtusAction dnv(IMatch match)
+            internal IOrtusAction aiSelectsDefenseForce(IMatch match)
             {
                 var military = new DukedomMilitaryForce(match, aiPlayer);
                 // Commits every army card the defender holds; after two Land plays that is the two
@@ -540,14 +540,14 @@ namespace CymeMex.Models.v1
                 };
             }
 
-            internal IOrtusAction dnw(IMatch match)
+            internal IOrtusAction drawNormalBattleCard(IMatch match)
             {
                 // Forces a Normal battle card instead of a random draw, so the next message and
                 // the damage totals always hold.
                 return new TutorialDrawBattleCardAction(match, aiPlayer, match.CurrentTurn().MainAction as IAttackAction, CardType.BattleNormal);
             }
 
-            internal IOrtusAction dnx(IMatch match)
+            internal IOrtusAction announceNormalBattle(IMatch match)
             {
                 return new TutorialSequentialAction(
                         match,
@@ -558,7 +558,7 @@ namespace CymeMex.Models.v1
                         3.0f);
             }
 
-            internal IOrtusAction dny(IMatch match)
+            internal IOrtusAction pointOutDefenseDamage(IMatch match)
             {
                 var cardsToHighlight = new List<object>();
                 foreach (var cop in (match.CurrentTurn().MainAction as IAttackAction).DefenseForce.CardOriginPairs)
@@ -575,7 +575,7 @@ namespace CymeMex.Models.v1
                     3.0f);
             }
 
-            internal IOrtusAction dnz(IMatch match)
+            internal IOrtusAction pointOutVassalLordDamage(IMatch match)
             {
                 // Throws if the attack force holds no Vassal, since FirstOrDefault then yields
                 // null before .Card is read; the earlier selection step puts the Lord in the
@@ -590,7 +590,7 @@ namespace CymeMex.Models.v1
                     3.0f);
             }
 
-            internal IOrtusAction doa(IMatch match)
+            internal IOrtusAction pointOutChampionDamage(IMatch match)
             {
                 // Same rule as the Vassal lookup: the Champion has to be in the attack force or
                 // this throws on the null pair.
@@ -605,7 +605,7 @@ namespace CymeMex.Models.v1
                     4.0f);
             }
 
-            internal IOrtusAction dob(IMatch match)
+            internal IOrtusAction pointOutKnightSurvives(IMatch match)
             {
                 // Same rule again for the Knight drawn as an army card when Land was first added.
                 var knightCard = (match.CurrentTurn().MainAction as IAttackAction).AttackForce.CardOriginPairs.FirstOrDefault(x => x.Card.Type.Equals(CardType.ArmyKnight)).Card;
@@ -619,7 +619,7 @@ namespace CymeMex.Models.v1
                     3.0f);
             }
 
-            internal IOrtusAction doc(IMatch match)
+            internal IOrtusAction humanAssignsDamage(IMatch match)
             {
                 var attackActionMatch = match.CurrentTurn().MainAction as AttackAction;
                 var damageAssignment = new DamageAssignment(humanPlayer, attackActionMatch, true);
@@ -634,7 +634,7 @@ namespace CymeMex.Models.v1
                 };
             }
 
-            internal IOrtusAction dod(IMatch match)
+            internal IOrtusAction explainRaidDamage(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -644,7 +644,7 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction doe(IMatch match)
+            internal IOrtusAction aiAssignsDamage(IMatch match)
             {
                 var attackActionMatch = match.CurrentTurn().MainAction as AttackAction;
                 var damageAssignment = new DamageAssignment(aiPlayer, attackActionMatch, false);
@@ -660,7 +660,7 @@ namespace CymeMex.Models.v1
                 };
             }
 
-            internal IOrtusAction dof(IMatch match)
+            internal IOrtusAction explainSpoils(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -670,7 +670,7 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dog(IMatch match)
+            internal IOrtusAction humanClaimsLandSpoil(IMatch match)
             {
                 var attackActionMatch = match.CurrentTurn().MainAction as AttackAction;
                 // The spoils only hold a Land if the defender's damage assignment destroyed one;
@@ -680,13 +680,13 @@ namespace CymeMex.Models.v1
                 return action;
             }
 
-            internal IOrtusAction doh(IMatch match)
+            internal IOrtusAction humanEndTurnDrawingIntrigue(IMatch match)
             {
                 // Draws the Intrigue card by type; the political section plays it at the end.
                 return new TutorialEndTurnAction(match, humanPlayer, humanPlayer.Deck, humanPlayer.Deck.Cards.FirstCardOfType(CardType.Intrigue));
             }
 
-            internal IOrtusAction doi(IMatch match)
+            internal IOrtusAction aiAddsThirdLand(IMatch match)
             {
                 var match9087 = match;
                 var aiPlayer9087 = aiPlayer;
@@ -697,19 +697,19 @@ namespace CymeMex.Models.v1
                 return new TutorialAddLandAction(match9087, aiPlayer9087, landCard9087, landFief9087, armyCards);
             }
 
-            internal IOrtusAction doj(IMatch match)
+            internal IOrtusAction aiBuildsThirdPalaceTower(IMatch match)
             {
                 var action = new CreateTowersAction(match, aiPlayer);
                 action.AddTower(aiPlayer.Hand.FirstCardOfType(CardType.Palace));
                 return action;
             }
 
-            internal IOrtusAction dok(IMatch match)
+            internal IOrtusAction aiEndTurnAfterThirdLand(IMatch match)
             {
                 return new EndTurnAction(match, aiPlayer, aiPlayer.Deck);
             }
 
-            internal IOrtusAction dol(IMatch match)
+            internal IOrtusAction suggestSecondFief(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -719,19 +719,19 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dom(IMatch match)
+            internal IOrtusAction humanBuildsSecondFief(IMatch match)
             {
                 // Needs a Castle in hand, which the end-turn draw of the Castle supplies.
                 return new BuildFiefAction(match, humanPlayer, humanPlayer.Hand.FirstCardOfType(CardType.Castle));
             }
 
-            internal IOrtusAction don(IMatch match)
+            internal IOrtusAction humanEndTurnDrawingMonk(IMatch match)
             {
                 // Draws the Monk by type so the hand is fixed going into the political section.
                 return new TutorialEndTurnAction(match, humanPlayer, humanPlayer.Deck, humanPlayer.Deck.Cards.FirstCardOfType(CardType.Monk));
             }
 
-            internal IOrtusAction doo(IMatch match)
+            internal IOrtusAction announceFirstTestSurvived(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
