@@ -750,7 +750,7 @@ namespace CymeMex.Models.v1
             {
             }
 
-            internal IOrtusAction dos(IMatch match)
+            internal IOrtusAction announcePoliticalTurmoil(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -760,14 +760,14 @@ namespace CymeMex.Models.v1
                     true);
             }
 
-            internal IOrtusAction dot(IMatch match)
+            internal IOrtusAction aiPlaysTreachery(IMatch match)
             {
                 // Targets the human's first Fief, which holds the Vassal Lord installed in the
                 // first lesson.
                 return new TreacheryAction(match, aiPlayer, aiPlayer.Hand.FirstCardOfType(CardType.Treachery), humanPlayer, humanPlayer.Fiefs[0]);
             }
 
-            internal IOrtusAction dou(IMatch match)
+            internal IOrtusAction explainTreachery(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -777,21 +777,21 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dov(IMatch match)
+            internal IOrtusAction humanCountersTreachery(IMatch match)
             {
                 // The cast yields null unless the Treachery play is still the current main action,
                 // so this must follow it directly.
                 return new CounterAction(match, humanPlayer, humanPlayer.Hand.FirstCardOfType(CardType.Counter), match.CurrentTurn().MainAction as IPoliticsAction);
             }
 
-            internal IOrtusAction dow(IMatch match)
+            internal IOrtusAction aiPlaysFirstVassal(IMatch match)
             {
                 // The defender plays a Vassal from hand; two Vassals are needed in its hand since
                 // a second one is played after the human's Lord.
                 return new PlayVassalAsPoliticsAction(match, aiPlayer, aiPlayer.Hand.FirstCardOfType(CardType.Vassal), match.CurrentTurn().MainAction as IPoliticsAction, new OrtusLocation(GameLocation.Hand));               
             }
 
-            internal IOrtusAction dox(IMatch match)
+            internal IOrtusAction explainPoliticalStruggle(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -801,19 +801,19 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction doy(IMatch match)
+            internal IOrtusAction humanPlaysVassalLord(IMatch match)
             {
                 // The Lord is played from its Fief, not from hand, which is why its origin is
                 // given as that Fief.
                 return new PlayVassalAsPoliticsAction(match, humanPlayer, humanPlayer.Fiefs[0].Lord, match.CurrentTurn().MainAction as IPoliticsAction, new OrtusLocation(humanPlayer.Fiefs[0]));                
             }
 
-            internal IOrtusAction doz(IMatch match)
+            internal IOrtusAction aiPlaysSecondVassal(IMatch match)
             {
                 return new PlayVassalAsPoliticsAction(match, aiPlayer, aiPlayer.Hand.FirstCardOfType(CardType.Vassal), match.CurrentTurn().MainAction as IPoliticsAction, new OrtusLocation(GameLocation.Hand));
             }
 
-            internal IOrtusAction dpa(IMatch match)
+            internal IOrtusAction adviseConceding(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match, 
@@ -823,19 +823,19 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dpb(IMatch match)
+            internal IOrtusAction humanResignsPoliticsBattle(IMatch match)
             {
                 // Resigns the struggle the Treachery began; the human has no Vassal left once the
                 // Lord is spent.
                 return new ResignPoliticsBattleAction(match, humanPlayer, (IParentAction)(match.CurrentTurn().MainAction as IPoliticsAction));
             }
 
-            internal IOrtusAction dpc(IMatch match)
+            internal IOrtusAction aiEndTurnAfterTreachery(IMatch match)
             {
                 return new EndTurnAction(match, aiPlayer, aiPlayer.Deck);
             }
 
-            internal IOrtusAction dpd(IMatch match)
+            internal IOrtusAction suggestIntrigue(IMatch match)
             {
                 return new TutorialInterstitialAction(
                     match,
@@ -845,7 +845,7 @@ namespace CymeMex.Models.v1
                     false);
             }
 
-            internal IOrtusAction dpe(IMatch match)
+            internal IOrtusAction humanPlaysIntrigue(IMatch match)
             {
                 // Targets the defender's first Fief to take the Lands the coaching text speaks of.
                 return new IntrigueAction(match, humanPlayer, humanPlayer.Hand.FirstCardOfType(CardType.Intrigue), aiPlayer, aiPlayer.Fiefs[0]);
