@@ -194,19 +194,17 @@ namespace CymeMex.Models.v1
         {
             // Draws a fixed army of one Chieftain and two Vikings so the Viking strength is the
             // same every run.
-            var match9187 = match;
             var strongerArmy = new List<ICard>();
             strongerArmy.Add(new Card(CardType.VikingArmyChieftain));
             strongerArmy.Add(new Card(CardType.VikingArmyViking));
             strongerArmy.Add(new Card(CardType.VikingArmyViking));
-            return new TutorialVikingDrawCardsAction(match9187, strongerArmy);
+            return new TutorialVikingDrawCardsAction(match, strongerArmy);
         }
         private static IOrtusAction ThirdTutorialDrawOneViking(IMatch match)
         {
-            var match9187 = match;
             var weakerArmy = new List<ICard>();
             weakerArmy.Add(new Card(CardType.VikingArmyViking));
-            return new TutorialVikingDrawCardsAction(match9187, weakerArmy);
+            return new TutorialVikingDrawCardsAction(match, weakerArmy);
         }
         private static IOrtusAction ThirdTutorialEndVikingTurn2(IMatch match)
         {
@@ -214,17 +212,15 @@ namespace CymeMex.Models.v1
         }
         private static IOrtusAction FourthTutorialDrawOneViking(IMatch match)
         {
-            var match9187 = match;
             var weakerArmy = new List<ICard>();
             weakerArmy.Add(new Card(CardType.VikingArmyViking));
-            return new TutorialVikingDrawCardsAction(match9187, weakerArmy);
+            return new TutorialVikingDrawCardsAction(match, weakerArmy);
         }
         private static IOrtusAction FourthTutorialDrawChieftain1(IMatch match)
         {
-            var match9187 = match;
             var stronkerArmy = new List<ICard>();
             stronkerArmy.Add(new Card(CardType.VikingArmyChieftain));
-            return new TutorialVikingDrawCardsAction(match9187, stronkerArmy);
+            return new TutorialVikingDrawCardsAction(match, stronkerArmy);
         }
         private static IOrtusAction FourthTutorialEndVikingTurn1(IMatch match)
         {
@@ -232,10 +228,9 @@ namespace CymeMex.Models.v1
         }
         private static IOrtusAction FourthTutorialDrawChieftain2(IMatch match)
         {
-            var match9187 = match;
             var stronkerArmy = new List<ICard>();
             stronkerArmy.Add(new Card(CardType.VikingArmyChieftain));
-            return new TutorialVikingDrawCardsAction(match9187, stronkerArmy);
+            return new TutorialVikingDrawCardsAction(match, stronkerArmy);
         }
         private static IOrtusAction FourthTutorialEndVikingTurn2(IMatch match)
         {
@@ -243,24 +238,21 @@ namespace CymeMex.Models.v1
         }
         private static IOrtusAction FifthTutorialDrawOneViking1(IMatch match)
         {
-            var match9187 = match;
             var weakerArmy = new List<ICard>();
             weakerArmy.Add(new Card(CardType.VikingArmyViking));
-            return new TutorialVikingDrawCardsAction(match9187, weakerArmy);
+            return new TutorialVikingDrawCardsAction(match, weakerArmy);
         }
         private static IOrtusAction FifthTutorialDrawOneViking2(IMatch match)
         {
-            var match9187 = match;
             var weakerArmy = new List<ICard>();
             weakerArmy.Add(new Card(CardType.VikingArmyViking));
-            return new TutorialVikingDrawCardsAction(match9187, weakerArmy);
+            return new TutorialVikingDrawCardsAction(match, weakerArmy);
         }
         private static IOrtusAction FifthTutorialDrawOneViking3(IMatch match)
         {
-            var match9187 = match;
             var weakerArmy = new List<ICard>();
             weakerArmy.Add(new Card(CardType.VikingArmyViking));
-            return new TutorialVikingDrawCardsAction(match9187, weakerArmy);
+            return new TutorialVikingDrawCardsAction(match, weakerArmy);
         }
         /// <summary>
         /// Holds the two players for the first tutorial lesson; both fields must be set before any
@@ -284,15 +276,13 @@ namespace CymeMex.Models.v1
 
             internal IOrtusAction humanAddsLand(IMatch match)
             {
-                var match9087 = match;
-                var humanPlayer9087 = humanPlayer;
                 var landCard9087 = humanPlayer.Hand.FirstCardOfType(CardType.Land);
                 var landFief9087 = humanPlayer.Fiefs[0];
                 var armyCards = new List<ICard>();
                 // Sets the army card given for the Land to a Knight rather than a chance draw, so
                 // the attack later has the Knight it counts on.
                 armyCards.Add(new Card(CardType.ArmyKnight));
-                return new TutorialAddLandAction(match9087, humanPlayer9087, landCard9087, landFief9087, armyCards);
+                return new TutorialAddLandAction(match, humanPlayer, landCard9087, landFief9087, armyCards);
             }
 
             internal IOrtusAction suggestLandTower(IMatch match)
@@ -333,15 +323,13 @@ namespace CymeMex.Models.v1
 
             internal IOrtusAction aiAddsFirstLand(IMatch match)
             {
-                var match9187 = match;
-                var aiPlayer9187 = aiPlayer;
                 var landCard9187 = aiPlayer.Hand.FirstCardOfType(CardType.Land);
                 var landFief9187 = aiPlayer.Fiefs[0];
                 var armyCards = new List<ICard>();
                 // The defender always gets Infantry, giving it the two army cards the damage
                 // lesson expects.
                 armyCards.Add(new Card(CardType.ArmyInfantry));
-                return new TutorialAddLandAction(match9187, aiPlayer9187, landCard9187, landFief9187, armyCards);
+                return new TutorialAddLandAction(match, aiPlayer, landCard9187, landFief9187, armyCards);
             }
 
             internal IOrtusAction aiEndTurnAfterFirstLand(IMatch match)
@@ -382,13 +370,11 @@ namespace CymeMex.Models.v1
 
             internal IOrtusAction aiAddsSecondLand(IMatch match)
             {
-                var match9087 = match;
-                var aiPlayer9087 = aiPlayer;
                 var landCard9087 = aiPlayer.Hand.FirstCardOfType(CardType.Land);
                 var landFief9087 = aiPlayer.Fiefs[0];
                 var armyCards = new List<ICard>();
                 armyCards.Add(new Card(CardType.ArmyInfantry)); 
-                return new TutorialAddLandAction(match9087, aiPlayer9087, landCard9087, landFief9087, armyCards);
+                return new TutorialAddLandAction(match, aiPlayer, landCard9087, landFief9087, armyCards);
             }
 
             internal IOrtusAction aiBuildsFirstPalaceTower(IMatch match)
@@ -688,13 +674,11 @@ namespace CymeMex.Models.v1
 
             internal IOrtusAction aiAddsThirdLand(IMatch match)
             {
-                var match9087 = match;
-                var aiPlayer9087 = aiPlayer;
                 var landCard9087 = aiPlayer.Hand.FirstCardOfType(CardType.Land);
                 var landFief9087 = aiPlayer.Fiefs[0];
                 var armyCards = new List<ICard>();
                 armyCards.Add(new Card(CardType.ArmyInfantry));
-                return new TutorialAddLandAction(match9087, aiPlayer9087, landCard9087, landFief9087, armyCards);
+                return new TutorialAddLandAction(match, aiPlayer, landCard9087, landFief9087, armyCards);
             }
 
             internal IOrtusAction aiBuildsThirdPalaceTower(IMatch match)
