@@ -28,8 +28,8 @@ namespace CymeMex.Models.v1
                 AttackAction aa = (match.CurrentTurn().MainAction as AttackAction);
                 // The attacker's assignment is left empty, with no damage set, unlike the defender
                 // steps, which call AutoAssignRequiredDamage.
-                DamageAssignment tmpAssignment = new DamageAssignment(aiPlayer, (IAttackAction)aa, true);
-                return new MilitaryDamageAssignmentAction(match, aiPlayer, (IAttackAction)aa, true){DamageAssignment = tmpAssignment};
+                DamageAssignment tmpAssignment = new DamageAssignment(aiPlayer, aa, true);
+                return new MilitaryDamageAssignmentAction(match, aiPlayer, aa, true){DamageAssignment = tmpAssignment};
             }
 
             internal IOrtusAction HumanRansom(IMatch match)
@@ -42,11 +42,11 @@ namespace CymeMex.Models.v1
             internal IOrtusAction HumanAssignDefenderDamage(IMatch match)
             {
                 AttackAction aa = (match.CurrentTurn().MainAction as AttackAction);
-                DamageAssignment tmpAssignment = new DamageAssignment(humanPlayer, (IAttackAction)aa, false);
+                DamageAssignment tmpAssignment = new DamageAssignment(humanPlayer, aa, false);
                 // The defender assigns only the damage that the battle requires, chosen
                 // automatically; passing false controls how that auto assignment runs.
                 tmpAssignment.AutoAssignRequiredDamage(false);
-                return new MilitaryDamageAssignmentAction(match, humanPlayer, (IAttackAction)aa, false){DamageAssignment = tmpAssignment};
+                return new MilitaryDamageAssignmentAction(match, humanPlayer, aa, false){DamageAssignment = tmpAssignment};
             }
 
             internal IOrtusAction AiEndTurn(IMatch match)
@@ -152,7 +152,7 @@ namespace CymeMex.Models.v1
             {
                 // The champion tilts from the hand, so its location is given as Hand and not as a
                 // fief.
-                return new JoustEntryAction(match, humanPlayer, humanPlayer.Hand.FirstCardOfType(CardType.Champion), new OrtusLocation(GameLocation.Hand), (IParentAction)(match.CurrentTurn().MainAction as IJoustParentAction));
+                return new JoustEntryAction(match, humanPlayer, humanPlayer.Hand.FirstCardOfType(CardType.Champion), new OrtusLocation(GameLocation.Hand), match.CurrentTurn().MainAction as IJoustParentAction);
             }
 
             internal IOrtusAction ExplainJoustHand(IMatch match)
@@ -164,14 +164,14 @@ namespace CymeMex.Models.v1
             {
                 // The AI antes the anchor of its second fief, which is the castle that
                 // ExplainJoustSpoils invites the human to claim after the joust.
-                return new JoustSelectAnteAction(match, aiPlayer, aiPlayer.Fiefs[1].Anchor, (IJoustParentAction)(match.CurrentTurn().MainAction as JoustParentAction));
+                return new JoustSelectAnteAction(match, aiPlayer, aiPlayer.Fiefs[1].Anchor, match.CurrentTurn().MainAction as JoustParentAction);
             }
 
             internal IOrtusAction AiEnterTilter(IMatch match)
             {
                 // The AI tilts with the lord of the same second fief it anted, so losing the joust
                 // costs both the castle and that lord, as the spoils text states.
-                return new JoustEntryAction(match, aiPlayer, aiPlayer.Fiefs[1].Lord, new OrtusLocation(aiPlayer.Fiefs[1]), (IParentAction)(match.CurrentTurn().MainAction as IJoustParentAction));
+                return new JoustEntryAction(match, aiPlayer, aiPlayer.Fiefs[1].Lord, new OrtusLocation(aiPlayer.Fiefs[1]), match.CurrentTurn().MainAction as IJoustParentAction);
             }
 
             internal IOrtusAction DrawJoustCards(IMatch match)
@@ -268,7 +268,7 @@ namespace CymeMex.Models.v1
             {
                 // Clean-up runs under the AI, which called the joust, and must come before the
                 // spoils are claimed.
-                return new JoustCleanUpAction(match, aiPlayer, (IParentAction)(match.CurrentTurn().MainAction as IJoustParentAction));
+                return new JoustCleanUpAction(match, aiPlayer, match.CurrentTurn().MainAction as IJoustParentAction);
             }
 
             internal IOrtusAction ExplainJoustSpoils(IMatch match)
@@ -281,7 +281,7 @@ namespace CymeMex.Models.v1
                 IJoustParentAction jsParent = match.CurrentTurn().MainAction as IJoustParentAction;
                 // Spoils index 0 is assumed to be the anted castle; the spoils list must be
                 // non-empty, or this throws.
-                return new SpoilsAddFiefAction(match, humanPlayer, jsParent.Spoils[0], (ISpoilsPlacementParentAction)jsParent);
+                return new SpoilsAddFiefAction(match, humanPlayer, jsParent.Spoils[0], jsParent);
             }
 
             internal IOrtusAction AiBuildLandTower(IMatch match)
@@ -318,7 +318,7 @@ namespace CymeMex.Models.v1
             {
                 // A tower attack carries no target fief, so null is passed; the final flag marks
                 // this as a viking-driven attack, unlike the siege in HumanSiegePalace.
-                return new AttackAction(match, humanPlayer, aiPlayer, (IFief)null, ActionType.AttackTowers, true);
+                return new AttackAction(match, humanPlayer, aiPlayer, null, ActionType.AttackTowers, true);
             }
 
             internal IOrtusAction HumanSelectVikingForce(IMatch match)
@@ -361,20 +361,20 @@ namespace CymeMex.Models.v1
             internal IOrtusAction HumanAssignVikingDamage(IMatch match)
             {
                 AttackAction aa = (match.CurrentTurn().MainAction as AttackAction);
-                DamageAssignment tmpAssignment = new DamageAssignment(humanPlayer, (IAttackAction)aa, true);
+                DamageAssignment tmpAssignment = new DamageAssignment(humanPlayer, aa, true);
                 // Only the first plain viking infantry card takes the single point of damage,
                 // keeping the chieftains alive as ExplainSacrificeInfantry advises. If none
                 // exists, FirstOrDefault yields null and the .Card access throws.
                 tmpAssignment.AssignDamage(aa.AttackForce.CardOriginPairs.FirstOrDefault(x => x.Card.Type.Equals(CardType.VikingArmyViking)).Card, 1);
-                return new MilitaryDamageAssignmentAction(match, humanPlayer, (IAttackAction)aa, true){DamageAssignment = tmpAssignment};
+                return new MilitaryDamageAssignmentAction(match, humanPlayer, aa, true){DamageAssignment = tmpAssignment};
             }
 
             internal IOrtusAction AiAssignDefenderDamage(IMatch match)
             {
                 AttackAction aa = (match.CurrentTurn().MainAction as AttackAction);
-                DamageAssignment tmpAssignment = new DamageAssignment(aiPlayer, (IAttackAction)aa, false);
+                DamageAssignment tmpAssignment = new DamageAssignment(aiPlayer, aa, false);
                 tmpAssignment.AutoAssignRequiredDamage(false);
-                return new MilitaryDamageAssignmentAction(match, aiPlayer, (IAttackAction)aa, false){DamageAssignment = tmpAssignment};
+                return new MilitaryDamageAssignmentAction(match, aiPlayer, aa, false){DamageAssignment = tmpAssignment};
             }
 
             internal IOrtusAction ExplainCaution(IMatch match)
@@ -444,7 +444,7 @@ namespace CymeMex.Models.v1
             {
                 // The AI also attacks the towers and not a fief, and the human then concedes in
                 // HumanConcedeBattle.
-                return new AttackAction(match, aiPlayer, humanPlayer, (IFief)null, ActionType.AttackTowers, true);
+                return new AttackAction(match, aiPlayer, humanPlayer, null, ActionType.AttackTowers, true);
             }
 
             internal IOrtusAction AiSelectVikingForce(IMatch match)
@@ -475,16 +475,16 @@ namespace CymeMex.Models.v1
             {
                 AttackAction aa = (match.CurrentTurn().MainAction as AttackAction);
                 // As in the earlier AI attacker step, no damage is set here.
-                DamageAssignment tmpAssignment = new DamageAssignment(aiPlayer, (IAttackAction)aa, true);
-                return new MilitaryDamageAssignmentAction(match, aiPlayer, (IAttackAction)aa, true){DamageAssignment = tmpAssignment};
+                DamageAssignment tmpAssignment = new DamageAssignment(aiPlayer, aa, true);
+                return new MilitaryDamageAssignmentAction(match, aiPlayer, aa, true){DamageAssignment = tmpAssignment};
             }
 
             internal IOrtusAction HumanAssignDefenderDamage(IMatch match)
             {
                 AttackAction aa = (match.CurrentTurn().MainAction as AttackAction);
-                DamageAssignment tmpAssignment = new DamageAssignment(humanPlayer, (IAttackAction)aa, false);
+                DamageAssignment tmpAssignment = new DamageAssignment(humanPlayer, aa, false);
                 tmpAssignment.AutoAssignRequiredDamage(false);
-                return new MilitaryDamageAssignmentAction(match, humanPlayer, (IAttackAction)aa, false){DamageAssignment = tmpAssignment};
+                return new MilitaryDamageAssignmentAction(match, humanPlayer, aa, false){DamageAssignment = tmpAssignment};
             }
 
             internal IOrtusAction ExplainClaimKingship(IMatch match)
@@ -554,7 +554,7 @@ namespace CymeMex.Models.v1
 
             internal IOrtusAction HumanAttackTowersAgain(IMatch match)
             {
-                return new AttackAction(match, humanPlayer, aiPlayer, (IFief)null, ActionType.AttackTowers, true);
+                return new AttackAction(match, humanPlayer, aiPlayer, null, ActionType.AttackTowers, true);
             }
 
             internal IOrtusAction HumanSelectVikingForceAgain(IMatch match)
@@ -591,21 +591,21 @@ namespace CymeMex.Models.v1
             internal IOrtusAction HumanAssignTwoVikingDamage(IMatch match)
             {
                 AttackAction aa = (match.CurrentTurn().MainAction as AttackAction);
-                DamageAssignment tmpAssignment = new DamageAssignment(humanPlayer, (IAttackAction)aa, true);
+                DamageAssignment tmpAssignment = new DamageAssignment(humanPlayer, aa, true);
                 // Indices 2 and 3 take the damage by position alone, so they rely on the viking
                 // force's card order from HumanSelectVikingForceAgain; a change in order moves the
                 // damage onto other cards.
                 tmpAssignment.AssignDamage(aa.AttackForce.CardOriginPairs.Get(2).Card, 1);
                 tmpAssignment.AssignDamage(aa.AttackForce.CardOriginPairs.Get(3).Card, 1);
-                return new MilitaryDamageAssignmentAction(match, humanPlayer, (IAttackAction)aa, true){DamageAssignment = tmpAssignment};
+                return new MilitaryDamageAssignmentAction(match, humanPlayer, aa, true){DamageAssignment = tmpAssignment};
             }
 
             internal IOrtusAction AiAssignDefenderDamageAgain(IMatch match)
             {
                 AttackAction aa = (match.CurrentTurn().MainAction as AttackAction);
-                DamageAssignment tmpAssignment = new DamageAssignment(aiPlayer, (IAttackAction)aa, false);
+                DamageAssignment tmpAssignment = new DamageAssignment(aiPlayer, aa, false);
                 tmpAssignment.AutoAssignRequiredDamage(false);
-                return new MilitaryDamageAssignmentAction(match, aiPlayer, (IAttackAction)aa, false){DamageAssignment = tmpAssignment};
+                return new MilitaryDamageAssignmentAction(match, aiPlayer, aa, false){DamageAssignment = tmpAssignment};
             }
 
             internal IOrtusAction ExplainFinalSiege(IMatch match)

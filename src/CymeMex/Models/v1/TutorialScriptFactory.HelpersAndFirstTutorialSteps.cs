@@ -811,7 +811,7 @@ namespace CymeMex.Models.v1
             {
                 // Resigns the struggle the Treachery began; the human has no Vassal left once the
                 // Lord is spent.
-                return new ResignPoliticsBattleAction(match, humanPlayer, (IParentAction)(match.CurrentTurn().MainAction as IPoliticsAction));
+                return new ResignPoliticsBattleAction(match, humanPlayer, match.CurrentTurn().MainAction as IPoliticsAction);
             }
 
             internal IOrtusAction aiEndTurnAfterTreachery(IMatch match)
