@@ -118,7 +118,7 @@ namespace CymeMex.Models.v1
 			aiPlayer.AddArmyCard(new Card(CardType.ArmyInfantry));
 			aiPlayer.AddArmyCard(new Card(CardType.ArmyInfantry));
             //Vikings
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < ModelConstants.NUM_STARTING_VIKING_BEADS; i++)
             {
                 tutorialMatch.Vikings.RemoveBead();
             }

@@ -137,7 +137,7 @@ namespace CymeMex.Models.v1
             wulfstanPlayer.AddCard(wulfstanPlayer.Deck.PopCard());
 
             // Remove eight beads from the Viking Pool.
-            for (var i = 0; i < 8; i++)
+            for (var i = 0; i < ModelConstants.NUM_STARTING_VIKING_BEADS; i++)
             {
                 tutorialMatch.Vikings.RemoveBead();
             }
