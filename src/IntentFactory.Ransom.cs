@@ -8,104 +8,104 @@ public abstract partial class IntentFactory
 	protected virtual void AddRansomToAction(MilitaryRansomAction action, IMatch match)
 	{
 		AttackAction parentAction = (AttackAction)action.ParentAction;
-		int num = 2;
-		List<CardOriginPair> list = parentAction.MilitaryForceForPlayer(action.Actor).CardOriginPairs.ToList();
-		List<ICard> list2 = list.Where((CardOriginPair pair) => pair.Origin.WrappedLocation is IFief && pair.Card.Type.IsLordCardType()).Where((CardOriginPair pair) => action.CanRansomLord(pair.Card)).Select((CardOriginPair pair) => pair.Card).ToList();
-		List<ICard> list3 = new List<ICard>();
-		list3.AddRange(list2.Where((ICard card) => card.Type.Equals(CardType.Prince)));
-		list3.AddRange(list2.Where((ICard card) => card.Type.Equals(CardType.Vassal)));
-		list3.AddRange(list2.Where((ICard card) => card.Type.Equals(CardType.Champion)));
-		List<ICard> list4 = new List<ICard>();
-		bool flag = match.CurrentPlayer().Equals(parentAction.Actor);
-		AIMilitaryDamageAssignmentAction aIMilitaryDamageAssignmentAction = new AIMilitaryDamageAssignmentAction(match, match.CurrentPlayer(), parentAction, flag);
-		IDamageAssignment damageAssignment = aIMilitaryDamageAssignmentAction.DamageAssignment;
-		if (!flag)
+		int maxRansomCount = 2;
+		List<CardOriginPair> forcePairs = parentAction.MilitaryForceForPlayer(action.Actor).CardOriginPairs.ToList();
+		List<ICard> ransomableLords = forcePairs.Where((CardOriginPair pair) => pair.Origin.WrappedLocation is IFief && pair.Card.Type.IsLordCardType()).Where((CardOriginPair pair) => action.CanRansomLord(pair.Card)).Select((CardOriginPair pair) => pair.Card).ToList();
+		List<ICard> lordsToRansom = new List<ICard>();
+		lordsToRansom.AddRange(ransomableLords.Where((ICard card) => card.Type.Equals(CardType.Prince)));
+		lordsToRansom.AddRange(ransomableLords.Where((ICard card) => card.Type.Equals(CardType.Vassal)));
+		lordsToRansom.AddRange(ransomableLords.Where((ICard card) => card.Type.Equals(CardType.Champion)));
+		List<ICard> propertiesToRansom = new List<ICard>();
+		bool isAttacker = match.CurrentPlayer().Equals(parentAction.Actor);
+		AIMilitaryDamageAssignmentAction damageAssignmentAction = new AIMilitaryDamageAssignmentAction(match, match.CurrentPlayer(), parentAction, isAttacker);
+		IDamageAssignment damageAssignment = damageAssignmentAction.DamageAssignment;
+		if (!isAttacker)
 		{
-			ICard iCard = damageAssignment.AssignmentPairs.Select((KeyValuePair<ICard, int> pair) => pair.Key).FirstOrDefault((ICard card) => CardTypeExtensions.IsFiefAnchorCardType(card.Type) && damageAssignment.DamageForCard(card) >= card.Type.TypeHitPoints());
-			if (iCard != null)
+			ICard doomedAnchor = damageAssignment.AssignmentPairs.Select((KeyValuePair<ICard, int> pair) => pair.Key).FirstOrDefault((ICard card) => CardTypeExtensions.IsFiefAnchorCardType(card.Type) && damageAssignment.DamageForCard(card) >= card.Type.TypeHitPoints());
+			if (doomedAnchor != null)
 			{
-				foreach (CardOriginPair item in list)
+				foreach (CardOriginPair item in forcePairs)
 				{
-					if (item.Origin.WrappedLocation is IFief && ((IFief)item.Origin.WrappedLocation).Anchor.Equals(iCard) && list3.Contains(item.Card))
+					if (item.Origin.WrappedLocation is IFief && ((IFief)item.Origin.WrappedLocation).Anchor.Equals(doomedAnchor) && lordsToRansom.Contains(item.Card))
 					{
-						list3.Remove(item.Card);
+						lordsToRansom.Remove(item.Card);
 					}
 				}
 			}
-			List<ICard> list5 = new List<ICard>();
-			list5.AddRange(damageAssignment.AssignmentPairs.Select((KeyValuePair<ICard, int> item) => item.Key).Where((ICard item) => item.Type.IsPropertyType()));
-			list5.RemoveAll((ICard card) => match.CurrentPlayer().Towers.Contains(card));
-			list4.AddRange(list5.Where((ICard property) => action.CanRansomProperty(property)));
-			if (iCard != null)
+			List<ICard> damagedProperties = new List<ICard>();
+			damagedProperties.AddRange(damageAssignment.AssignmentPairs.Select((KeyValuePair<ICard, int> item) => item.Key).Where((ICard item) => item.Type.IsPropertyType()));
+			damagedProperties.RemoveAll((ICard card) => match.CurrentPlayer().Towers.Contains(card));
+			propertiesToRansom.AddRange(damagedProperties.Where((ICard property) => action.CanRansomProperty(property)));
+			if (doomedAnchor != null)
 			{
-				if (action.CanRansomProperty(iCard))
+				if (action.CanRansomProperty(doomedAnchor))
 				{
-					list4.Add(iCard);
+					propertiesToRansom.Add(doomedAnchor);
 				}
-				IFief iFief = action.Actor.Fiefs.FirstOrDefault((IFief x) => x.Anchor.Equals(iCard));
-				if (iFief == null)
+				IFief doomedFief = action.Actor.Fiefs.FirstOrDefault((IFief x) => x.Anchor.Equals(doomedAnchor));
+				if (doomedFief == null)
 				{
 					throw new Exception("fief from which you are trying to ransom properties is already destroyed");
 				}
-				foreach (ICard property2 in iFief.Properties)
+				foreach (ICard doomedFiefProperty in doomedFief.Properties)
 				{
-					if (action.CanRansomProperty(property2))
+					if (action.CanRansomProperty(doomedFiefProperty))
 					{
-						list4.Add(property2);
+						propertiesToRansom.Add(doomedFiefProperty);
 					}
 				}
 			}
 		}
-		List<ICard> list6 = new List<ICard>();
+		List<ICard> otherCandidates = new List<ICard>();
 		foreach (IFief fief in action.Actor.Fiefs)
 		{
-			foreach (ICard property3 in fief.Properties)
+			foreach (ICard fiefProperty in fief.Properties)
 			{
-				if (!list4.Contains(property3) && action.CanRansomProperty(property3))
+				if (!propertiesToRansom.Contains(fiefProperty) && action.CanRansomProperty(fiefProperty))
 				{
-					list6.Add(property3);
+					otherCandidates.Add(fiefProperty);
 				}
 			}
 		}
-		foreach (IFief fief2 in action.Actor.Fiefs)
+		foreach (IFief fief in action.Actor.Fiefs)
 		{
-			if (fief2.Properties.Count == 0 && fief2.Lord == null && !list.Any((CardOriginPair pair) => pair.Origin.WrappedLocation is IFief && ((IFief)pair.Origin.WrappedLocation).Equals(fief2)) && action.CanRansomProperty(fief2.Anchor))
+			if (fief.Properties.Count == 0 && fief.Lord == null && !forcePairs.Any((CardOriginPair pair) => pair.Origin.WrappedLocation is IFief && ((IFief)pair.Origin.WrappedLocation).Equals(fief)) && action.CanRansomProperty(fief.Anchor))
 			{
-				list6.Add(fief2.Anchor);
+				otherCandidates.Add(fief.Anchor);
 			}
 		}
-		foreach (ICard card2 in list6)
+		foreach (ICard candidate in otherCandidates)
 		{
-			if (match.CurrentPlayer().Hand.Any((ICard x) => x.Type.Equals(card2.Type)))
+			if (match.CurrentPlayer().Hand.Any((ICard x) => x.Type.Equals(candidate.Type)))
 			{
-				list4.Add(card2);
+				propertiesToRansom.Add(candidate);
 			}
 		}
-		foreach (ICard item2 in list6.Where((ICard x) => x.Type == CardType.Church && !list4.Contains(x)))
+		foreach (ICard candidate in otherCandidates.Where((ICard x) => x.Type == CardType.Church && !propertiesToRansom.Contains(x)))
 		{
-			list4.Add(item2);
+			propertiesToRansom.Add(candidate);
 		}
-		foreach (ICard item3 in list6.Where((ICard x) => x.Type != CardType.Church && !list4.Contains(x)))
+		foreach (ICard candidate in otherCandidates.Where((ICard x) => x.Type != CardType.Church && !propertiesToRansom.Contains(x)))
 		{
-			list4.Add(item3);
+			propertiesToRansom.Add(candidate);
 		}
-		foreach (ICard item4 in list6.Where((ICard x) => x.Type == CardType.Church && !list4.Contains(x)))
+		foreach (ICard candidate in otherCandidates.Where((ICard x) => x.Type == CardType.Church && !propertiesToRansom.Contains(x)))
 		{
-			list4.Add(item4);
+			propertiesToRansom.Add(candidate);
 		}
-		List<int> list7 = new List<int>();
-		list7.Add(list3.Count);
-		list7.Add(list4.Count);
-		list7.Add(num);
-		List<int> list8 = list7;
-		list8.Sort();
-		int num2 = list8[0];
-		list3 = list3.Take(num2).ToList();
-		list4 = list4.Take(num2).ToList();
-		for (int i = 0; i < num2; i++)
+		List<int> ransomLimits = new List<int>();
+		ransomLimits.Add(lordsToRansom.Count);
+		ransomLimits.Add(propertiesToRansom.Count);
+		ransomLimits.Add(maxRansomCount);
+		List<int> sortedLimits = ransomLimits;
+		sortedLimits.Sort();
+		int ransomCount = sortedLimits[0];
+		lordsToRansom = lordsToRansom.Take(ransomCount).ToList();
+		propertiesToRansom = propertiesToRansom.Take(ransomCount).ToList();
+		for (int i = 0; i < ransomCount; i++)
 		{
-			action.AddRansomedLord(list3[i]);
-			action.AddRansomedProperty(list4[i]);
+			action.AddRansomedLord(lordsToRansom[i]);
+			action.AddRansomedProperty(propertiesToRansom[i]);
 		}
 	}
 	protected bool ShouldSkipOverMeanAction()
@@ -114,8 +114,8 @@ public abstract partial class IntentFactory
 		{
 			return false;
 		}
-		float num = OrtusRandom.Value;
-		if ((AIDifficulty == AIDifficultyMode.Medium && num < 0.25f) || (AIDifficulty == AIDifficultyMode.Low && num < 0.4f))
+		float roll = OrtusRandom.Value;
+		if ((AIDifficulty == AIDifficultyMode.Medium && roll < 0.25f) || (AIDifficulty == AIDifficultyMode.Low && roll < 0.4f))
 		{
 			return true;
 		}
