@@ -164,21 +164,21 @@ public abstract partial class IntentFactory
                 return false;
 
             // Keeps the last banner in hand instead of spending it on a joust.
-            var lastVikingsBanner = GetIfHasOneAndLastBannerInHand(match.CurrentPlayer());
-            if (lastVikingsBanner)
+            var isLastBanner = GetIfHasOneAndLastBannerInHand(match.CurrentPlayer());
+            if (isLastBanner)
                 return false;
 
             // A player counts as a joust target with more than one fief, or with properties on
             // their only fief; a player with no fiefs does not count.
-            var players = SafeLinq.Count(match.LivingPlayers, x => x.Fiefs.Count > 1 || (x.Fiefs.Count == 1 && x.Fiefs[0].Properties.Count > 0));
-            if (players == 0)
+            var joustTargetCount = SafeLinq.Count(match.LivingPlayers, x => x.Fiefs.Count > 1 || (x.Fiefs.Count == 1 && x.Fiefs[0].Properties.Count > 0));
+            if (joustTargetCount == 0)
                 return false;
 
             if (AIDifficulty != AIDifficultyMode.Low)
             {
                 // Above Low difficulty the joust is started only when every living player
                 // qualifies as a target.
-                if (players < match.LivingPlayers.Count)
+                if (joustTargetCount < match.LivingPlayers.Count)
                     return false;
 
                 // Above Low difficulty a Vassal is never used as the tilter.
@@ -457,8 +457,8 @@ public abstract partial class IntentFactory
         {
             var match = AIIntent.Match;
             var player = match.CurrentPlayer();
-            const int dutelTowerLimit = 2;
-            if (player.Towers.Count >= dutelTowerLimit)
+            const int duelTowerLimit = 2;
+            if (player.Towers.Count >= duelTowerLimit)
                 return false;
 
             // Only valid during the first round of turns.
@@ -472,12 +472,12 @@ public abstract partial class IntentFactory
             if (match.Players.Count != 2)
                 return false;
 
-            var cardTypes = new List<CardType>{CardType.Treachery, CardType.Castle};
+            var cardTypesNotToTower = new List<CardType>{CardType.Treachery, CardType.Castle};
             // A Banner may be towered only while a banner play is the turn's main action.
             if (match.CurrentTurn().MainAction != null && match.CurrentTurn().MainAction is PlayBannerAction)
-                cardTypes.Add(CardType.Banner);
-            var hasCastle = GetCardToTower(match, cardTypes);
-            if (hasCastle == null)
+                cardTypesNotToTower.Add(CardType.Banner);
+            var cardToTower = GetCardToTower(match, cardTypesNotToTower);
+            if (cardToTower == null)
                 return false;
 
             return CreateTowersAction.CanPerformAction(match, player);
