@@ -241,14 +241,14 @@ public abstract partial class IntentFactory
 
 		public virtual void AddChooseStolenCard (List<AIIntent> intents)
 		{
-			CustomAIDecision aiCustomIntrigueFiefDecision = null;
+			CustomAIDecision aiCustomStolenCardDecision = null;
 
-			AIIntent aiIntrigueFiefDecision = new AIIntent ();
-			aiIntrigueFiefDecision.Name = "Choose stolen card";
-			aiIntrigueFiefDecision.IntentTarget = PlayerGroup.OpponentPlayers;
-			intents.Add (aiIntrigueFiefDecision);
+			AIIntent aiStolenCardIntent = new AIIntent ();
+			aiStolenCardIntent.Name = "Choose stolen card";
+			aiStolenCardIntent.IntentTarget = PlayerGroup.OpponentPlayers;
+			intents.Add (aiStolenCardIntent);
 
-			aiIntrigueFiefDecision.Action = (intentParam) =>
+			aiStolenCardIntent.Action = (intentParam) =>
 			{
 				IMatch match = AIIntent.Match;
 				IPoliticsAction action = match.CurrentTurn ().MainAction as IPoliticsAction;
@@ -267,9 +267,9 @@ public abstract partial class IntentFactory
 				return stealCardAction;
 			};
 
-			aiCustomIntrigueFiefDecision = new CustomAIDecision ();
-			aiIntrigueFiefDecision.CurrentPlayerRequirements.Add (aiCustomIntrigueFiefDecision);
-			aiCustomIntrigueFiefDecision.CustomDecision = (intentParam) =>
+			aiCustomStolenCardDecision = new CustomAIDecision ();
+			aiStolenCardIntent.CurrentPlayerRequirements.Add (aiCustomStolenCardDecision);
+			aiCustomStolenCardDecision.CustomDecision = (intentParam) =>
 			{
 				IMatch match = AIIntent.Match;
 				IPoliticsAction politicsAction = match.CurrentTurn ().MainAction as IPoliticsAction;
@@ -302,16 +302,16 @@ public abstract partial class IntentFactory
 				ICard army = armyHand.GetLast ();
 				return new SlotArmyAction (AIIntent.Match, AIIntent.Match.CurrentPlayer (), army, intentParam.GetCurrentPlayerTargetLeader ());
 			};
-			CustomAIDecision aiCustomSlotArmyInMercenaryDecision = new CustomAIDecision ();
-			aiSlotArmyIntent.CurrentPlayerRequirements.Add (aiCustomSlotArmyInMercenaryDecision);
-			aiCustomSlotArmyInMercenaryDecision.CustomDecision = (intentParam) =>
+			CustomAIDecision aiCustomSlotArmyDecision = new CustomAIDecision ();
+			aiSlotArmyIntent.CurrentPlayerRequirements.Add (aiCustomSlotArmyDecision);
+			aiCustomSlotArmyDecision.CustomDecision = (intentParam) =>
 			{
 				ReadOnlyCollection<ICard> armyHand = AIIntent.Match.CurrentPlayer ().ArmyHand;
 				ICard army = armyHand.GetLast ();
-				IArmyLeader targetHiredMercenary = intentParam.GetCurrentPlayerTargetLeader ();
-				if (army != null && targetHiredMercenary != null)
+				IArmyLeader targetLeader = intentParam.GetCurrentPlayerTargetLeader ();
+				if (army != null && targetLeader != null)
 				{
-					return SlotArmyAction.CanPerformAction (AIIntent.Match, AIIntent.Match.CurrentPlayer (), army, targetHiredMercenary);
+					return SlotArmyAction.CanPerformAction (AIIntent.Match, AIIntent.Match.CurrentPlayer (), army, targetLeader);
 				}
 				return false;
 			};
