@@ -90,15 +90,15 @@ public abstract partial class IntentFactory {
 				var opposingPlayer = targetedPlayers.FirstOrDefault(x => x.Fiefs.Contains(fief));
 				var opposingForce = GetMilitaryForce(opposingPlayer, false, int.MaxValue, false);
 				var opposingCards = opposingForce.CardOriginPairs.ToList();
-				var hasCardInHand = opposingPlayer.Hand.Count > 3 ? 1 : 0;
+				var largeHandMargin = opposingPlayer.Hand.Count > 3 ? 1 : 0;
 				var fiefHitPoints = fief.Anchor.Type.TypeHitPoints();
-				var opponentPotentialDamageAbsorsption = opposingPlayer.GetPotentialDamageAbsorption(false, true);
+				var opponentPotentialDamageAbsorption = opposingPlayer.GetPotentialDamageAbsorption(false, true);
 
 				// Take the direct route when total potential damage covers every absorber plus the
 				// anchor's hit points plus 1 when the rival holds more than three cards. Example:
 				// damage 7 against absorption 3, hit points 2 and a hand of 4 gives 7 >= 6, so the
 				// fief qualifies.
-				if(potentialFullAttackDamage >= opponentPotentialDamageAbsorsption + fiefHitPoints + hasCardInHand) {
+				if(potentialFullAttackDamage >= opponentPotentialDamageAbsorption + fiefHitPoints + largeHandMargin) {
 					return true;
 				}
 				// Otherwise only the safe attackers count, and they must get through the rival's
@@ -455,8 +455,8 @@ public abstract partial class IntentFactory {
                 }
 				return result;
 			};
-			var filteredFiefs = intentParam.GetAllFilteredArmyLeaders(targetedPlayers, ordering);
-			intentParam.GetAndSetTargetPlayerAndArmyLeader(filteredFiefs, targetedPlayers);
+			var filteredLeaders = intentParam.GetAllFilteredArmyLeaders(targetedPlayers, ordering);
+			intentParam.GetAndSetTargetPlayerAndArmyLeader(filteredLeaders, targetedPlayers);
 
 			// Special logic to not always play the game. Unless we're dominant, cancel out of this intent.
 			// We don't want to waste turns constantly killing of vassals.
@@ -517,8 +517,8 @@ public abstract partial class IntentFactory {
                 }
 				return result;
 			};
-			var filteredFiefs = intentParam.GetAllFilteredArmyLeaders(targetedPlayers, ordering);
-			intentParam.GetAndSetTargetPlayerAndArmyLeader(filteredFiefs, targetedPlayers);
+			var filteredLeaders = intentParam.GetAllFilteredArmyLeaders(targetedPlayers, ordering);
+			intentParam.GetAndSetTargetPlayerAndArmyLeader(filteredLeaders, targetedPlayers);
 			// Special logic to not always play the game. Unless we're dominant, cancel out of this intent.
 			// We don't want to waste turns constantly killing of vassals.
             if (AIDifficulty != AIDifficultyMode.Low && careAboutOpponentVassals && !PlayerHasSuperiorPoliticalForceForTarget(intentParam, canBeEqual: false)) {
