@@ -147,10 +147,10 @@ public abstract partial class IntentFactory
             }
             var currentPlayer = match.CurrentPlayer();
             // Counts intrigue and treachery cards in the whole deck, not just the hand.
-            var allCardsInCurrentPlayerDeck = currentPlayer.Deck.Cards.Count(card => card.Type == CardType.Intrigue || card.Type == CardType.Treachery);
-            bool currentPlayerIsPolitics = allCardsInCurrentPlayerDeck > 4;
+            var politicsCardsInDeck = currentPlayer.Deck.Cards.Count(card => card.Type == CardType.Intrigue || card.Type == CardType.Treachery);
+            bool currentPlayerIsPolitics = politicsCardsInDeck > 4;
 
-            Comparison<IFief> allFiefs = (x, y) =>
+            Comparison<IFief> fiefOrdering = (x, y) =>
             {
                 // Sorts in descending order, so the fief with the most properties comes first.
                 // Ties go to the anchor with more hit points.
@@ -181,7 +181,7 @@ public abstract partial class IntentFactory
 
                 return comparison;
             };
-            var fiefs = intentParam.GetAllFilteredFiefs(possibleTargetPlayers, allFiefs);
+            var fiefs = intentParam.GetAllFilteredFiefs(possibleTargetPlayers, fiefOrdering);
             // If the filter leaves no fiefs, no target can be chosen.
             if (fiefs.Count == 0)
             {
@@ -422,8 +422,8 @@ public abstract partial class IntentFactory
             // anchor.
             if (!pendingAction.PlacedSpoils.Contains(spoil))
             {
-                var isMarketplaceOrChurch = spoil.Type.IsFiefAnchorCardType();
-                if (isMarketplaceOrChurch)
+                var isFiefAnchor = spoil.Type.IsFiefAnchorCardType();
+                if (isFiefAnchor)
                 {
                     chosenFiefAnchor = spoil;
                     break;
@@ -437,8 +437,8 @@ public abstract partial class IntentFactory
             {
                 if (!attackAction.PlacedRansomSpoils.Contains(spoil))
                 {
-                    var isMarketplaceOrChurch = spoil.Type.IsFiefAnchorCardType();
-                    if (isMarketplaceOrChurch)
+                    var isFiefAnchor = spoil.Type.IsFiefAnchorCardType();
+                    if (isFiefAnchor)
                     {
                         chosenFiefAnchor = spoil;
                         break;
