@@ -93,11 +93,11 @@ public abstract partial class IntentFactory
         else
         {
             IMilitaryForce currentAttackForce = attackAction.AttackForce;
-            int lordsInAttack = currentAttackForce.CardOriginPairs.Count;
+            int cardsInAttack = currentAttackForce.CardOriginPairs.Count;
             int lordsOnlyInCurrentAttackForce = currentAttackForce.CardOriginPairs.Count(x => x.Card.Type.IsLordCardType()) + currentAttackForce.CardOriginPairs.Count(x => x.Card.Type.Equals(CardType.King));
             // If the attack is made only of lords and kings, there is no army to swarm, so we
             // defend with the default amount.
-            if (lordsInAttack == lordsOnlyInCurrentAttackForce)
+            if (cardsInAttack == lordsOnlyInCurrentAttackForce)
             {
                 // do not attempt to double down
             }
@@ -118,7 +118,7 @@ public abstract partial class IntentFactory
                     exhaustOptionsFlag = true;
                     // The selection keeps adding cards while this count of attacking cards exceeds
                     // the damage gathered so far.
-                    exhaustOptionsTargetForce = lordsInAttack;
+                    exhaustOptionsTargetForce = cardsInAttack;
                 }
                 else if (OrtusRandom.Value < 0.4f)
                 {
@@ -129,7 +129,7 @@ public abstract partial class IntentFactory
                     {
                         exhaustOptionsFlag = true;
                         // only add from the left stuff present in the current attack force
-                        exhaustOptionsTargetForce = lordsInAttack;
+                        exhaustOptionsTargetForce = cardsInAttack;
                     }
                 }
             }
@@ -139,7 +139,7 @@ public abstract partial class IntentFactory
         IMilitaryForce militaryForce = new DukedomMilitaryForce(Assets.Scripts.AI.AIIntent.Match, currentPlayer);
         int attackForceDamage = 0;
 
-        foreach (CardOriginPair kvp in orderedMilitaryForce)
+        foreach (CardOriginPair pair in orderedMilitaryForce)
         {
             // The loop stops once the desired count is met. While exhausting, it keeps adding
             // until the damage reaches the target. Cards that cannot be added are skipped without
@@ -148,10 +148,10 @@ public abstract partial class IntentFactory
             {
                 break;
             }
-            if (militaryForce.CanAdd(kvp.Card, kvp.Origin))
+            if (militaryForce.CanAdd(pair.Card, pair.Origin))
             {
-                militaryForce.Add(kvp.Card, kvp.Origin);
-                attackForceDamage += kvp.Card.Type.TypeDamage();
+                militaryForce.Add(pair.Card, pair.Origin);
+                attackForceDamage += pair.Card.Type.TypeDamage();
             }
         }
         IMatch match = Assets.Scripts.AI.AIIntent.Match;
@@ -212,7 +212,7 @@ public abstract partial class IntentFactory
         var currentPlayer = AIIntent.Match.CurrentPlayer();
         // This is true for every attack type except towers. It is passed as considerInHand, so
         // lords in hand are only offered for non-tower attacks.
-        bool attackTowers = (action.Type != ActionType.AttackTowers);
+        bool considerInHand = (action.Type != ActionType.AttackTowers);
         if (AIDifficulty == AIDifficultyMode.Low)
         {
             // Low difficulty aims far above the estimate, so the fill loops run until the
@@ -223,7 +223,7 @@ public abstract partial class IntentFactory
         {
             desiredAttackingForce += new OrtusRandom().Next(3);
         }
-        var orderedMilitaryForce = GetMilitaryForceInList(currentPlayer, attackTowers, int.MaxValue);
+        var orderedMilitaryForce = GetMilitaryForceInList(currentPlayer, considerInHand, int.MaxValue);
 
         List<CardOriginPair> specificCompositionMilitaryForce = new List<CardOriginPair>();
         int attackDamage = 0;
@@ -253,7 +253,7 @@ public abstract partial class IntentFactory
 
         }
 
-        foreach (CardOriginPair kvp in orderedMilitaryForce)
+        foreach (CardOriginPair pair in orderedMilitaryForce)
         {
             // Stop once enough damage is gathered, or once we hold as many cards as the estimated
             // defence.
@@ -261,25 +261,25 @@ public abstract partial class IntentFactory
             {
                 break;
             }
-            specificCompositionMilitaryForce.Add(kvp);
-            attackDamage += kvp.Card.Type.TypeDamage();
+            specificCompositionMilitaryForce.Add(pair);
+            attackDamage += pair.Card.Type.TypeDamage();
         }
 
         if (attackDamage < desiredAttackingForce)
         {
             // This second pass orders fief lords after the armies. The GUID check stops cards
             // already picked in the first pass from being added twice.
-            List<CardOriginPair> explorationMilitaryForce = GetMilitaryForceInList(currentPlayer, attackTowers, int.MaxValue, true);
-            foreach (CardOriginPair kvp in explorationMilitaryForce)
+            List<CardOriginPair> explorationMilitaryForce = GetMilitaryForceInList(currentPlayer, considerInHand, int.MaxValue, true);
+            foreach (CardOriginPair pair in explorationMilitaryForce)
             {
                 if (attackDamage >= desiredAttackingForce)
                 {
                     break;
                 }
-                if (!specificCompositionMilitaryForce.Any(x => x.Card.GUID.Equals(kvp.Card.GUID)))
+                if (!specificCompositionMilitaryForce.Any(x => x.Card.GUID.Equals(pair.Card.GUID)))
                 {
-                    specificCompositionMilitaryForce.Add(kvp);
-                    attackDamage += kvp.Card.Type.TypeDamage();
+                    specificCompositionMilitaryForce.Add(pair);
+                    attackDamage += pair.Card.Type.TypeDamage();
                 }
             }
         }
@@ -289,12 +289,12 @@ public abstract partial class IntentFactory
 
         List<CardOriginPair> militaryForceCopy = new List<CardOriginPair>(militaryForce.CardOriginPairs);
         // Removal goes through a copy because the force's own list changes inside the loop.
-        foreach (CardOriginPair kvp in militaryForceCopy)
+        foreach (CardOriginPair pair in militaryForceCopy)
         {
-            ICard card = kvp.Card;
+            ICard card = pair.Card;
             if (card.Type == CardType.Monk)
             {
-                militaryForce.Remove(card, kvp.Origin);
+                militaryForce.Remove(card, pair.Origin);
             }
         }
 
@@ -345,20 +345,20 @@ public abstract partial class IntentFactory
             militaryForce = new DukedomMilitaryForce(Assets.Scripts.AI.AIIntent.Match, player);
         }
 
-        foreach (CardOriginPair kvp in orderedMilitaryForce)
+        foreach (CardOriginPair pair in orderedMilitaryForce)
         {
             if (!player.IsVikingPlayer && safeCardsOnly)
             {
                 // Safe cards are those held in a fief, plus the king. Pool, hand and
                 // leader-slotted cards are skipped. Vikings ignore this filter.
-                if (!(kvp.Origin.WrappedLocation is IFief) && kvp.Card.Type != CardType.King)
+                if (!(pair.Origin.WrappedLocation is IFief) && pair.Card.Type != CardType.King)
                 {
                     continue;
                 }
             }
-            if (militaryForce.CanAdd(kvp.Card, kvp.Origin))
+            if (militaryForce.CanAdd(pair.Card, pair.Origin))
             {
-                militaryForce.Add(kvp.Card, kvp.Origin);
+                militaryForce.Add(pair.Card, pair.Origin);
             }
         }
         return militaryForce;
@@ -393,9 +393,9 @@ public abstract partial class IntentFactory
             #region Trailing fief leaders
             if (!prioritizeArmies)
             {
-                foreach (var kvp in player.Fiefs.Where(item => item.Lord != null))
+                foreach (var fief in player.Fiefs.Where(item => item.Lord != null))
                 {
-                    orderedMilitaryForce.Add(new CardOriginPair(kvp.Lord, kvp));
+                    orderedMilitaryForce.Add(new CardOriginPair(fief.Lord, fief));
                 }
             }
             #endregion Trailing fief leaders
@@ -423,9 +423,9 @@ public abstract partial class IntentFactory
             #region Trailing fief leaders (2)
             if (prioritizeArmies)
             {
-                foreach (var kvp in player.Fiefs.Where(item => item.Lord != null))
+                foreach (var fief in player.Fiefs.Where(item => item.Lord != null))
                 {
-                    orderedMilitaryForce.Add(new CardOriginPair(kvp.Lord, kvp));
+                    orderedMilitaryForce.Add(new CardOriginPair(fief.Lord, fief));
                 }
             } 
             #endregion Trailing fief leaders (2)
@@ -441,7 +441,7 @@ public abstract partial class IntentFactory
         }
         var orderedMilitaryForceSubset = new List<CardOriginPair>();
         int force = 0;
-        foreach (CardOriginPair kvp in orderedMilitaryForce)
+        foreach (CardOriginPair pair in orderedMilitaryForce)
         {
             // The check runs before each add, so the card that crosses the threshold is kept. For
             // example, with a target of 3 and damages of 2, 2 and 2, two cards are kept for a
@@ -450,15 +450,15 @@ public abstract partial class IntentFactory
             {
                 break;
             }
-            orderedMilitaryForceSubset.Add(kvp);
-            force += kvp.Card.Type.TypeDamage();
+            orderedMilitaryForceSubset.Add(pair);
+            force += pair.Card.Type.TypeDamage();
         }
         return orderedMilitaryForceSubset;
     }
 
     private static List<ICard> GetFieldableArmyFromPool(IPlayer player)
     {
-        var trailingList = new List<ICard>();
+        var fieldableArmies = new List<ICard>();
         // The pool is capped at the player's fielding limit. Damage-2 armies fill it before weaker
         // ones. Viking players are not capped.
         int maxArmies = player.GetMaximumFieldedArmies();
@@ -466,31 +466,31 @@ public abstract partial class IntentFactory
         {
             return new List<ICard>(player.ArmyHand);
         }
-        foreach (ICard kvp in player.ArmyHand.Where(item => item.Type.TypeDamage() == 2))
+        foreach (ICard card in player.ArmyHand.Where(item => item.Type.TypeDamage() == 2))
         {
             if (maxArmies > 0)
             {
                 maxArmies--;
-                trailingList.Add(kvp);
+                fieldableArmies.Add(card);
             }
             else
             {
                 break;
             }
         }
-        foreach (ICard kvp in player.ArmyHand.Where(item => item.Type.TypeDamage() < 2))
+        foreach (ICard card in player.ArmyHand.Where(item => item.Type.TypeDamage() < 2))
         {
             if (maxArmies > 0)
             {
                 maxArmies--;
-                trailingList.Add(kvp);
+                fieldableArmies.Add(card);
             }
             else
             {
                 break;
             }
         }
-        return trailingList;
+        return fieldableArmies;
     }
 
     public static ICard FirstPropertyOfTypeForPlayer(CardType propertyType, IPlayer player)
