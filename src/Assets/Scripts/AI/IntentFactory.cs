@@ -209,10 +209,10 @@ using Assets.Scripts.AI;
         {
             // The siege variant shares the cathedral and low-deck rules with the raid. It differs
             // only in the fief filter and the action type.
-            var raidCathedralLowDeckPanicIntent = new AIIntent();
-            raidCathedralLowDeckPanicIntent.Name = "Kill cathedral for bequeathal 2";
-            raidCathedralLowDeckPanicIntent.IntentTarget = PlayerGroup.OpponentPlayers;
-            raidCathedralLowDeckPanicIntent.Action = (intentParam) =>
+            var siegeCathedralLowDeckPanicIntent = new AIIntent();
+            siegeCathedralLowDeckPanicIntent.Name = "Kill cathedral for bequeathal 2";
+            siegeCathedralLowDeckPanicIntent.IntentTarget = PlayerGroup.OpponentPlayers;
+            siegeCathedralLowDeckPanicIntent.Action = (intentParam) =>
             {
                 var match = AIIntent.Match;
                 var currentPlayer = match.CurrentPlayer();
@@ -220,12 +220,12 @@ using Assets.Scripts.AI;
                 return attackAction;
             };
             var customAiForSiege = new CustomAIDecision();
-            raidCathedralLowDeckPanicIntent.CurrentPlayerRequirements.Add(customAiForSiege);
+            siegeCathedralLowDeckPanicIntent.CurrentPlayerRequirements.Add(customAiForSiege);
             customAiForSiege.CustomDecision = (intentParam) =>
             {
                 var match = AIIntent.Match;
                 var attackingPlayer = match.CurrentPlayer();
-                var targetedPlayers = this.GetPossibleTargetPlayersForIntent(raidCathedralLowDeckPanicIntent);
+                var targetedPlayers = this.GetPossibleTargetPlayersForIntent(siegeCathedralLowDeckPanicIntent);
                 if (targetedPlayers.Count == 0) { return false; }
                 if (attackingPlayer.Hand.Any(x => x.Type.Equals(CardType.Church)))
                 {
@@ -267,15 +267,15 @@ using Assets.Scripts.AI;
             targetFiefWithCathedralReq.QuantityDecision = QuantityDecision.Exactly;
             targetFiefWithCathedralReq.CardType = CardType.Cathedral;
             targetFiefWithCathedralReq.QuantityNumber = 1;
-            raidCathedralLowDeckPanicIntent.OpponentTargetFiefDecisions.Add(targetFiefWithCathedralReq);
+            siegeCathedralLowDeckPanicIntent.OpponentTargetFiefDecisions.Add(targetFiefWithCathedralReq);
 
             var lowCardsRequirement = new AIDecision();
             lowCardsRequirement.QuantifiableCategory = QuantifiableCategory.CardsInDeck;
             lowCardsRequirement.QuantityDecision = QuantityDecision.LessThan;
             lowCardsRequirement.QuantityNumber = LowDeckPanicCardCount;
-            raidCathedralLowDeckPanicIntent.CurrentPlayerRequirements.Add(lowCardsRequirement);
+            siegeCathedralLowDeckPanicIntent.CurrentPlayerRequirements.Add(lowCardsRequirement);
 
-            intents.Add(raidCathedralLowDeckPanicIntent);
+            intents.Add(siegeCathedralLowDeckPanicIntent);
         }
 
         public virtual void AddAttackCathedralTowersLowDeckPanic(List<AIIntent> intents, bool isVikingAttack = false)
@@ -327,13 +327,13 @@ using Assets.Scripts.AI;
                 // legal. The damage margin below only applies to the current player's own attack.
                 if (isVikingAttack) { return true; }
 
-                var vikingIntentModifier = 2;
+                var damageMargin = 2;
 
                 var potentialAttack = attackingPlayer.GetPotentialDamageDealt(false);
                 var stickyDamageAbsorption = playerTargeted.GetStickyDamageAbsorption(false);
                 // The attack must exceed the target's sticky absorption by more than 2. Example:
                 // sticky absorption 3 needs at least 6.
-                if (potentialAttack <= stickyDamageAbsorption + vikingIntentModifier) { return false; }
+                if (potentialAttack <= stickyDamageAbsorption + damageMargin) { return false; }
 
                 return true;
             };
@@ -370,9 +370,9 @@ using Assets.Scripts.AI;
                 // the check below, so both see one target.
                 return new AddPropertyAction(match, match.CurrentPlayer(), intentParam.GetCurrentPlayerCardInHand(CardType.Church), intentParam.GetTargetFief());
             };
-            var playerCanAttack = new CustomAIDecision();
-            playChurchLowDeckPanic.CurrentPlayerRequirements.Add(playerCanAttack);
-            playerCanAttack.CustomDecision = (intentParam) =>
+            var playerCanPlayChurch = new CustomAIDecision();
+            playChurchLowDeckPanic.CurrentPlayerRequirements.Add(playerCanPlayChurch);
+            playerCanPlayChurch.CustomDecision = (intentParam) =>
             {
                 var match = AIIntent.Match;
                 return AddPropertyAction.CanPerformAction(match, match.CurrentPlayer(), intentParam.GetCurrentPlayerCardInHand(CardType.Church), intentParam.GetTargetFief());
