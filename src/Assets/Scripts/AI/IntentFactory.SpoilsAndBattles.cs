@@ -383,12 +383,12 @@ using Assets.Scripts.AI;
 
 		public virtual void AddBattleWaitingForDefenseForceSelection(List<AIIntent> intents)
 		{
-			AIIntent SelectDefendingMilitaryForce = null;
-			SelectDefendingMilitaryForce = new AIIntent();
-			intents.Add(SelectDefendingMilitaryForce);
-			SelectDefendingMilitaryForce.Name = "Select Defense force";
-			SelectDefendingMilitaryForce.IntentTarget = PlayerGroup.CurrentPlayer;
-			SelectDefendingMilitaryForce.Action = (intentParam) => CreateDefendingMilitaryForceSelectionAction();
+			AIIntent selectDefendingMilitaryForce = null;
+			selectDefendingMilitaryForce = new AIIntent();
+			intents.Add(selectDefendingMilitaryForce);
+			selectDefendingMilitaryForce.Name = "Select Defense force";
+			selectDefendingMilitaryForce.IntentTarget = PlayerGroup.CurrentPlayer;
+			selectDefendingMilitaryForce.Action = (intentParam) => CreateDefendingMilitaryForceSelectionAction();
 		}
 
 		public virtual void AddBattleWaitingForAttackForceSelection(List<AIIntent> intents)
