@@ -152,10 +152,9 @@ public abstract partial class IntentFactory {
 			};
 
 			// This is where the target player and target fief are set.
-			Func<IFief, bool> filter = forceCheck;
 			// The ordering and the filter are applied together. The first fiefs in the resulting
 			// list are the preferred targets.
-			var filteredList = intentParam.GetAllFilteredFiefs(targetedPlayers, customComparator: defenseOrdering, customFiefReq: filter);
+			var filteredList = intentParam.GetAllFilteredFiefs(targetedPlayers, customComparator: defenseOrdering, customFiefReq: forceCheck);
 			if (filteredList.Count == 0) {
 				return false;
 			}

@@ -15,15 +15,14 @@ public abstract partial class IntentFactory
         // This is 0 when no military force is available and 1 otherwise. If it stays 0, the method
         // resigns the battle instead of selecting a force.
         int desiredForceAmount = Math.Min(orderedMilitaryForce.Count, 1);
-        var attackAction2 = AIIntent.Match.CurrentTurn().MainAction as AttackAction;
-        int attackDamage = attackAction2.AttackForce.Damage();
-        if (attackAction2.Type != ActionType.AttackTowers)
+        int attackDamage = attackAction.AttackForce.Damage();
+        if (attackAction.Type != ActionType.AttackTowers)
         {
             // Every attack except a tower attack loses one point of damage per tower we own before
             // we size the defence.
             attackDamage -= AIIntent.Match.CurrentPlayer().Towers.Count;
         }
-        if (attackAction2.Type == ActionType.AttackSiege)
+        if (attackAction.Type == ActionType.AttackSiege)
         {
             IFief fiefAttackTarget = attackAction.TargetFief;
             if (fiefAttackTarget.Anchor.Type == CardType.Castle || fiefAttackTarget.Anchor.Type == CardType.Palace)
@@ -78,13 +77,13 @@ public abstract partial class IntentFactory
         int exhaustOptionsTargetForce = 0;
         // If we have at least one card per point of damage, we match the damage card for card.
         // Tower attacks are sized in the next branch instead.
-        if ((orderedMilitaryForce.Count >= attackDamage) && (attackAction2.Type != ActionType.AttackTowers))
+        if ((orderedMilitaryForce.Count >= attackDamage) && (attackAction.Type != ActionType.AttackTowers))
         {
             // send attack force default
             desiredForceAmount = attackDamage;
         }
-        else if (((attackAction2.Type == ActionType.AttackTowers) && (orderedArmies.Count + currentPlayer.Towers.Count) > attackDamage) ||
-            ((attackAction2.Type == ActionType.AttackRaid) && (orderedArmies.Count + attackAction2.TargetFief.Properties.Count > attackDamage)))
+        else if (((attackAction.Type == ActionType.AttackTowers) && (orderedArmies.Count + currentPlayer.Towers.Count) > attackDamage) ||
+            ((attackAction.Type == ActionType.AttackRaid) && (orderedArmies.Count + attackAction.TargetFief.Properties.Count > attackDamage)))
         {
             // Our armies plus towers, or plus the raided fief's properties, outnumber the damage,
             // so we send at most that many armies.

@@ -97,9 +97,8 @@ public abstract partial class IntentFactory
 		ransomLimits.Add(lordsToRansom.Count);
 		ransomLimits.Add(propertiesToRansom.Count);
 		ransomLimits.Add(maxRansomCount);
-		List<int> sortedLimits = ransomLimits;
-		sortedLimits.Sort();
-		int ransomCount = sortedLimits[0];
+		ransomLimits.Sort();
+		int ransomCount = ransomLimits[0];
 		lordsToRansom = lordsToRansom.Take(ransomCount).ToList();
 		propertiesToRansom = propertiesToRansom.Take(ransomCount).ToList();
 		for (int i = 0; i < ransomCount; i++)

@@ -178,8 +178,7 @@ using Assets.Scripts.AI;
                 // later. The null check below catches a selection that found nothing.
                 intentParam.GetAndSetTargetPlayerAndFief(fiefsWithCathedrals, targetedPlayers);
 
-                var fief2 = intentParam.TargetFief;
-                if (fief2 == null || intentParam.TargetPlayer == null) { return false; }
+                if (intentParam.TargetFief == null || intentParam.TargetPlayer == null) { return false; }
 
                 var playerCanAttack = AttackAction.PlayerCanAttack(match, attackingPlayer, isVikingAttack);
 
@@ -255,8 +254,7 @@ using Assets.Scripts.AI;
                 if (fiefsWithCathedrals.Count == 0) { return false; }
                 intentParam.GetAndSetTargetPlayerAndFief(fiefsWithCathedrals, targetedPlayers);
 
-                var fief2 = intentParam.TargetFief;
-                if (fief2 == null || intentParam.TargetPlayer == null) { return false; }
+                if (intentParam.TargetFief == null || intentParam.TargetPlayer == null) { return false; }
 
                 var playerCanAttack = AttackAction.PlayerCanAttack(match, attackingPlayer, isVikingAttack);
 
@@ -458,10 +456,9 @@ using Assets.Scripts.AI;
                     fiefCountGreaterThanOne.QuantityDecision = QuantityDecision.MoreThan;
                     fiefCountGreaterThanOne.QuantifiableCategory = QuantifiableCategory.Fief;
                     fiefCountGreaterThanOne.QuantityNumber = 1;
-                    var cp = PlayerGroup.CurrentPlayer;
                     // The requirement is built per evaluation and checked against the
                     // current-player group directly, outside the intent's requirement list.
-                    var result = fiefCountGreaterThanOne.AreRequirementsMet(cp, intentParam, AIIntent.Match);
+                    var result = fiefCountGreaterThanOne.AreRequirementsMet(PlayerGroup.CurrentPlayer, intentParam, AIIntent.Match);
                     if (!result) { return false; }
                 }
                 // Non-prince lords use GetSlotNonPrinceTargetFief, kept separate from the prince
