@@ -280,7 +280,7 @@ public abstract partial class IntentFactory
             intent.CurrentPlayerRequirements.Add(conditionOne);
             conditionOne.QuantityDecision = QuantityDecision.LessThan;
             conditionOne.QuantifiableCategory = QuantifiableCategory.CardsInDeck;
-            conditionOne.QuantityNumber = 10;
+            conditionOne.QuantityNumber = LowDeckConcernCardCount;
         }
         
         var customRule = new CustomAIDecision();
