@@ -340,7 +340,7 @@ public abstract partial class IntentFactory
             // Bails out when this player already holds 70% or more of all viking tokens, e.g. 7 of
             // 10. If the total is zero the float division gives NaN or infinity rather than
             // throwing.
-            if (((float)playerVikingTokens / (float)totalVikingTokens) >= .70f)
+            if (((float)playerVikingTokens / totalVikingTokens) >= .70f)
                 return false;
 
             if (requireReasonableVikingChance)

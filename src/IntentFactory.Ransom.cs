@@ -69,7 +69,7 @@ public abstract partial class IntentFactory
 		}
 		foreach (IFief fief in action.Actor.Fiefs)
 		{
-			if (fief.Properties.Count == 0 && fief.Lord == null && !forcePairs.Any((CardOriginPair pair) => pair.Origin.WrappedLocation is IFief && ((IFief)pair.Origin.WrappedLocation).Equals(fief)) && action.CanRansomProperty(fief.Anchor))
+			if (fief.Properties.Count == 0 && fief.Lord == null && !forcePairs.Any((CardOriginPair pair) => pair.Origin.WrappedLocation is IFief && pair.Origin.WrappedLocation.Equals(fief)) && action.CanRansomProperty(fief.Anchor))
 			{
 				otherCandidates.Add(fief.Anchor);
 			}
