@@ -94,9 +94,9 @@ namespace CymeMex.Models.v1
             {
                 if (Actor.Deck.NumberOfCardsRemaining() > 0)
                 {
-                    ICard remove = Actor.Deck.PopCard();
-                    this.DrawnCards.Add(remove);
-                    Actor.AddCard(remove);
+                    ICard drawnCard = Actor.Deck.PopCard();
+                    this.DrawnCards.Add(drawnCard);
+                    Actor.AddCard(drawnCard);
                 }
                 else
                 {

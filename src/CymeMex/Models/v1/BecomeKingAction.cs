@@ -111,26 +111,26 @@ namespace CymeMex.Models.v1
                     continue;
                 }
                 var hand = thisPlayer.ArmyHand;
-                ICard firstCheck = null;
+                ICard donatedCard = null;
                 //Find an infantry
                 foreach (ICard card in hand)
                 {
                     if (card.Type.Equals(CardType.ArmyInfantry))
                     {
-                        firstCheck = card;
+                        donatedCard = card;
                         break;
                     }
                 }
                 //If they don't have an infantry, take the first card remaining
-                if (firstCheck == null && hand.Count > 0)
+                if (donatedCard == null && hand.Count > 0)
                 {
-                    firstCheck = hand[0];
+                    donatedCard = hand[0];
                 }
-                if (firstCheck != null)
+                if (donatedCard != null)
                 {
-                    this.DonatedArmyCards[thisPlayer] = firstCheck;
-                    thisPlayer.RemoveArmyCard(firstCheck);
-                    this.CreatedArmyLeader.SlotArmy(firstCheck);
+                    this.DonatedArmyCards[thisPlayer] = donatedCard;
+                    thisPlayer.RemoveArmyCard(donatedCard);
+                    this.CreatedArmyLeader.SlotArmy(donatedCard);
                 }
             }
         }

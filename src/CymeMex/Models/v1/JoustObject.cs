@@ -283,9 +283,9 @@ namespace CymeMex.Models.v1 {
                                 
             foreach (IPlayer player in joustHands.Keys) {
                 CardOriginPair tilterPair = this.TilterOriginPairForPlayer(player);
-                ICard ante = tilterPair.Card;
+                ICard tilterCard = tilterPair.Card;
                 
-                List<ICard> hand = new List<ICard>(){ante};
+                List<ICard> hand = new List<ICard>(){tilterCard};
                 hand.AddRange(joustHands[player]);
                 
                 playerHandDict.Add(player, new JoustPokerHand(hand));
@@ -308,9 +308,9 @@ namespace CymeMex.Models.v1 {
                         
             foreach (IPlayer player in this.JoustingPlayers) {
                 CardOriginPair tilterPair = this.TilterOriginPairForPlayer(player);
-                ICard ante = tilterPair.Card;
+                ICard tilterCard = tilterPair.Card;
                 
-                List<ICard> hand = new List<ICard>(){ante};
+                List<ICard> hand = new List<ICard>(){tilterCard};
                 // Two draws plus the tilter give three cards. For example, 3 jousters take 6 cards
                 // from the deck.
                 for (int cardIndex = 0; cardIndex < 2; cardIndex ++) {

@@ -81,39 +81,39 @@ namespace CymeMex.Models.v1
 			
 			int numMyChampionKickers = ModelUtils.FilteredCards (kickers,
 			                                                     x => (x.Type == CardType.Champion)).Count;
-			int numMyArmyKickers = ModelUtils.FilteredCards (kickers,
-			                                                 x => ((x.Type == CardType.JoustPrince) ||
-			                                                 (x.Type == CardType.Prince))).Count;
+			int numMyPrinceKickers = ModelUtils.FilteredCards (kickers,
+			                                                   x => ((x.Type == CardType.JoustPrince) ||
+			                                                   (x.Type == CardType.Prince))).Count;
 			int numTheirChampionKickers = ModelUtils.FilteredCards (other.kickers,
 			                                                        x => (x.Type == CardType.Champion)).Count;
-			int numTheirArmyKickers = ModelUtils.FilteredCards (other.kickers,
-			                                                    x => ((x.Type == CardType.JoustPrince) ||
-			                                                    (x.Type == CardType.Prince))).Count;
+			int numTheirPrinceKickers = ModelUtils.FilteredCards (other.kickers,
+			                                                      x => ((x.Type == CardType.JoustPrince) ||
+			                                                      (x.Type == CardType.Prince))).Count;
 			
 			// worry about kickers
-			if ((numMyChampionKickers + numMyArmyKickers) >
-			    (numTheirChampionKickers + numTheirArmyKickers))
+			if ((numMyChampionKickers + numMyPrinceKickers) >
+			    (numTheirChampionKickers + numTheirPrinceKickers))
 			{
 				return HandCompare.Beats;
 			}
-			if ((numMyChampionKickers + numMyArmyKickers) <
-			    (numTheirChampionKickers + numTheirArmyKickers))
+			if ((numMyChampionKickers + numMyPrinceKickers) <
+			    (numTheirChampionKickers + numTheirPrinceKickers))
 			{
 				return HandCompare.Loses;
 			}
 			
 			// worry about vassal kickers
-			int numMyRangeKickers = ModelUtils.FilteredCards (kickers,
-			                                                  x => ((x.Type == CardType.JoustVassal) ||
-			                                                  (x.Type == CardType.Vassal))).Count;
-			int numTheirRangeKickers = ModelUtils.FilteredCards (other.kickers,
-			                                                     x => ((x.Type == CardType.JoustVassal) ||
-			                                                     (x.Type == CardType.Vassal))).Count;
-			if (numMyRangeKickers > numTheirRangeKickers)
+			int numMyVassalKickers = ModelUtils.FilteredCards (kickers,
+			                                                   x => ((x.Type == CardType.JoustVassal) ||
+			                                                   (x.Type == CardType.Vassal))).Count;
+			int numTheirVassalKickers = ModelUtils.FilteredCards (other.kickers,
+			                                                      x => ((x.Type == CardType.JoustVassal) ||
+			                                                      (x.Type == CardType.Vassal))).Count;
+			if (numMyVassalKickers > numTheirVassalKickers)
 			{
 				return HandCompare.Beats;
 			}
-			if (numMyRangeKickers < numTheirRangeKickers)
+			if (numMyVassalKickers < numTheirVassalKickers)
 			{
 				return HandCompare.Loses;
 			}

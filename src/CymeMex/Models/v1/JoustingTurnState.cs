@@ -288,18 +288,18 @@ namespace CymeMex.Models.v1
         private void CommitJoustCleanUpAction(IOrtusAction action)
         {
             var subActions = this.joustAction.SubActions;
-            List<ISubAction> focusNonInitiator = new List<ISubAction>();
+            List<ISubAction> nonWinnerAntes = new List<ISubAction>();
             if (this.joustAction.JoustModel.WinningPlayer != null)
             {
                 foreach (ISubAction subAction in subActions)
                 {
                     if (subAction is JoustSelectAnteAction && !subAction.Actor.Equals(this.joustAction.JoustModel.WinningPlayer))
                     {
-                        focusNonInitiator.Add(subAction);
+                        nonWinnerAntes.Add(subAction);
                     }
                 }
             }
-            if (focusNonInitiator.Count > 0)
+            if (nonWinnerAntes.Count > 0)
             {
                 this.State = TurnState.JoustPlaceSpoils;
                 this.activePlayer = this.joustAction.JoustModel.WinningPlayer;

@@ -197,14 +197,14 @@ namespace CymeMex.Models.v1
 			
 			// The card is accepted if it is a fief anchor or a property of any of the actor's
 			// fiefs. The loop does not stop at the first match.
-			bool ransomPropInFel = false;
+			bool isInActorFief = false;
 			foreach (IFief fief in Actor.Fiefs) {
 				if (card.Equals(fief.Anchor) || fief.Properties.Contains(card)) {
-					ransomPropInFel = true;
+					isInActorFief = true;
 				}
 			}
 			
-			return ransomPropInFel;
+			return isInActorFief;
 		}
 		
 		public bool CanUnransomProperty(ICard card)

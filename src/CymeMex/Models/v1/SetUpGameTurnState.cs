@@ -69,15 +69,15 @@ namespace CymeMex.Models.v1
              get {
                 if (this.State == TurnState.PregameWaitingForMulligans)
                 {
-                    var aiPlayer = this.Match.Players.Where(x => x.IsAIPlayer).ToList();
+                    var aiPlayers = this.Match.Players.Where(x => x.IsAIPlayer).ToList();
                     var humanPlayers = this.Match.Players.Except(
-                        aiPlayer).ToList();
+                        aiPlayers).ToList();
                     var mulliganedPlayers = this.Turn.Actions.Where(x => x is MulliganAction).Select(
                         y => y.Actor).ToList();
                     
-                    if (aiPlayer.Any(x => !mulliganedPlayers.Contains(x)))
+                    if (aiPlayers.Any(x => !mulliganedPlayers.Contains(x)))
                     {
-                        return aiPlayer.Except(mulliganedPlayers).FirstOrDefault();
+                        return aiPlayers.Except(mulliganedPlayers).FirstOrDefault();
                     }
                     else if (humanPlayers.Any(x => !mulliganedPlayers.Contains(x)))
                     {

@@ -36,14 +36,14 @@ namespace CymeMex.Models.v1
             Actor.AddDiscardedCard(TriggerCard);
             Actor.RemoveCard(TriggerCard);
             SourceDeck = previousSourceDeck;
-            foreach (ICard test in DrawnCards)
+            foreach (ICard drawnCard in DrawnCards)
             {
                 // If the deck runs out before every scripted card is drawn, the player dies of old
                 // age and no more cards are drawn.
                 if (previousSourceDeck.NumberOfCardsRemaining() > 0)
                 {
-                    previousSourceDeck.RemoveCard(test);
-                    Actor.AddCard(test);
+                    previousSourceDeck.RemoveCard(drawnCard);
+                    Actor.AddCard(drawnCard);
                 }
                 else
                 {
