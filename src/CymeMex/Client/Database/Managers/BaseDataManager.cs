@@ -21,7 +21,7 @@ namespace CymeMex.Client.Database.Managers
 
         public abstract List<T> GetAll();
         public abstract T GetBySurrogateKey(String uuid);
-        public abstract void Save(T person);
-        public abstract void Delete(T person);
+        public abstract void Save(T item);
+        public abstract void Delete(T item);
     }
 }

@@ -505,16 +505,16 @@ namespace CymeMex.Client.Database.Managers
 
 		public bool IsMatchMessageNew(MatchMessage message)
 		{
-			var newMessage = false;
+			var isNew = false;
 			// Only the latest message per match for the signed-in player is stored, so a message
 			// counts as new when none is stored or the stored psk differs.
 			var currentMessage = this.GetMatchMessageByMatch (message.MatchServiceIdentifier);
 			if(currentMessage == null 
 			   || currentMessage.psk != message.ServiceIdentifier)
 			{
-				newMessage = true;
+				isNew = true;
 			}
-			return newMessage;
+			return isNew;
 		}
 
 		DBMatchMessage GetMatchMessageByMatch (string matchID)

@@ -16,7 +16,7 @@ namespace CymeMex.Client.Database.Managers
 		/// Looks up one row by its surrogate key string.
 		/// </summary>
 		T GetBySurrogateKey(string uuid);
-		void Save(T person);
-		void Delete(T person);
+		void Save(T item);
+		void Delete(T item);
 	}
 }

@@ -40,10 +40,10 @@ namespace CymeMex.Client.Database.Managers
 
         public void Save(DBMatch dbMatch)
         {
-            // The flag is true when no row exists yet, so despite its name it selects the insert
+            // The flag is true when no row exists yet, so it selects the insert
             // branch; a null psk also finds nothing and lands there.
-            var hasPreviousDBMatch = (GetBySurrogateKey(dbMatch.psk) == null);
-			if(hasPreviousDBMatch)
+            var isInsert = (GetBySurrogateKey(dbMatch.psk) == null);
+			if(isInsert)
 			{
 				//insert new
 				if(dbMatch.psk == null)

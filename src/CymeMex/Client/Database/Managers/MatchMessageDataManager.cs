@@ -32,22 +32,22 @@ namespace CymeMex.Client.Database.Managers
 
         public DBMatchMessage GetBySurrogateKey(string psk)
         {
-            var dbTopicList = SQLDelegate.Query<DBMatchMessage>("SELECT * FROM DBMatchMessage WHERE psk = ?", psk);
-			return SafeLinq.FirstOrDefault<DBMatchMessage>(dbTopicList, null);
+            var dbMatchMessageList = SQLDelegate.Query<DBMatchMessage>("SELECT * FROM DBMatchMessage WHERE psk = ?", psk);
+			return SafeLinq.FirstOrDefault<DBMatchMessage>(dbMatchMessageList, null);
         }
 		
 		public DBMatchMessage GetByUserAndMatch(string userPsk, string matchPsk)
         {
-            var dbTopicList = SQLDelegate.Query<DBMatchMessage>("SELECT * FROM DBMatchMessage WHERE topsk = ? AND matchpsk = ?", userPsk, matchPsk);
-			return SafeLinq.FirstOrDefault<DBMatchMessage>(dbTopicList, null);
+            var dbMatchMessageList = SQLDelegate.Query<DBMatchMessage>("SELECT * FROM DBMatchMessage WHERE topsk = ? AND matchpsk = ?", userPsk, matchPsk);
+			return SafeLinq.FirstOrDefault<DBMatchMessage>(dbMatchMessageList, null);
         }
 
         public void Save(DBMatchMessage dbMatchMessage)
         {
             // True when no notice exists for this recipient and match, which selects insert; at
             // most one notice per pair is kept this way.
-            var hasPreviousDBMatchMessage = (GetByUserAndMatch(dbMatchMessage.topsk, dbMatchMessage.matchpsk) == null);
-			if(hasPreviousDBMatchMessage)
+            var isInsert = (GetByUserAndMatch(dbMatchMessage.topsk, dbMatchMessage.matchpsk) == null);
+			if(isInsert)
 			{
 				if(dbMatchMessage.psk == null)
 				{

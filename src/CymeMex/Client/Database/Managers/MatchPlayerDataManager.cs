@@ -56,8 +56,8 @@ namespace CymeMex.Client.Database.Managers
         {
             // True when no row exists with this psk, which selects insert; a null psk also
             // inserts.
-            var hasPreviousDBMatchPlayer = (GetBySurrogateKey(dbMatchPlayer.psk) == null);
-			if(hasPreviousDBMatchPlayer)
+            var isInsert = (GetBySurrogateKey(dbMatchPlayer.psk) == null);
+			if(isInsert)
 			{
 				if(dbMatchPlayer.psk == null)
 				{

@@ -80,7 +80,7 @@ namespace CymeMex.Client.Database.Managers
             // column is already there.
             if (version == 1)
             {
-                var hasWonFirstGameColumn = true;
+                var hasAIDifficultyColumn = true;
                 try
                 {
                     var selectQuery = "SELECT playeraidifficulty FROM DBMatchPlayer";
@@ -89,10 +89,10 @@ namespace CymeMex.Client.Database.Managers
                 catch (SQLiteException ex)
                 {
                     LogHelper.LogWarning("exception: " + ex + " " + ex.InnerException);
-                    hasWonFirstGameColumn = false;
+                    hasAIDifficultyColumn = false;
                 }
 
-                if (!hasWonFirstGameColumn)
+                if (!hasAIDifficultyColumn)
                 {
                     var alterDatabaseQuery = "ALTER TABLE DBMatchPlayer ADD COLUMN playeraidifficulty INTEGER NOT NULL DEFAULT 0";
                     SQLDelegate.Execute(alterDatabaseQuery);
