@@ -217,15 +217,15 @@ namespace CymeMex.Webservice
         private void AllowRequest()
         {
             Type reflectedType = currentRequest.GetType();
-            var test = reflectedType.GetMethod("Send");
-            test.Invoke(currentRequest, null);
+            var sendMethod = reflectedType.GetMethod("Send");
+            sendMethod.Invoke(currentRequest, null);
         }
 
         private void RejectRequest()
         {
             Type reflectedType = currentRequest.GetType();
-            var test = reflectedType.GetMethod("FailOnNoInternetConnection");
-            test.Invoke(currentRequest, null);
+            var failMethod = reflectedType.GetMethod("FailOnNoInternetConnection");
+            failMethod.Invoke(currentRequest, null);
         }
 
         public void ReportTimeout()

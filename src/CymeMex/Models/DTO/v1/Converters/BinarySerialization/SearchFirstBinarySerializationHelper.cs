@@ -110,12 +110,12 @@ namespace CymeMex.Models.DTO.v1.Converters.BinarySerialization
                     }
                 }
 
-                var test = Type.GetType(fixedTypeName);
+                var fixedType = Type.GetType(fixedTypeName);
 
-                if (test != null)
+                if (fixedType != null)
                 {
-                    dict.Add(typeName, test);
-                    return test;
+                    dict.Add(typeName, fixedType);
+                    return fixedType;
                 }
             }
 
