@@ -39,9 +39,8 @@ namespace CymeMex.Models.v1
             targetFief = (IFief)((IPoliticsAction)ParentAction).PoliticsTarget;
             stolenCards = new List<ICard>();
 
-            foreach (var a in other.stolenCards)
+            foreach (var otherCard in other.stolenCards)
             {
-                var otherCard = a;
                 stolenCards.Add(targetFief.Properties.FirstOrDefault(x => x.GUID.Equals(otherCard.GUID)));
             }
         }

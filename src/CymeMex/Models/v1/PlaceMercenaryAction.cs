@@ -56,8 +56,7 @@ namespace CymeMex.Models.v1
 		/// </summary>
 		public override void PerformAction()
 		{
-			var card = TriggerCard;
-			ArmyLeader = new ArmyLeader(GUID+"_l", card, Match);
+			ArmyLeader = new ArmyLeader(GUID+"_l", TriggerCard, Match);
 			Actor.AddArmyLeader(ArmyLeader);
 			Actor.RemoveCard(TriggerCard);
 		}
