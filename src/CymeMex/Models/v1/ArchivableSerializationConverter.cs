@@ -82,7 +82,7 @@ namespace CymeMex.Models.v1 {
 			writer.Write((int) Format.Preferred);
 			
 			writer.WritePropertyName(DATA_PROPERTY_NAME);
-			writer.Write((string) ObjectToString(Version.Current, Format.Preferred, archive));
+			writer.Write(ObjectToString(Version.Current, Format.Preferred, archive));
 			
 			writer.WriteObjectEnd();
 		}

@@ -378,7 +378,7 @@ namespace CymeMex.Models.v1
 			List<IOrtusAction> actions = new List<IOrtusAction>();
 
 			if (CanPerformAction(match, actor, parentAction, isAttacker)) {
-				actions.Add((IOrtusAction)new MilitaryDamageAssignmentAction(match, actor, parentAction, isAttacker));
+				actions.Add(new MilitaryDamageAssignmentAction(match, actor, parentAction, isAttacker));
 			}
 			
 			return actions;

@@ -67,7 +67,7 @@ namespace CymeMex.Models.DTO.v1.Converters
             writer.WritePropertyName(FORMAT_PROPERTY_NAME);
             writer.Write((int)Format.Preferred);
             writer.WritePropertyName(DATA_PROPERTY_NAME);
-            writer.Write((string)ObjectToStrinng(Version.Current, Format.Preferred, value));
+            writer.Write(ObjectToStrinng(Version.Current, Format.Preferred, value));
             writer.WriteObjectEnd();
         }
 
