@@ -43,7 +43,7 @@ public class AlertMenuBehavior : MonoBehaviour
 		cachedPanel = this.gameObject.GetComponent<UIPanel>();
 		// One above the alert root's background panel depth of 2000, so the banner draws over the
 		// dimmed backdrop.
-		cachedPanel.depth = 2001;
+		cachedPanel.depth = (int)UIConstants.PanelDepths.AlertContent;
 		IsStarted = true;
 		CheckAndUpdateUI();
 	}
