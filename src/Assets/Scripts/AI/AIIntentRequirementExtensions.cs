@@ -390,8 +390,8 @@ namespace Assets.Scripts.AI
                     break;
                 case QuantifiableCategory.PotentialDefense:
                     // Counts every card in the force, leaders included, not hit points.
-                    var multiLord = IntentFactory.GetMilitaryForce(player, false, int.MaxValue, false);
-                    toReturn = multiLord.CardOriginPairs.Count;
+                    var defenseForce = IntentFactory.GetMilitaryForce(player, false, int.MaxValue, false);
+                    toReturn = defenseForce.CardOriginPairs.Count;
 
                     break;
                 case QuantifiableCategory.Property:

@@ -26,8 +26,8 @@ namespace Assets.Scripts.AI
                 var previousActions = SafeLinq.ToList(match.PreviousTurns);
                 // Walks turns newest first, so the first match is the most recent offender.
                 previousActions.Reverse();
-                const int ExnihiloPlayersAllowed = 4;
-                var reverseExnihiloPlayers = 0;
+                const int OwnTurnsToSearch = 4;
+                var ownTurnsSearched = 0;
                 foreach (var previousTurn in previousActions)
                 {
                     var oAction = previousTurn.MainAction;
@@ -38,7 +38,7 @@ namespace Assets.Scripts.AI
 
                     // Stops after four of the agent's own turns, limiting how far back revenge
                     // looks.
-                    if (reverseExnihiloPlayers == ExnihiloPlayersAllowed)
+                    if (ownTurnsSearched == OwnTurnsToSearch)
                     {
                         break;
                     }
@@ -46,7 +46,7 @@ namespace Assets.Scripts.AI
                     //if last action was by current player
                     if (oAction.Actor.Equals(agent))
                     {
-                        reverseExnihiloPlayers++;
+                        ownTurnsSearched++;
                     }
                     else if (oAction is IAttackAction && ((IAttackAction) oAction).TargetPlayer.Equals(agent))
                     {

@@ -194,19 +194,19 @@ namespace Assets.Scripts.AI
 
                 // Passing null as the second argument to GetCardToTower may return no card, which
                 // is why the null check follows.
-                var monk = GetCardToTower(match, null);
+                var cardToTower = GetCardToTower(match, null);
 
                 //If nothing, just tower a card
 
-                if (monk == null)
+                if (cardToTower == null)
                 {
                     // Falls back to the first card in hand; this is only reached because the
                     // requirement refuses the intent on an empty hand, so Hand[0] cannot be out of
                     // range here.
-                    monk = match.CurrentPlayer().Hand[0];
+                    cardToTower = match.CurrentPlayer().Hand[0];
                 }
 
-                ret.AddTower(monk);
+                ret.AddTower(cardToTower);
 
                 return ret;
             };

@@ -194,8 +194,8 @@ namespace Assets.Scripts.AI
                     {
                         var removed = possibleCards.FirstOrDefault(item => item.Card == fief.Lord);
                         possibleCards.Remove(removed);
-                        var splice = possibleCards.Count > 0 && possibleCards[0].Card.Type == CardType.King ? 1 : 0;
-                        possibleCards.Insert(splice, removed);
+                        var insertIndex = possibleCards.Count > 0 && possibleCards[0].Card.Type == CardType.King ? 1 : 0;
+                        possibleCards.Insert(insertIndex, removed);
                     }
                 }
 
@@ -273,25 +273,25 @@ namespace Assets.Scripts.AI
                 }
                 else if (attackAction.Type == ActionType.AttackSiege && player.Fiefs.Count == 1)
                 {
-                    var walk = possibleCards[0];
-                    if (potentialAiForce.CanAdd(walk.Card, walk.Origin))
+                    var firstPair = possibleCards[0];
+                    if (potentialAiForce.CanAdd(firstPair.Card, firstPair.Origin))
                     {
-                        potentialAiForce.Add(walk.Card, walk.Origin);
+                        potentialAiForce.Add(firstPair.Card, firstPair.Origin);
                     }
                 }
                 else
                 {
-                    var slash = possibleCards[0];
+                    var firstPair = possibleCards[0];
                     // Resigns rather than committing a card from hand as the lone defender.
-                    if (slash.Origin.Matches(GameLocation.Hand))
+                    if (firstPair.Origin.Matches(GameLocation.Hand))
                     {
                         return new ResignMilitaryBattleAction(match, match.CurrentPlayer(),
                             match.CurrentTurn().MainAction as IAttackAction);
                     }
                     if (
-                            potentialAiForce.CanAdd(slash.Card, slash.Origin))
+                            potentialAiForce.CanAdd(firstPair.Card, firstPair.Origin))
                     {
-                        potentialAiForce.Add(slash.Card, slash.Origin);
+                        potentialAiForce.Add(firstPair.Card, firstPair.Origin);
                     }
                 }
 
