@@ -81,16 +81,16 @@ public class BeadHolderBehavior : MovableBehavior, IBeadHolderBehavior {
     	int index = blackBeads.Count;
     	// The slot comes from the count before adding. Index 5 gives row 1, column 1; a 13th bead
     	// (row 3) throws.
-    	OrtusTransform ffdf = TransformForBeadRowAndColumn(index / 4, index % 4);
+    	OrtusTransform beadTransform = TransformForBeadRowAndColumn(index / 4, index % 4);
 
 		blackBeads.Add(bead);
 		bead.transform.parent = this.transform;
     			
 		if (totalDuration > 0) {
-			StartCoroutine(MoveBead(blackBeadHelper, bead, ffdf.Position, totalDuration, 2f));
+			StartCoroutine(MoveBead(blackBeadHelper, bead, beadTransform.Position, totalDuration, 2f));
 		}
 		else {
-			bead.transform.localPosition = ffdf.Position;
+			bead.transform.localPosition = beadTransform.Position;
 		}
 
 		// The white bead always follows the last black bead, so it slides one slot on.
@@ -266,10 +266,10 @@ public class BeadHolderBehavior : MovableBehavior, IBeadHolderBehavior {
 			throw new System.Exception("expected bead to be in row 1, 2, or 3");
 		}
 	
-		OrtusTransform ffdf = ArcPlacementHelper.OrtusTransformWithTransformAndArcLength(this.transform, origin, oppositeLength+distance);
+		OrtusTransform beadTransform = ArcPlacementHelper.OrtusTransformWithTransformAndArcLength(this.transform, origin, oppositeLength+distance);
 		// Beads in slots are drawn at half size.
-		ffdf.Scale = Vector3.one*.5f;
+		beadTransform.Scale = Vector3.one*.5f;
 	
-		return ffdf;
+		return beadTransform;
 	}
 }

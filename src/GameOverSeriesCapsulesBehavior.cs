@@ -35,19 +35,19 @@ public class GameOverSeriesCapsulesBehavior : MonoBehaviour
         }
 
         //put player with highest score first
-        var orderedDictionary = new List<IPlayer>(seriesPoints.Keys);
+        var orderedPlayers = new List<IPlayer>(seriesPoints.Keys);
         // Sorts by series score, highest first. List.Sort is not stable, so the order of tied
         // players is not fixed.
-        orderedDictionary.Sort((IPlayer x, IPlayer y) =>
+        orderedPlayers.Sort((IPlayer x, IPlayer y) =>
         {
             return seriesPoints[y].CompareTo(seriesPoints[x]);
         });
 
-        for (int i = 0; i < orderedDictionary.Count; i++)
+        for (int i = 0; i < orderedPlayers.Count; i++)
         {
             // The rank index picks the capsule slot, so the capsule arrays need at least as many
             // entries as there are players.
-            SetUpCapsule(orderedDictionary[i], seriesPoints[orderedDictionary[i]], i);
+            SetUpCapsule(orderedPlayers[i], seriesPoints[orderedPlayers[i]], i);
         }
 
         horizontalGrid.Reposition();

@@ -164,12 +164,12 @@ public class InformationalPanelBehavior : MonoBehaviour
     {
         get
         {
-            InformationalPanelBehavior pauseMenu = FindObjectOfType<InformationalPanelBehavior>();
-            if (pauseMenu == null)
+            InformationalPanelBehavior instance = FindObjectOfType<InformationalPanelBehavior>();
+            if (instance == null)
             {
-                pauseMenu = CreateInformationalPanel();
+                instance = CreateInformationalPanel();
             }
-            return pauseMenu;
+            return instance;
         }
     }
 

@@ -128,12 +128,12 @@ public class MainMenuLoaderBehavior : MonoBehaviour, IAuthenticationFlowDelgate
             failure.MappingResult.SubCode == 
             ServiceReturnCodeMinor.ClientServiceRedirection)
         {
-            ServiceReturnStatus<ClientRedirection> statuz =  
+            ServiceReturnStatus<ClientRedirection> redirectionStatus =  
                 failure.Request.Response.ConvertHTTPResponse<ClientRedirection>();
 
-            CymeMexSettings.Instance.CustomServerURL = statuz.Payload.URL;
+            CymeMexSettings.Instance.CustomServerURL = redirectionStatus.Payload.URL;
 
-            Debug.Log("Had to redirect to " + statuz.Payload.URL);
+            Debug.Log("Had to redirect to " + redirectionStatus.Payload.URL);
         }
     }
 

@@ -482,9 +482,9 @@ public class MatchmakingMenuBehavior : PanelControllerBehavior, IDeckSelectionDe
   private void GetLastSeasonStandings(int lastSeason, int currentSeason)
   {
     OrtusProgressHUD.Instance.ShowProgressHUD("Retrieving history");
-    LeaderboardPlacementSummary trymeout = new LeaderboardPlacementSummary();
-    trymeout.LeaderboardSeason = lastSeason;
-    ORHTTPRequest<LeaderboardPlacementSummary> request = HTTPRequestBuilder.GetPlacementSummaryForSeason(trymeout, CymeMexSettings.Instance.AuthToken, req => GetLastSeasonSuccess(req, lastSeason, currentSeason), req => GetLastSeasonFailure(req, lastSeason, currentSeason));
+    LeaderboardPlacementSummary placementSummary = new LeaderboardPlacementSummary();
+    placementSummary.LeaderboardSeason = lastSeason;
+    ORHTTPRequest<LeaderboardPlacementSummary> request = HTTPRequestBuilder.GetPlacementSummaryForSeason(placementSummary, CymeMexSettings.Instance.AuthToken, req => GetLastSeasonSuccess(req, lastSeason, currentSeason), req => GetLastSeasonFailure(req, lastSeason, currentSeason));
     InternetCheckerBehavior.Instance.QueueRequest(request);
   }
 

@@ -23,7 +23,7 @@ public class MulliganCardHolderBehavior : CardHolderBehavior
 			
 			float radius = 25f;
 			// Cards sit on an arc of radius 25 whose centre is 25 below topLeftPoint.
-			Vector3 divinePoint = topLeftPoint + Vector3.down * radius;
+			Vector3 arcCenter = topLeftPoint + Vector3.down * radius;
 			
 			for (int i = 0; i < numberOfCards; i++)
 			{
@@ -31,7 +31,7 @@ public class MulliganCardHolderBehavior : CardHolderBehavior
 				// 5.7°). Each card is tilted by that same angle.
 				float angle = cardPlacementHelper.XOffsetForCard(numberOfCards, i) / radius;
 				
-				Vector3 position = new Vector3(radius * Mathf.Sin(angle) + divinePoint.x, radius * Mathf.Cos(angle) + divinePoint.y, divinePoint.z);
+				Vector3 position = new Vector3(radius * Mathf.Sin(angle) + arcCenter.x, radius * Mathf.Cos(angle) + arcCenter.y, arcCenter.z);
 				Quaternion rotation = baseRotation * Quaternion.Euler(0f, angle * 180f / Mathf.PI, 0f);
 				transforms.Add(new OrtusTransform(position, rotation));
 			}

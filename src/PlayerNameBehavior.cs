@@ -135,11 +135,11 @@ public class PlayerNameBehavior : MonoBehaviour
         for (int i = 0; i < letters.Count; ++i)
         {
 			// OrtusTransform of arc placement
-			OrtusTransform orcTransform = ArcPlacementHelper.OrtusTransformWithTransformAndArcLength(transform, (faceAway) ? letterPositions[i] - centerOffset : centerOffset - letterPositions[i]);
+			OrtusTransform arcTransform = ArcPlacementHelper.OrtusTransformWithTransformAndArcLength(transform, (faceAway) ? letterPositions[i] - centerOffset : centerOffset - letterPositions[i]);
 
             // Reposition
-			letters[i].transform.localPosition = orcTransform.Position;
-			letters[i].transform.localRotation = orcTransform.Rotation;
+			letters[i].transform.localPosition = arcTransform.Position;
+			letters[i].transform.localRotation = arcTransform.Rotation;
 			// Tilts letters to lie flat; the extra half turn when not facing away flips them for
 			// the opposite viewer.
 			letters[i].transform.Rotate(Vector3.right, 90.0f);
@@ -152,9 +152,9 @@ public class PlayerNameBehavior : MonoBehaviour
         if (difficultyIcon != null)
         {
 			// Puts the icon 1.5 units past the word's start end, e.g. at -4.5 for a 6-unit word.
-			OrtusTransform orcTransform = ArcPlacementHelper.OrtusTransformWithTransformAndArcLength(transform, -wordWidth / 2 - 1.5f);
-            difficultyIcon.transform.localPosition = orcTransform.Position + Vector3.back * 0.5f;
-            difficultyIcon.transform.localRotation = orcTransform.Rotation;
+			OrtusTransform arcTransform = ArcPlacementHelper.OrtusTransformWithTransformAndArcLength(transform, -wordWidth / 2 - 1.5f);
+            difficultyIcon.transform.localPosition = arcTransform.Position + Vector3.back * 0.5f;
+            difficultyIcon.transform.localRotation = arcTransform.Rotation;
             difficultyIcon.transform.Rotate(Vector3.right, 90f);
             difficultyIcon.transform.Rotate(Vector3.forward, 180f);
         }

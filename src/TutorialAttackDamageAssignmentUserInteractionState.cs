@@ -26,9 +26,9 @@ public class TutorialAttackDamageAssignmentUserInteractionState : AttackDamageAs
 			// The scripted pairs are copied before the assignment is cleared, so the player
 			// re-enters them by clicking.
 			mandatoryAssignment = new Dictionary<ICard, int>();
-			foreach (KeyValuePair<ICard,int> component in activeAction.DamageAssignment.AssignmentPairs) 
+			foreach (KeyValuePair<ICard,int> assignmentPair in activeAction.DamageAssignment.AssignmentPairs) 
 			{
-				mandatoryAssignment.Add (component.Key, component.Value);
+				mandatoryAssignment.Add (assignmentPair.Key, assignmentPair.Value);
 			}
 			activeAction.DamageAssignment.ClearAssignedDamage();
 		}
