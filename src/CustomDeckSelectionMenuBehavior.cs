@@ -55,7 +55,7 @@ public class CustomDeckSelectionMenuBehavior : DeckMenuBehavior, IOrtusTableBeha
 		deckTable.ReloadData(true);
 	}
 
-	//+++ DeckListRowWidgeWhackedMouse Event Callbacks +++//
+	//+++ DeckListRowWidgetBehavior Event Callbacks +++//
 	public int NumberOfRowsInTable(OrtusTableBehavior tableView)
 	{
 		return decksToDisplay.Count;
@@ -84,7 +84,7 @@ public class CustomDeckSelectionMenuBehavior : DeckMenuBehavior, IOrtusTableBeha
 		PlayButtonPressSound();
 		DeckPreviewPanelBehavior.ShowDeckPreviewPanel(behavior.Deck);
 	}
-	//--- DeckListRowWidgeWhackedMouse Event Callbacks ---//
+	//--- DeckListRowWidgetBehavior Event Callbacks ---//
 
 	//+++ PanelController Stuff +++//
 	public override void DidPressAndroidBackButton()
