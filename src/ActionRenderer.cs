@@ -793,7 +793,7 @@ public partial class ActionRenderer
 
         FiniteDeckBehavior playerDeckBehavior = actorBehavior.PlayerDeckBehavior;
 
-        DiscardPileCollectionBehavior discardPileBehavior = (DiscardPileCollectionBehavior)actorBehavior.DiscardPileBehavior;
+        DiscardPileCollectionBehavior discardPileBehavior = actorBehavior.DiscardPileBehavior;
         // Saved so the discard pile can be moved back after it has been flipped onto the deck.
         OrtusTransform originalDiscardTransform = discardPileBehavior.OrtusTransform();
         // Snapshot of the discard pile taken before the trigger and prince cards arrive. Both are
@@ -969,7 +969,7 @@ public partial class ActionRenderer
 
                     animationActionList.Add(new AnimationAction(0.192f, 0, delegate (float duration)
                     {
-                        CardLabelBehavior cardLabel = (CardLabelBehavior) cardBehavior.AddChildBehaviorWithResourceName<CardLabelBehavior>("Prefabs/Tutorial/CardLabel");
+                        CardLabelBehavior cardLabel = cardBehavior.AddChildBehaviorWithResourceName<CardLabelBehavior>("Prefabs/Tutorial/CardLabel");
                         cardLabel.SetUp(CymeMex.Utilities.Shared.StringValues.GetStringForCardType(action.DrawnCard.Type));
                         cardLabel.FadeIn();
                     }));
@@ -1778,7 +1778,7 @@ public partial class ActionRenderer
                 // Snapshot of the cards shown in the mulligan holder. These are the cards that go
                 // through discard back into the deck.
                 var handCards = new System.Collections.Generic.List<ICard>(CameraBehavior.Instance.mulliganCardHolder.AllCards);
-                DiscardPileCollectionBehavior discardPileBehavior = (DiscardPileCollectionBehavior)actualActorBehavior.DiscardPileBehavior;
+                DiscardPileCollectionBehavior discardPileBehavior = actualActorBehavior.DiscardPileBehavior;
                 OrtusTransform originalDiscardTransform = discardPileBehavior.OrtusTransform();
 
                 innerAnimationActionList.AddRange(new UntimedAnimationAction[] {
@@ -2134,7 +2134,7 @@ public partial class ActionRenderer
 
         DeckBehavior deckBehavior = (DeckBehavior)ModelBehaviorMapper.Instance.GetBehaviorForModel(match.SharedJoustDeck);
 
-        IJoustObject jModel = (IJoustObject)parentAction.JoustModel;
+        IJoustObject jModel = parentAction.JoustModel;
         var jModelJoustingPlayers = jModel.JoustingPlayers;
 
         // True when any living player's tilter came from hand. Those hands are turned face up

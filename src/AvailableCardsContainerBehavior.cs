@@ -103,7 +103,7 @@ public class AvailableCardsContainerBehavior : MovableBehavior
             // Lays types out in columns of five, top to bottom; for example, index 7 goes to
             // column 1 and row 2.
             var row = 4 - (cardTypeIndex % 5);
-            var posx = ((int)(cardTypeIndex / 5)) * (UIConstants.DECKBUILDER_CARD_SIZE.x + 1);
+            var posx = (cardTypeIndex / 5) * (UIConstants.DECKBUILDER_CARD_SIZE.x + 1);
             var posy = 0;
             var posz = -row * (UIConstants.DECKBUILDER_CARD_SIZE.z + 1);
 

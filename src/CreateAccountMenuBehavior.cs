@@ -157,7 +157,7 @@ public class CreateAccountMenuBehavior : PanelControllerBehavior
 	{
 		PlayButtonPressSound();
 
-		GameObject loginPanel = (GameObject)RootBehavior.AttachedObject.AddChild("MainMenuPrefabs/LogInMenuPanel");
+		GameObject loginPanel = RootBehavior.AttachedObject.AddChild("MainMenuPrefabs/LogInMenuPanel");
 		LogInMenuBehavior logInBehavior = (LogInMenuBehavior)loginPanel.GetComponent<PanelControllerBehavior>();
 		logInBehavior.Delegate = Delegate;
 		RootBehavior.ReplaceTopPanelController(logInBehavior, PanelControllerTransitionType.Left);

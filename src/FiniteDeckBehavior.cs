@@ -243,7 +243,7 @@ public class FiniteDeckBehavior : CardHolderBehavior, IDeckBehavior
     /// added face down at the deck origin.
     /// </summary>
     public void SetupMissingCards() {
-        IFiniteDeck cDeck = deckModel as IFiniteDeck;
+        IFiniteDeck cDeck = deckModel;
         
         List<ICard> cRemainingCards = new List<ICard>();
         if(cDeck.NumberOfCardsRemaining() < UIConstants.MAX_VISIBLE_PLAYER_DECK_CARDS) {
@@ -439,7 +439,7 @@ public class FiniteDeckBehavior : CardHolderBehavior, IDeckBehavior
                 // Draw order is assigned while cards are popped. Later cards get the higher
                 // numbers, sortOrderBase - 1 down to sortOrderBase - total, and so they overlap by
                 // their landing order.
-                cardBehav.SetDrawOrder( (int)((int)sortOrderBase - ( cardsLeft.Count + cardsRight.Count ) - 1) );
+                cardBehav.SetDrawOrder( sortOrderBase - ( cardsLeft.Count + cardsRight.Count ) - 1 );
                 cardsMain.Add(poppedCard);
             }
         }

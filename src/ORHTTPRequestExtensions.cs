@@ -177,7 +177,7 @@ public static class ORHTTPRequestExtensions
 		{
 			outcomeType = RequestOutcomeType.MatchNotFound;
 		}
-		else if((ServiceReturnCodeMajor)request.MappingResult.Code == ServiceReturnCodeMajor.OK)
+		else if(request.MappingResult.Code == ServiceReturnCodeMajor.OK)
 		{
 			outcomeType = RequestOutcomeType.Success;
 		}

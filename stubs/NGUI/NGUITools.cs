@@ -7,7 +7,7 @@ public static class NGUITools
 	// Instantiates the prefab under the parent with a reset local transform and the parent's layer; also called as go.AddChild(prefab).
 	public static GameObject AddChild(this GameObject parent, GameObject prefab)
 	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		go.name = prefab.name;
 		if (parent != null)
 		{
