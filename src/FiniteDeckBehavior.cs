@@ -243,14 +243,12 @@ public class FiniteDeckBehavior : CardHolderBehavior, IDeckBehavior
     /// added face down at the deck origin.
     /// </summary>
     public void SetupMissingCards() {
-        IFiniteDeck cDeck = deckModel;
-        
         List<ICard> cRemainingCards = new List<ICard>();
-        if(cDeck.NumberOfCardsRemaining() < UIConstants.MAX_VISIBLE_PLAYER_DECK_CARDS) {
-            cRemainingCards.AddRange(cDeck.Cards);
+        if(deckModel.NumberOfCardsRemaining() < UIConstants.MAX_VISIBLE_PLAYER_DECK_CARDS) {
+            cRemainingCards.AddRange(deckModel.Cards);
         } else {
             for(int index = 0; index < UIConstants.MAX_VISIBLE_PLAYER_DECK_CARDS; index++) {
-                cRemainingCards.Add(cDeck.Cards[index]);
+                cRemainingCards.Add(deckModel.Cards[index]);
             }
         }
         

@@ -33,8 +33,7 @@ public class PlayerHandLayoutDelegate : IHandLayoutDelegate
             // The tilt grows with the offset: a card 2 units from centre turns 10 degrees about y.
             Quaternion rotation = lineUpStraight ? Quaternion.identity : Quaternion.Euler(0f, xOffset * 5f, 0f);
             Vector3 position = new Vector3(xOffset, 0f, 0f);
-            var rotation2 = rotation;
-            OrtusTransform transform = new OrtusTransform(position, rotation2);
+            OrtusTransform transform = new OrtusTransform(position, rotation);
             positions.Add(transform);
         }
         return positions;

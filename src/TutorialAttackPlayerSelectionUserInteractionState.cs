@@ -56,8 +56,7 @@ public class TutorialAttackPlayerSelectionUserInteractionState : AttackPlayerSel
 			if (behavior.Context is IPlayer)
 			{
 				// If we still only have one option, set the active list to the players attack actions to target his fiefs
-				List<IOrtusAction> playerAttackActions = allPossibleAttacks;
-				this.Context.CurrentState = new TutorialAttackTargetSelectionUserInteractionState(this.Context, allPossibleAttacks, playerAttackActions);
+				this.Context.CurrentState = new TutorialAttackTargetSelectionUserInteractionState(this.Context, allPossibleAttacks, allPossibleAttacks);
 			}
 			else
 			{
