@@ -78,7 +78,7 @@ public class ArmyLeaderBehavior : PlayerCardCollectionBehavior
 	{
 		int cardIndex = OrderedCards().IndexOf(card);
 		// Later cards in the order get lower values, so index 0 gets -600 and index 2 gets -602.
-		return (GameConstants.DrawOrder)(-600 - cardIndex);
+		return (GameConstants.DrawOrder)((int)GameConstants.DrawOrder.KingMercRow - cardIndex);
 	}
 
 	private System.Collections.Generic.List<ICard> OrderedCards()

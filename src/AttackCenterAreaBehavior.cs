@@ -276,7 +276,7 @@ public partial class AttackCenterAreaBehavior : CenterAreaBehavior
 
         // Earlier cards in a row get a higher draw order, e.g. index 0 gives 50 and index 3 gives
         // 47.
-        return (GameConstants.DrawOrder)(50 - rank);
+        return (GameConstants.DrawOrder)((int)GameConstants.DrawOrder.CenterArea - rank);
     }
 
     public override OrtusTransform OrtusTransformForCard(ICard card)
@@ -363,9 +363,9 @@ public partial class AttackCenterAreaBehavior : CenterAreaBehavior
             return CardDepthForTemporarySpoil(card);
         } else if (AttackAction.Spoils.Contains(card)) {
             // Spoils count upward from 50, so later spoils draw above earlier ones.
-            return (GameConstants.DrawOrder)(50 + AttackAction.Spoils.IndexOf(card));
+            return (GameConstants.DrawOrder)((int)GameConstants.DrawOrder.CenterArea + AttackAction.Spoils.IndexOf(card));
         } else if (AttackAction.RansomSpoils.Contains(card)) {
-            return (GameConstants.DrawOrder)(50 + AttackAction.RansomSpoils.IndexOf(card));
+            return (GameConstants.DrawOrder)((int)GameConstants.DrawOrder.CenterArea + AttackAction.RansomSpoils.IndexOf(card));
         }
         return GameConstants.DrawOrder.CenterArea;
     }
@@ -401,7 +401,7 @@ public partial class AttackCenterAreaBehavior : CenterAreaBehavior
         int index = rowOne.IndexOf(lord);
         // Spacing by three per index leaves room below each lord; a lord not in row one gives
         // index -1 and order 53.
-        return (GameConstants.DrawOrder)(50 - index * 3);
+        return (GameConstants.DrawOrder)((int)GameConstants.DrawOrder.CenterArea - index * 3);
     }
     
     /// <summary>

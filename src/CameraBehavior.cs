@@ -293,7 +293,7 @@ public class CameraBehavior : CardHolderBehavior, ICameraBehavior
     {
         int index = AllCards.IndexOf(card);
         // Later cards get a lower draw order value, starting at 120 for the first card.
-        return (GameConstants.DrawOrder)(120 - index);
+        return (GameConstants.DrawOrder)((int)GameConstants.DrawOrder.ShownToCamera - index);
     }
 
     public void RemoveAllCards(float duration)

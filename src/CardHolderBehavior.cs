@@ -93,7 +93,7 @@ public abstract class CardHolderBehavior : MovableBehavior, ICardHolderBehavior
 				this.allCardBehaviors.Add(cardBehavior);
 			}
 			
-			cardBehavior.SetDrawOrder(75+current);
+			cardBehavior.SetDrawOrder((int)GameConstants.DrawOrder.Transitioning+current);
 			--current;
 		}
 		

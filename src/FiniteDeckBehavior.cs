@@ -70,7 +70,7 @@ public class FiniteDeckBehavior : CardHolderBehavior, IDeckBehavior
         cardsRight = new List<Transform>();
 
         // Deck cards sort far below the default range, behind cards elsewhere on the table.
-        sortOrderBase = -300;
+        sortOrderBase = (int)GameConstants.DrawOrder.PlayerDeck;
     }
     
     private void Start() {

@@ -101,10 +101,10 @@ public class InformationalPanelBehavior : MonoBehaviour
         targetPosition = transform.position + offset;
         targetRotation = transform.rotation * Quaternion.Euler(-90f, 0f, 0f);
         targetScale = Vector3.one * 0.573f;
-        targetDepth = 120;
+        targetDepth = (int)GameConstants.DrawOrder.ShownToCamera;
         // Depth is raised before the flight so the card draws on top while it moves.
         // MoveCardToOrigin restores its depth only when the move ends.
-        card.SetDrawOrder(120);
+        card.SetDrawOrder((int)GameConstants.DrawOrder.ShownToCamera);
         StartCoroutine("MoveCardToTarget", card);
     }
 

@@ -52,7 +52,7 @@ public class MulliganCardHolderBehavior : CardHolderBehavior
 	{
 		int idx = AllCards.IndexOf(card);
 		// Earlier cards draw on top: the first card gets 120, the next 119, and so on.
-		return (GameConstants.DrawOrder)(120 - idx);
+		return (GameConstants.DrawOrder)((int)GameConstants.DrawOrder.ShownToCamera - idx);
 	}
 	
 	public void RemoveAllCards(float duration)

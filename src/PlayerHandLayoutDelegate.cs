@@ -50,7 +50,7 @@ public class PlayerHandLayoutDelegate : IHandLayoutDelegate
             ICard card = cards[idx];
             if (isFaceUp)
             {
-                depths.Add((GameConstants.DrawOrder)(90 - idx)); //Always on top
+                depths.Add((GameConstants.DrawOrder)((int)GameConstants.DrawOrder.DisplayedHand - idx)); //Always on top
             }
             else
             {
