@@ -1715,7 +1715,7 @@ public partial class ActionRenderer
                         new UntimedAnimationAction(delegate (float duration) {
                             MasterAudio.PlaySound3DAtVector3("cardSlide", CameraBehavior.Instance.OrtusTransformForPlayer(player).Position);
                         }),
-                        new UntimedAnimationAction(0.2f + (0.02f * (5 - 1 - j)), delegate(float duration) {
+                        new UntimedAnimationAction(0.2f + (0.02f * (ModelConstants.NUM_STARTING_CARDS - 1 - j)), delegate(float duration) {
                             playerBehavior.AddCardsToHand(new System.Collections.Generic.List<ICard>() { card }, duration);
                         })});
                 }
@@ -1735,7 +1735,7 @@ public partial class ActionRenderer
                         new UntimedAnimationAction(delegate (float duration) {
                             MasterAudio.PlaySound3DAtVector3("cardSlide", CameraBehavior.Instance.OrtusTransformForPlayer(player).Position);
                         }),
-                        new UntimedAnimationAction(0.25f + (0.04f * (5 - 1 - j)), delegate(float duration) {
+                        new UntimedAnimationAction(0.25f + (0.04f * (ModelConstants.NUM_STARTING_CARDS - 1 - j)), delegate(float duration) {
                             CameraBehavior.Instance.AddMulliganCard(card, duration);
                         }),
                     });
@@ -1832,7 +1832,7 @@ public partial class ActionRenderer
                         new UntimedAnimationAction(delegate (float duration) {
                             MasterAudio.PlaySound3DAtVector3("cardSlide", CameraBehavior.Instance.OrtusTransformForPlayer(action.Actor).Position);
                         }),
-                        new UntimedAnimationAction(0.25f + (0.04f * (5 - 1 - j)), delegate(float duration) {
+                        new UntimedAnimationAction(0.25f + (0.04f * (ModelConstants.NUM_STARTING_CARDS - 1 - j)), delegate(float duration) {
                             CameraBehavior.Instance.AddMulliganCard(newCard, duration);
                         }),
                     });
@@ -1885,7 +1885,7 @@ public partial class ActionRenderer
                         new UntimedAnimationAction(delegate (float duration) {
                             MasterAudio.PlaySound3DAtVector3("cardSlide", CameraBehavior.Instance.OrtusTransformForPlayer(action.Actor).Position);
                         }),
-                        new UntimedAnimationAction(0.2f + (0.04f * (5 - 1 - j)), delegate(float duration) {
+                        new UntimedAnimationAction(0.2f + (0.04f * (ModelConstants.NUM_STARTING_CARDS - 1 - j)), delegate(float duration) {
                             actualActorBehavior.HandBehavior.AddCard(newCard, duration, true);
                         }),
                     });

@@ -283,7 +283,7 @@ public static class DeckExtension
 
 		// Only a 24-card deck gets a second pass that splits larger leftover groups to finish rows
 		// of six.
-		if (cards.Count == 24)
+		if (cards.Count == ModelConstants.NUM_CARDS_IN_FINITE_DECK)
 		{
 			for (int i = 0; i < cardsByType.Count; ++i)
 			{
