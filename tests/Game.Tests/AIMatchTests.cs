@@ -37,7 +37,7 @@ namespace Game.Tests
 
         /// <summary>
         /// The host entry as InitializeOfflineMatch makes it for a logged-out player (that member
-        /// reads the local settings, not in the build yet), then one computer entry per difficulty.
+        /// reads the local settings), then one computer entry per difficulty.
         /// </summary>
         internal static AuthoritativeMatch OfflineLobby(params AIDifficultyMode[] difficulties)
         {
