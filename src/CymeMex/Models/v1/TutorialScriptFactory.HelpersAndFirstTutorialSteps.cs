@@ -276,13 +276,13 @@ namespace CymeMex.Models.v1
 
             internal IOrtusAction humanAddsLand(IMatch match)
             {
-                var landCard9087 = humanPlayer.Hand.FirstCardOfType(CardType.Land);
-                var landFief9087 = humanPlayer.Fiefs[0];
+                var landCard = humanPlayer.Hand.FirstCardOfType(CardType.Land);
+                var landFief = humanPlayer.Fiefs[0];
                 var armyCards = new List<ICard>();
                 // Sets the army card given for the Land to a Knight rather than a chance draw, so
                 // the attack later has the Knight it counts on.
                 armyCards.Add(new Card(CardType.ArmyKnight));
-                return new TutorialAddLandAction(match, humanPlayer, landCard9087, landFief9087, armyCards);
+                return new TutorialAddLandAction(match, humanPlayer, landCard, landFief, armyCards);
             }
 
             internal IOrtusAction suggestLandTower(IMatch match)
@@ -323,13 +323,13 @@ namespace CymeMex.Models.v1
 
             internal IOrtusAction aiAddsFirstLand(IMatch match)
             {
-                var landCard9187 = aiPlayer.Hand.FirstCardOfType(CardType.Land);
-                var landFief9187 = aiPlayer.Fiefs[0];
+                var landCard = aiPlayer.Hand.FirstCardOfType(CardType.Land);
+                var landFief = aiPlayer.Fiefs[0];
                 var armyCards = new List<ICard>();
                 // The defender always gets Infantry, giving it the two army cards the damage
                 // lesson expects.
                 armyCards.Add(new Card(CardType.ArmyInfantry));
-                return new TutorialAddLandAction(match, aiPlayer, landCard9187, landFief9187, armyCards);
+                return new TutorialAddLandAction(match, aiPlayer, landCard, landFief, armyCards);
             }
 
             internal IOrtusAction aiEndTurnAfterFirstLand(IMatch match)
@@ -370,11 +370,11 @@ namespace CymeMex.Models.v1
 
             internal IOrtusAction aiAddsSecondLand(IMatch match)
             {
-                var landCard9087 = aiPlayer.Hand.FirstCardOfType(CardType.Land);
-                var landFief9087 = aiPlayer.Fiefs[0];
+                var landCard = aiPlayer.Hand.FirstCardOfType(CardType.Land);
+                var landFief = aiPlayer.Fiefs[0];
                 var armyCards = new List<ICard>();
                 armyCards.Add(new Card(CardType.ArmyInfantry)); 
-                return new TutorialAddLandAction(match, aiPlayer, landCard9087, landFief9087, armyCards);
+                return new TutorialAddLandAction(match, aiPlayer, landCard, landFief, armyCards);
             }
 
             internal IOrtusAction aiBuildsFirstPalaceTower(IMatch match)
@@ -674,11 +674,11 @@ namespace CymeMex.Models.v1
 
             internal IOrtusAction aiAddsThirdLand(IMatch match)
             {
-                var landCard9087 = aiPlayer.Hand.FirstCardOfType(CardType.Land);
-                var landFief9087 = aiPlayer.Fiefs[0];
+                var landCard = aiPlayer.Hand.FirstCardOfType(CardType.Land);
+                var landFief = aiPlayer.Fiefs[0];
                 var armyCards = new List<ICard>();
                 armyCards.Add(new Card(CardType.ArmyInfantry));
-                return new TutorialAddLandAction(match, aiPlayer, landCard9087, landFief9087, armyCards);
+                return new TutorialAddLandAction(match, aiPlayer, landCard, landFief, armyCards);
             }
 
             internal IOrtusAction aiBuildsThirdPalaceTower(IMatch match)
