@@ -180,11 +180,11 @@ using Assets.Scripts.AI;
 				int currentBannerCount = SafeLinq.Count(currentPlayer.Hand, item => item.Type == CardType.Banner);
 				int bannerCountInPlay = currentPlayer.BannersContainer.BannerCards.Count;
 				int targetBannerCount = GetMostBannerCountByNonCurrentPlayer();
-				var friendlyFire = GetIfHasOneAndLastBannerInHand(match.CurrentPlayer());
+				var willBeTied = GetIfHasOneAndLastBannerInHand(match.CurrentPlayer());
 				// The blocking play needs the player's hand and played banners together within one
 				// of the leader, fewer banners in play than the leader, and not the last banner in
 				// hand.
-				return currentBannerCount + bannerCountInPlay >= targetBannerCount - 1 && !friendlyFire && bannerCountInPlay < targetBannerCount && PlayBannerAction.CanPerformAction(match, currentPlayer, intentParam.GetCurrentPlayerCardInHand(CardType.Banner));
+				return currentBannerCount + bannerCountInPlay >= targetBannerCount - 1 && !willBeTied && bannerCountInPlay < targetBannerCount && PlayBannerAction.CanPerformAction(match, currentPlayer, intentParam.GetCurrentPlayerCardInHand(CardType.Banner));
 			};
 		}
 
