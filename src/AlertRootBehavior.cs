@@ -20,7 +20,7 @@ public class AlertRootBehavior : MonoBehaviour
     public void Start()
     {
         // Backdrop at 2000 so the alert panel at 2001 draws above it.
-        backgroundPanel.depth = 2000;
+        backgroundPanel.depth = (int)UIConstants.PanelDepths.AlertBlocking;
     }
 
     public static AlertRootBehavior Instance
