@@ -238,8 +238,8 @@ public class AccountMenuBehavior : PanelControllerBehavior, IUpgradeFlowDelegate
 		connectionFailures = 0;
 
 		UserMatchStatistics serverStats = request.MappingResult.Payload;
-		// The server result is stored before localStats is read, so localStats here is the same
-		// object as serverStats.
+		// The server result is stored before localStats is read; the setter keeps the greater
+		// offline counts, so localStats holds this device's offline counts where they are higher.
 		CymeMexSettings.Instance.LoggedInPlayerStats = serverStats;
 
 		UserMatchStatistics localStats = CymeMexSettings.Instance.LoggedInPlayerStats;

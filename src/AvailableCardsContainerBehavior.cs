@@ -47,8 +47,8 @@ public class AvailableCardsContainerBehavior : MovableBehavior
         {
             for (var i = 0; i < MaxCardsPerStack; i++)
             {
-                // For each type, the first AddCard only creates the empty stack and the other five
-                // add cards, so each stack starts with five cards.
+                // For each type, the first AddCard creates the stack, which makes one card of its
+                // own, and the other five add cards, so each stack starts with six cards.
                 this.AddCard(new Card(cardType, allColorDeck), 0f);
             }
         }
@@ -91,8 +91,8 @@ public class AvailableCardsContainerBehavior : MovableBehavior
         DeckBuilderStackBehavior stack;
         this.allStacks.TryGetValue(card.Type, out stack);
 
-        // A missing stack is created, but the card passed in is not added to it, and the callback
-        // is never called.
+        // A missing stack is created with one new card of its type; the card passed in is not
+        // added to it, and the callback is never called.
         if (stack == null)
         {
             stack = new GameObject {
