@@ -36,7 +36,7 @@ namespace Server
 			server.Post("Friends/Remove", GameServer.LoggedIn((call, account) => Remove(server, call, account)));
 			server.Post("Friends/Block", GameServer.LoggedIn((call, account) => Block(server, call, account)));
 
-			// No matches are kept on this server yet, so no player has recent opponents.
+			// Recent opponents are not kept, so every player has none (as the README says).
 			server.Get("Accounts/RecentOpponents", GameServer.LoggedIn((call, account) => Reply.Ok(new JsonArray())));
 
 			server.Post("PlayerStatus/SetPlayerStatus", GameServer.LoggedIn((call, account) => {
