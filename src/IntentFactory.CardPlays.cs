@@ -473,7 +473,7 @@ public abstract partial class IntentFactory
                 return false;
 
             var cardTypesNotToTower = new List<CardType>{CardType.Treachery, CardType.Castle};
-            // A Banner may be towered only while a banner play is the turn's main action.
+            // While a banner play is the turn's main action, a Banner is not towered either.
             if (match.CurrentTurn().MainAction != null && match.CurrentTurn().MainAction is PlayBannerAction)
                 cardTypesNotToTower.Add(CardType.Banner);
             var cardToTower = GetCardToTower(match, cardTypesNotToTower);
