@@ -46,7 +46,8 @@ namespace CymeMex.Client.Database.Managers
         {
             // True when no notice exists for this recipient and match, which selects insert; at
             // most one notice per pair is kept this way.
-            var isInsert = (GetByUserAndMatch(dbMatchMessage.topsk, dbMatchMessage.matchpsk) == null);
+            var previousDBMatchMessage = GetByUserAndMatch(dbMatchMessage.topsk, dbMatchMessage.matchpsk);
+            var isInsert = (previousDBMatchMessage == null);
 			if(isInsert)
 			{
 				if(dbMatchMessage.psk == null)
@@ -67,7 +68,7 @@ namespace CymeMex.Client.Database.Managers
 				// fresh psk replaces the old key; a notice without a psk keeps the old key.
 				if(dbMatchMessage.psk == null)
 				{
-					dbMatchMessage.psk = GetByUserAndMatch(dbMatchMessage.topsk, dbMatchMessage.matchpsk).psk;
+					dbMatchMessage.psk = previousDBMatchMessage.psk;
 				}
 				SQLDelegate.Execute("UPDATE DBMatchMessage SET psk=?,created=?,frompsk=? WHERE topsk= ? AND matchpsk= ?", dbMatchMessage.psk, dbMatchMessage.created, dbMatchMessage.frompsk, dbMatchMessage.topsk, dbMatchMessage.matchpsk);
 			}
