@@ -101,7 +101,8 @@ namespace CymeMex.Models.v1
             encodedData = new Dictionary<string, object>();
             decodedObjectMapping = new Dictionary<string, object>();
             decodingStack = new Stack<string>();
-            referenceIds = new Dictionary<object, string>(new ReferenceComparer());
+            // Only the root hands out reference ids; a child forwards to it.
+            referenceIds = parent == null ? new Dictionary<object, string>(new ReferenceComparer()) : null;
         }
 
         private sealed class ReferenceComparer : IEqualityComparer<object>
