@@ -40,8 +40,8 @@ namespace CymeMex.Client.Database.Managers
 
         public void Save(DBMatch dbMatch)
         {
-            // The flag is true when no row exists yet, so it selects the insert
-            // branch; a null psk also finds nothing and lands there.
+            // The flag is true when no row exists yet, so it selects the insert branch; a null psk
+            // also finds nothing and lands there.
             var isInsert = (GetBySurrogateKey(dbMatch.psk) == null);
 			if(isInsert)
 			{
