@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
+using CymeMex.Models.DTO.v1.Converters.BinarySerialization;
 using CymeMex.Models.DTO.v1;
 using CymeMex.Models.JsonCompat;
 using CymeMex.Models.v1;
@@ -41,6 +43,18 @@ namespace Game.Tests
 			Assert.Equal(24, back.PlayerMatchEntries[0].Deck.NumberOfCardsRemaining());
 			Assert.Null(back.PlayerMatchEntries[1].Deck);
 			Assert.Equal(ArchiveTests.Fingerprint(match), ArchiveTests.Fingerprint(back.Match));
+		}
+
+		[Fact]
+		public void ADeckSentInTheBinaryFormatIsReadAndAnyOtherTypeInItRefused()
+		{
+			Func<object, string> entry = value => "{\"##type\":\"PlayerMatchEntry\",\"deck\":{\"v\":1,\"f\":1,\"d\":\""
+				+ Convert.ToBase64String(SearchFirstBinarySerializationHelper.SerializeInMemory(value)) + "\"}}";
+
+			PlayerMatchEntry back = JsonMapper.ToObject<PlayerMatchEntry>(entry(ModelArchive.ArchiveModelObject(MatchPlayer.MixedDeck())));
+
+			Assert.Equal(24, back.Deck.NumberOfCardsRemaining());
+			Assert.Throws<SerializationException>(() => JsonMapper.ToObject<PlayerMatchEntry>(entry(new Version(1, 3))));
 		}
 
 		[Fact]

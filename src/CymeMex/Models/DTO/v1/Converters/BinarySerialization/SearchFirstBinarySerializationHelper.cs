@@ -112,7 +112,7 @@ namespace CymeMex.Models.DTO.v1.Converters.BinarySerialization
 
                 var fixedType = Type.GetType(fixedTypeName);
 
-                if (fixedType != null)
+                if (fixedType != null && IsAllowed(fixedType))
                 {
                     dict.Add(typeName, fixedType);
                     return fixedType;
@@ -120,7 +120,7 @@ namespace CymeMex.Models.DTO.v1.Converters.BinarySerialization
             }
 
             Type t = Type.GetType(typeName);
-            if (t != null)
+            if (t != null && IsAllowed(t))
             {
                 dict.Add(typeName, t);
                 return t;
@@ -129,13 +129,33 @@ namespace CymeMex.Models.DTO.v1.Converters.BinarySerialization
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 t = assembly.GetType(typeName);
-                if (t != null)
+                if (t != null && IsAllowed(t))
                 {
                     dict.Add(typeName, t);
                     return t;
                 }
             }
-            return null;
+            // The bytes come from other machines: a type that is neither the game's own nor a plain
+            // value or collection of them is refused, as returning null lets the formatter load it itself.
+            throw new SerializationException("Type not allowed: " + typeName);
+        }
+
+        private static bool IsAllowed(Type t)
+        {
+            if (t.IsArray)
+            {
+                return IsAllowed(t.GetElementType());
+            }
+            foreach (Type argument in t.GetGenericArguments())
+            {
+                if (!IsAllowed(argument))
+                {
+                    return false;
+                }
+            }
+            return t.Assembly == typeof(SearchFirstBinder).Assembly || t.IsPrimitive || t.IsEnum
+                || t == typeof(string) || t == typeof(object) || t == typeof(decimal) || t == typeof(DateTime)
+                || t.Namespace == "System.Collections.Generic";
         }
     }
 }
