@@ -51,6 +51,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARiggedArmyIntrigueMovesTheRiggedArmyCardToTheWinner()
+        {
+            IntrigueAction intrigue = MatchPlayer.PlayUntil<IntrigueAction>(a => a.Type == ActionType.IntrigueArmy && a.TargetPlayer.ArmyHand.Any(x => x.Type == CardType.ArmyInfantry)
+                && a.Match.CurrentTurn().CurrentTurnState == TurnState.PoliticsWaitingForCounter);
+            int targetArmy = intrigue.TargetPlayer.ArmyHand.Count, actorArmy = intrigue.Actor.ArmyHand.Count;
+
+            intrigue.Match.CommitAction(new TutorialResignPoliticsBattleAction(intrigue.Match, intrigue.Match.CurrentPlayer(), intrigue, new List<CardType> { CardType.ArmyInfantry }));
+
+            Assert.Equal(targetArmy - 1, intrigue.TargetPlayer.ArmyHand.Count);
+            Assert.Equal(actorArmy + 1, intrigue.Actor.ArmyHand.Count);
+        }
+
+        [Fact]
         public void AScriptedMatchInProgressIsSavedAndLoaded()
         {
             AuthoritativeMatch authMatch = TutorialScriptFactory.ElredorSecondTutorial();

@@ -87,7 +87,7 @@ namespace CymeMex.Models.v1 {
 			foreach(CardType riggedCardType in riggedPoliticsCardTypes)
 			{
 				//get the card to transfer
-				ICard cardToTransfer = TargetPlayer.Hand.FirstOrDefault(x=> x.Type == riggedCardType);
+				ICard cardToTransfer = TargetPlayer.ArmyHand.FirstOrDefault(x=> x.Type == riggedCardType);
 
 				// add it to spoils
 				ParentPolitics.AddSpoils(cardToTransfer); 
