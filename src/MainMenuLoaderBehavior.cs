@@ -446,18 +446,18 @@ public class MainMenuLoaderBehavior : MonoBehaviour, IAuthenticationFlowDelgate
     }
 
     /// <summary>
-    /// Friends state leads to the play-online menu and play-online state to the friends menu; any
+    /// Friends state leads to the friends menu and play-online state to the play-online menu; any
     /// other state returns to the title menu.
     /// </summary>
     private void LoadAuthFlowState() 
     {
         if (authFlowState == AuthenticationFlowState.LoadFriendsMenu) 
         {
-            ShowPlayOnlineMenu(PanelControllerTransitionType.Left);
+            ShowFriendsMenu(PanelControllerTransitionType.Left);
         }
         else if (authFlowState == AuthenticationFlowState.LoadPlayOnlineMenu) 
         {
-            ShowFriendsMenu(PanelControllerTransitionType.Left);
+            ShowPlayOnlineMenu(PanelControllerTransitionType.Left);
         }
         else 
         {
