@@ -53,8 +53,13 @@ namespace CymeMex.Models.v1
                 string guid = other.Card.GUID;
                 ICard card = null;
             
+                // with no origin to search, the card is looked up across the match, as linking does
+                if (Origin == null)
+                {
+                    card = new MatchLinker(match).FindCard(other.Card);
+                }
                 // if the origin is a game location, it's some kind of center
-                if (Origin.WrappedLocation is GameLocation)
+                else if (Origin.WrappedLocation is GameLocation)
                 {
                     switch ((GameLocation)Origin.WrappedLocation)
                     {
