@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using CymeMex.Models.DTO.v1.Converters.BinarySerialization;
 using CymeMex.Models.DTO.v1;
+using CymeMex.Models.DTO.v1.Converters.BinarySerialization;
 using CymeMex.Models.JsonCompat;
 using CymeMex.Models.v1;
 using Xunit;
